@@ -1,0 +1,23 @@
+namespace Quarevia.PaymentTerminal.Droid
+{
+	using Autofac;
+	using Quarevia.SDK.CardReader.CardReader;
+	using Quarevia.SDK.Twint.Beacon;
+	using System.Net;
+
+	internal class AppSetup : Quarevia.PaymentTerminal.AppSetup
+	{
+		static AppSetup() => ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+
+		protected override void RegisterDependencies(ContainerBuilder containerBuilder)
+		{
+			base.RegisterDependencies(containerBuilder);
+
+			containerBuilder.RegisterType<CardReaders>().As<ICardReaders>().SingleInstance();
+			containerBuilder.RegisterType<Beacons>().As<IBeacons>().SingleInstance();
+			containerBuilder.RegisterType<Services.KeyboardService>().As<Quarevia.PaymentTerminal.Services.IKeyboardService>().SingleInstance();
+			containerBuilder.RegisterType<Services.Device>().As<Quarevia.PaymentTerminal.Services.IDevice>().SingleInstance();
+			containerBuilder.RegisterType<Services.KeyVaultStorage>().As<Quarevia.PaymentTerminal.Services.ISecureStorage>().WithParameter(new TypedParameter(typeof(char[]), "{KEY-VAULT-PASSWORD-PLACEHOLDER}".ToCharArray())).SingleInstance();
+		}
+	}
+}

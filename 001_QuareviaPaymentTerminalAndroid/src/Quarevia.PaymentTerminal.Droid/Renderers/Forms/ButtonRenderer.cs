@@ -1,0 +1,77 @@
+using System.ComponentModel;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.OS;
+using FFImageLoading.Forms.Platform;
+using Quarevia.PaymentTerminal.Droid.Renderers;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using AWidget = Android.Widget;
+
+namespace Quarevia.PaymentTerminal.Droid.Renderers
+{
+    public class ButtonRenderer : Xamarin.Forms.Platform.Android.AppCompat.ButtonRenderer
+    {
+        public ButtonRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
+        {
+            base.OnElementChanged(e);
+            UpdateBackground();
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+
+            if (e.PropertyName == "PropertyName")
+            {
+                UpdateBackground();
+            }
+        }
+
+        private void UpdateBackground()
+        {
+            if (Control == null)
+            {
+                return;
+            }
+
+            using (var drawable = new StateListDrawable())
+            {
+                using (var pressed = Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888))
+                using (var released = Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888))
+                using (var disabled = Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888))
+                {
+                    pressed.EraseColor(Element.BackgroundColor.ToAndroid()
+                                              .ToArgb());
+                    var backgroundColor = Element.BackgroundColor == global::Xamarin.Forms.Color.Default ? global::Xamarin.Forms.Color.White : Element.BackgroundColor;
+                    released.EraseColor(backgroundColor.AddLuminosity(0.12).ToAndroid()
+                                              .ToArgb());
+                    disabled.EraseColor(backgroundColor.AddLuminosity(-0.12).ToAndroid()
+                                              .ToArgb());
+
+                    drawable.AddState(new[]
+                    {
+                        -global::Android.Resource.Attribute.StatePressed,
+                        global::Android.Resource.Attribute.StateEnabled
+                    }, new BitmapDrawable(Context.Resources, pressed));
+                    drawable.AddState(new[]
+                    {
+                        global::Android.Resource.Attribute.StatePressed,
+                        global::Android.Resource.Attribute.StateEnabled
+                    }, new BitmapDrawable(Context.Resources, disabled));
+                    drawable.AddState(new[]
+                    {
+                        -global::Android.Resource.Attribute.StateEnabled
+                    }, new BitmapDrawable(Context.Resources, released));
+
+                    Control.Background = drawable;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using ManagerMediaData = Quarevia.SDK.CardReader.Manager.MediaData;
+
+namespace Quarevia.SDK.CardReader.MediaData.Wrapper
+{
+	internal static class MediaDataListWrapper
+	{
+
+		public static IMediaDataList Convert(ManagerMediaData.ManagerMediaDataList managerMediasData)
+		{
+			var list = new MediaDataList(new IMediaData[0]);
+			for (int i = 0; i < managerMediasData.Count; i++)
+			{
+				list.Add(MediaDataWrapper.Convert(managerMediasData[i]));
+			}
+			return list;
+		}
+
+		public static ManagerMediaData.ManagerMediaDataList Convert(IMediaDataList managerMediasData)
+		{
+			var list = new ManagerMediaData.ManagerMediaDataList();
+			for (int i = 0; i < managerMediasData.Count; i++)
+			{
+				list.Add(MediaDataWrapper.Convert(managerMediasData[i]));
+			}
+			return list;
+		}
+	}
+}

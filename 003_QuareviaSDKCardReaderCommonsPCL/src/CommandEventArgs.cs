@@ -1,0 +1,4 @@
+namespace Quarevia.SDK.Commons.DeviceCommand
+{
+    public delegate void CommandEventHandler(object sender, CommandEventArgs e);
+}

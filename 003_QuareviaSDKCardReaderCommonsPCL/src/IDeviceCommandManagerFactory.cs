@@ -1,0 +1,8 @@
+namespace Quarevia.SDK.Commons.DeviceCommand.Factories
+{
+    public interface IDeviceCommandManagerFactory
+    {
+        IDeviceCommandManager Create();
+
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Quarevia.SDK.Commons.DeviceCommand
+{
+    /// <summary>
+    /// Event Args
+    /// </summary>
+    public class CommandEventArgs:EventArgs      
+    {        
+        /// <summary>
+        /// Parameters of request
+        /// </summary>
+        public object[] Parameter { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Quarevia.SDK.CardReader.Commons.Cryptography.Aes
+{
+    internal enum RijndaelManagedTransformMode
+    {
+        Encrypt = 0,
+        Decrypt = 1
+    }
+}

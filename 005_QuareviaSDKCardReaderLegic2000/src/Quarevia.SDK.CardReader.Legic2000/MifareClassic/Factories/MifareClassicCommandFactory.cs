@@ -1,0 +1,12 @@
+using Quarevia.SDK.CardReader.Mifare.CommandSet20.FormatCommand;
+
+namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic.Factories
+{
+	public class MifareClassicCommandFactory : IMifareClassicCommandFactory
+	{
+		public IMifareClassicCommand Create()
+		{
+			return new MifareClassicCommand();
+		}
+	}
+}

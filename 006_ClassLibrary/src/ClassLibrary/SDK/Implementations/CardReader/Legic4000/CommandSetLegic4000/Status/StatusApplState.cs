@@ -1,0 +1,33 @@
+namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000.Status
+{
+    /// <summary>
+    /// Status returned by ApplState
+    /// </summary>
+    public enum StatusApplState : int
+    {
+        /// <summary>
+        /// Command executed
+        /// </summary>
+        Ok = 0,
+
+        /// <summary>
+        /// Method error
+        /// </summary>
+        GeneralError = 1,
+
+        /// <summary>
+        /// Wrong command length
+        /// </summary>
+        WrongCommandLength = 2,
+
+        /// <summary>
+        /// Wrong parameter values
+        /// </summary>
+        WrongParameterValue = 3,
+
+        /// <summary>
+        /// iDataBox is not in the correct application state
+        /// </summary>
+        WrongApplicationState = 4
+    }
+}

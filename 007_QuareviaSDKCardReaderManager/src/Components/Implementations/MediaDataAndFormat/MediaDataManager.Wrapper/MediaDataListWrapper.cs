@@ -1,0 +1,39 @@
+using System;
+
+namespace Quarevia.SDK.CardReader.Manager.MediaData.Wrapper
+{
+    internal static class MediaDataListWrapper
+    {
+        public static Contracts.MediaData.IMediaDataList Convert(ManagerMediaDataList managerMediasData,string mediaTypeName)
+        {
+            var mediasData = new MediaDataList();
+            for (var i = 0; i < managerMediasData.Count; i++)
+            {
+                var length = 0;
+                for(var j = 0; j < managerMediasData[i].MediaTypeDatas.Count; j++)
+                    if (managerMediasData[i].MediaTypeDatas[j].Name == mediaTypeName)
+                    {
+                        length = managerMediasData[i].MediaTypeDatas[j].Length;
+                        break;
+                    }
+
+                mediasData.Add(MediaDataWrapper.Convert(managerMediasData[i],length));
+            }
+            return mediasData;
+        }
+
+        public static ManagerMediaDataList Convert(Contracts.MediaData.IMediaDataList managerMediasData,ManagerMediaDataList mediasData)
+        {
+            var managerMediaData = new ManagerMediaDataList();
+            for (var i = 0; i < managerMediasData.Count; i++)
+                for (var j = 0; j < mediasData.Count; j++)
+                    if (mediasData[j].Name == managerMediasData[i].Name)
+                    {
+                        managerMediaData.Add(MediaDataWrapper.Convert(managerMediasData[i], mediasData[j].Format));
+                        break;
+                    }
+
+            return managerMediaData;
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using StateOfCardReader = Quarevia.SDK.CardReader.Contracts.ReaderState.StateOfCardReader;
+using ManagerStateOfCardReader = Quarevia.SDK.CardReader.Manager.ReaderState.ManagerStateOfCardReader;
+
+namespace Quarevia.SDK.CardReader.Manager.ReaderState.Wrapper
+{
+    internal static class StateOfCardReaderWrapper
+    {
+        /// <summary>
+        /// Convert to contract object
+        /// </summary>
+        public static StateOfCardReader Convert(ManagerStateOfCardReader stateOfCardReader)
+        {
+            switch (stateOfCardReader)
+            {
+                case ManagerStateOfCardReader.CannotOpenPort:
+                    return StateOfCardReader.CannotOpenPort;
+                case ManagerStateOfCardReader.CardNotAuthenticate:
+                    return StateOfCardReader.CardNotAuthenticate;
+                case ManagerStateOfCardReader.CardPresent:
+                    return StateOfCardReader.CardPresent;
+                case ManagerStateOfCardReader.Close:
+                    return StateOfCardReader.Close;
+                case ManagerStateOfCardReader.DriverNotInstalled:
+                    return StateOfCardReader.DriverNotInstalled;
+                case ManagerStateOfCardReader.DriverObsolete:
+                    return StateOfCardReader.DriverObsolete;
+                case ManagerStateOfCardReader.Error:
+                    return StateOfCardReader.Error;
+                case ManagerStateOfCardReader.FirmwareObsolete:
+                    return StateOfCardReader.FirmwareObsolete;
+                case ManagerStateOfCardReader.NoCard:
+                    return StateOfCardReader.NoCard;
+                case ManagerStateOfCardReader.NotInit:
+                    return StateOfCardReader.NotInit;
+                case ManagerStateOfCardReader.NotResponding:
+                    return StateOfCardReader.NotResponding;
+                case ManagerStateOfCardReader.Open:
+                    return StateOfCardReader.Open;
+                case ManagerStateOfCardReader.SecurityReaderAccess:
+                    return StateOfCardReader.SecurityReaderAccess;
+                default:
+                    throw new ArgumentException("StateOfCardReader N°" + (int) stateOfCardReader + " is not valid");
+            }
+        }
+
+        /// <summary>
+        /// Convert to manager object
+        /// </summary>
+        public static ManagerStateOfCardReader Convert(StateOfCardReader stateOfCardReader)
+        {
+            switch (stateOfCardReader)
+            {
+                case StateOfCardReader.CannotOpenPort:
+                    return ManagerStateOfCardReader.CannotOpenPort;
+                case StateOfCardReader.CardNotAuthenticate:
+                    return ManagerStateOfCardReader.CardNotAuthenticate;
+                case StateOfCardReader.CardPresent:
+                    return ManagerStateOfCardReader.CardPresent;
+                case StateOfCardReader.Close:
+                    return ManagerStateOfCardReader.Close;
+                case StateOfCardReader.DriverNotInstalled:
+                    return ManagerStateOfCardReader.DriverNotInstalled;
+                case StateOfCardReader.DriverObsolete:
+                    return ManagerStateOfCardReader.DriverObsolete;
+                case StateOfCardReader.Error:
+                    return ManagerStateOfCardReader.Error;
+                case StateOfCardReader.FirmwareObsolete:
+                    return ManagerStateOfCardReader.FirmwareObsolete;
+                case StateOfCardReader.NoCard:
+                    return ManagerStateOfCardReader.NoCard;
+                case StateOfCardReader.NotInit:
+                    return ManagerStateOfCardReader.NotInit;
+                case StateOfCardReader.NotResponding:
+                    return ManagerStateOfCardReader.NotResponding;
+                case StateOfCardReader.Open:
+                    return ManagerStateOfCardReader.Open;
+                case StateOfCardReader.SecurityReaderAccess:
+                    return ManagerStateOfCardReader.SecurityReaderAccess;
+                default:
+                    throw new ArgumentException("StateOfCardReader N°" + (int) stateOfCardReader + " is not valid");
+            }
+        }
+    }
+}

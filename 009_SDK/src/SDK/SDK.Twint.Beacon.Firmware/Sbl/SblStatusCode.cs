@@ -1,0 +1,7 @@
+namespace Quarevia.SDK.Twint.Beacon.Firmware.Sbl
+{
+    public enum SblStatusCode : byte
+    {
+        Success = 0x00,
+    }
+}
