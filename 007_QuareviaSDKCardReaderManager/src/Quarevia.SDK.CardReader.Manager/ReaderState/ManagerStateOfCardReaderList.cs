@@ -5,7 +5,7 @@ using ObjectList = Quarevia.SDK.CardReader.Manager.Utils.ObjectList;
 
 namespace Quarevia.SDK.CardReader.Manager.ReaderState
 {
-    public class ManagerStateOfCardReaderList
+    public class ManagerStateOfCardReaderList : System.Collections.IEnumerable
     {
         private readonly IObjectList _arraylist = new ObjectList();
 
@@ -33,6 +33,14 @@ namespace Quarevia.SDK.CardReader.Manager.ReaderState
         public void Remove(ManagerStateOfCardReader value)
         {
             _arraylist.Remove(value);
+        }
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            for (var i = 0; i < _arraylist.Count; i++)
+            {
+                yield return _arraylist[i];
+            }
         }
     }
 }

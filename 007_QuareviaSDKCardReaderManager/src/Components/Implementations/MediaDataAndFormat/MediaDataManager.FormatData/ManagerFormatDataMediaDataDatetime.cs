@@ -76,7 +76,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
         {
             switch (baseDateTime)
             {
-                case ManagerBaseDateTime.Ascii:
+                case ManagerBaseDateTime.Text:
                     return (byte)GetTextValue(value, ref cntValueBinary);
                 case ManagerBaseDateTime.Binary:
                     return value[cntValueBinary++];
@@ -116,7 +116,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
         {
             switch (baseDateTime)
             {
-                case ManagerBaseDateTime.Ascii:
+                case ManagerBaseDateTime.Text:
                     return GetTextValue(value, ref cntValueBinary);
                 case ManagerBaseDateTime.Binary:
                     var tmp = 0;
@@ -167,7 +167,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
                         case '\0':
                             break;
                         default:
-                            if (format.Base == ManagerBaseDateTime.Ascii)
+                            if (format.Base == ManagerBaseDateTime.Text)
                                 datetimeArray[itx++] = (byte)currentChar;
                             break;
                     }
@@ -185,7 +185,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
         {
             switch (baseDateTime)
             {
-                case ManagerBaseDateTime.Ascii:
+                case ManagerBaseDateTime.Text:
                 {
                     var tmpvalue = value.ToString();
                     while (tmpvalue.Length < numChar)

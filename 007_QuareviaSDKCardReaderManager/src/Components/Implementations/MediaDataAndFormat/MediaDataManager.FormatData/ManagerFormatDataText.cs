@@ -27,7 +27,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
 
             switch (formatText.Charset)
             {
-                case ManagerTextCharset.Ascii:
+                case ManagerTextCharset.Utf8:
                     switch (type)
                     {
                         case ManagerFormatDataReturnedType.Number:
@@ -89,7 +89,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
 
             switch (format.Charset)
             {
-                case ManagerTextCharset.Ascii:
+                case ManagerTextCharset.Utf8:
                     var byteValue = new byte[length];
                     try
                     {

@@ -36,7 +36,7 @@ namespace Quarevia.SDK.CardReader.Manager.MediaData.Wrapper
             status = MediaActionStatusWrapper.Convert(mediaData.Status);
             try
             {
-                value = status == ManagerMediaActionStatus.OK
+                value = status == ManagerMediaActionStatus.NoError
                     ? FormatDataWrapper.Convert(mediaData.Value, valueFormat)
                     : null;
             }

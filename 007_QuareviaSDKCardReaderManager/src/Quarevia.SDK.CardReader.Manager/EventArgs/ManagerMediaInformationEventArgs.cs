@@ -1,0 +1,10 @@
+using System;
+using Quarevia.SDK.CardReader.Manager.MediaData;
+
+namespace Quarevia.SDK.CardReader.Manager.EventArgs
+{
+    public class ManagerMediaInformationEventArgs : System.EventArgs
+    {
+        public ManagerMediaInformation MediaInformation { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using Quarevia.SDK.CardReader.Manager.ReaderState;
+
+namespace Quarevia.SDK.CardReader.Manager.EventArgs
+{
+    public class ManagerReaderStateChangedEventArgs : System.EventArgs
+    {
+        public ManagerReaderState State { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarevia.SDK.CardReader.Manager.Factories
+{
+    public interface ICardReaderManagerFactory
+    {
+        ICardReaderManager Create();
+    }
+}
