@@ -7,12 +7,12 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 	{
 		public static IMediaConfiguration Convert(ManagerMediaData.ManagerMediaConfiguration mediaConfiguration)
 		{
-			return new MediaConfiguration(mediaConfiguration.MediaTypeName, Utils.ParameterListWrapper.Convert(mediaConfiguration.Parameters));
+			return new MediaConfiguration(mediaConfiguration.MediaTypeName, Utils.Wrapper.ParameterListWrapper.Convert(mediaConfiguration.Parameters));
 		}
 
 		public static ManagerMediaData.ManagerMediaConfiguration Convert(IMediaConfiguration mediaConfiguration)
 		{
-			return new ManagerMediaData.ManagerMediaConfiguration(mediaConfiguration.MediaTypeName, Utils.ParameterListWrapper.Convert(mediaConfiguration.Parameters));
+			return new ManagerMediaData.ManagerMediaConfiguration(mediaConfiguration.MediaTypeName, Utils.Wrapper.ParameterListWrapper.Convert(mediaConfiguration.Parameters));
 		}
 	}
 }

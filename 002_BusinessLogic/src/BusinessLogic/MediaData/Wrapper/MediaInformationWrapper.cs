@@ -12,7 +12,7 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 				return new MediaInformation(string.Empty, string.Empty, false, null, null);
 
 			return new MediaInformation(mediaInformation.Uid, mediaInformation.MediaTechnology, mediaInformation.Authenticate,
-				Utils.ParameterListWrapper.Convert(mediaInformation.Parameters), MediaConfigurationListWrapper.Convert(mediaInformation.MediaConfigurations));
+				Utils.Wrapper.ParameterListWrapper.Convert(mediaInformation.Parameters), MediaConfigurationListWrapper.Convert(mediaInformation.MediaConfigurations));
 		}
 
 		public static ManagerMediaData.ManagerMediaInformation Convert(IMediaInformation mediaInformation)
@@ -22,7 +22,7 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 					(ManagerUtils.ManagerParameterList) null, (ManagerMediaData.ManagerMediaConfigurationList) null);
 
 			return new ManagerMediaData.ManagerMediaInformation(mediaInformation.Uid, mediaInformation.MediaTechnology, mediaInformation.Authenticate,
-				Utils.ParameterListWrapper.Convert(mediaInformation.Parameters), MediaConfigurationListWrapper.Convert(mediaInformation.MediaConfigurations));
+				Utils.Wrapper.ParameterListWrapper.Convert(mediaInformation.Parameters), MediaConfigurationListWrapper.Convert(mediaInformation.MediaConfigurations));
 		}
 	}
 }

@@ -8,13 +8,13 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 		public static IMediaTypeData Convert(ManagerMediaData.ManagerMediaTypeData mediaTypeData)
 		{
 			return new MediaTypeData(mediaTypeData.Name, mediaTypeData.Length,
-				Utils.ParameterListWrapper.Convert(mediaTypeData.Parameters));
+				Utils.Wrapper.ParameterListWrapper.Convert(mediaTypeData.Parameters));
 		}
 
 		public static ManagerMediaData.ManagerMediaTypeData Convert(IMediaTypeData mediaTypeData)
 		{
 			return new ManagerMediaData.ManagerMediaTypeData(mediaTypeData.Name, mediaTypeData.Length,
-				Utils.ParameterListWrapper.Convert(mediaTypeData.Parameters));
+				Utils.Wrapper.ParameterListWrapper.Convert(mediaTypeData.Parameters));
 		}
 	}
 }

@@ -7,12 +7,12 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 	{
 		public static IMediaTypeStructure Convert(ManagerMediaData.ManagerMediaTypeStructure mediaTypeStructure)
 		{
-			return new MediaTypeStructure(mediaTypeStructure.Name, mediaTypeStructure.StructureData, Utils.ParameterListWrapper.Convert(mediaTypeStructure.Parameters));
+			return new MediaTypeStructure(mediaTypeStructure.Name, mediaTypeStructure.StructureData, Utils.Wrapper.ParameterListWrapper.Convert(mediaTypeStructure.Parameters));
 		}
 
 		public static ManagerMediaData.ManagerMediaTypeStructure Convert(IMediaTypeStructure mediaTypeStructure)
 		{
-			return new ManagerMediaData.ManagerMediaTypeStructure(mediaTypeStructure.Name, mediaTypeStructure.StructureData, Utils.ParameterListWrapper.Convert(mediaTypeStructure.Parameters));
+			return new ManagerMediaData.ManagerMediaTypeStructure(mediaTypeStructure.Name, mediaTypeStructure.StructureData, Utils.Wrapper.ParameterListWrapper.Convert(mediaTypeStructure.Parameters));
 		}
 	}
 }

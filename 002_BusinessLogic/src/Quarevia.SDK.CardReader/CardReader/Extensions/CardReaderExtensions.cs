@@ -400,7 +400,7 @@ namespace Quarevia.SDK.CardReader.CardReader
             EventArgs.MediaStateChangedEventHandler mediaStateChangedEventHandler = null;
             mediaStateChangedEventHandler = (sender, args) =>
             {
-                if (args.MediaState != MediaData.MediaState.MediaRemoved)
+                if (args.MediaState != MediaData.MediaState.NoMedia)
                     return;
 
                 // unregister handler
