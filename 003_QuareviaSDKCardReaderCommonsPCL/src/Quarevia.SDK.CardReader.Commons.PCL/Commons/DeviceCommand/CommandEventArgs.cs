@@ -5,7 +5,7 @@ namespace Quarevia.SDK.Commons.DeviceCommand
     /// <summary>
     /// Event Args
     /// </summary>
-    public class CommandEventArgs:EventArgs      
+    public class CommandEventArgs:System.EventArgs      
     {        
         /// <summary>
         /// Parameters of request

@@ -28,7 +28,7 @@ namespace Quarevia.SDK.CardReader.Commons.MediaData
         /// <param name="action">Action which will be made with this structure motif</param>
         /// <param name="mediaTypeStructures">List of structure which will be made</param>
         public MediaStructure(string name, MediaStructureAction action, IMediaTypeStructureList mediaTypeStructures)
-            :this(name, action, mediaTypeStructures, MediaActionStatus.NotTested)
+            :this(name, action, mediaTypeStructures, MediaActionStatus.NoError)
         {
             
         }

@@ -323,22 +323,22 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
         {
             switch (State)
             {
-                case StateOfCardReader.ConnectNominalOpen:
-                case StateOfCardReader.ConnectNominalNoCard:
-                case StateOfCardReader.ConnectNominalCardWithSecurity:
-                case StateOfCardReader.ConnectNominalCardWithoutSecurity:
+                case StateOfCardReader.Open:
+                case StateOfCardReader.NoCard:
+                case StateOfCardReader.CardPresent:
+                case StateOfCardReader.CardNotAuthenticate:
                     _commandOpen.SetState(DeviceCommandState.Manual);
                     _commandGetMediaInformation.SetState(DeviceCommandState.Always);
                     break;
-                case StateOfCardReader.ConnectErrorCannotOpenPort:
+                case StateOfCardReader.CannotOpenPort:
                     _commandOpen.SetState(DeviceCommandState.Delayed, 500);
                     _commandGetMediaInformation.SetState(DeviceCommandState.Manual);
                     break;
-                case StateOfCardReader.ConnectErrorCommunication:
+                case StateOfCardReader.NotResponding:
                     _commandOpen.SetState(DeviceCommandState.Manual);
                     _commandGetMediaInformation.SetState(DeviceCommandState.Delayed, 500);
                     break;
-                case StateOfCardReader.ConnectErrorNotStarted:
+                case StateOfCardReader.Error:
                     break;
                 default:
                     _commandOpen.SetState(DeviceCommandState.Manual);
@@ -364,7 +364,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     {
                         _readerDeviceConfiguration = configuration;
                         _deviceManager.Init(configuration);
-                        State = StateOfCardReader.ConnectNominalClose;
+                        State = StateOfCardReader.Close;
                         return;
                     }
                 }
@@ -375,12 +375,12 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             catch (DriverNotInstalledException ex1)
             {
                 parameters.Exception = ex1;
-                State = StateOfCardReader.ConnectErrorDriverNotInstalled;
+                State = StateOfCardReader.DriverNotInstalled;
             }
             catch (DriverObsoleteException ex2)
             {
                 parameters.Exception = ex2;
-                State = StateOfCardReader.ConnectErrorDriverObsolete;
+                State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
             {
@@ -402,7 +402,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     return;
 
                 _deviceManager.ReaderOpen();
-                State = StateOfCardReader.ConnectNominalOpen;
+                State = StateOfCardReader.Open;
             }
             catch (NotInitializedException ex)
             {
@@ -411,29 +411,29 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             }
             catch (CannotOpenPortException)
             {
-                State = StateOfCardReader.ConnectErrorCannotOpenPort;
+                State = StateOfCardReader.CannotOpenPort;
             }
             catch (SecurityReaderException)
             {
-                State = StateOfCardReader.ConnectErrorCommunicationSecurity;
+                State = StateOfCardReader.SecurityReaderAccess;
             }
             catch (CommunicationException)
             {
-                State = StateOfCardReader.ConnectErrorCommunication;
+                State = StateOfCardReader.NotResponding;
             }
             catch (FirmwareObsoleteException)
             {
-                State = StateOfCardReader.ConnectErrorFirmwareObsolete;
+                State = StateOfCardReader.FirmwareObsolete;
             }
             catch (DriverNotInstalledException ex1)
             {
                 parameters.Exception = ex1;
-                State = StateOfCardReader.ConnectErrorDriverNotInstalled;
+                State = StateOfCardReader.DriverNotInstalled;
             }
             catch (DriverObsoleteException ex2)
             {
                 parameters.Exception = ex2;
-                State = StateOfCardReader.ConnectErrorDriverObsolete;
+                State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
             {
@@ -455,7 +455,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     return;
 
                 _deviceManager.ReaderClose();
-                State = StateOfCardReader.ConnectNominalClose;
+                State = StateOfCardReader.Close;
             }
             catch (NotInitializedException ex)
             {
@@ -464,27 +464,27 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             }
             catch (CannotOpenPortException)
             {
-                State = StateOfCardReader.ConnectNominalClose;
+                State = StateOfCardReader.Close;
             }
             catch (SecurityReaderException)
             {
-                State = StateOfCardReader.ConnectErrorCommunicationSecurity;
+                State = StateOfCardReader.SecurityReaderAccess;
             }
             catch (CommunicationException)
             {
-                State = StateOfCardReader.ConnectErrorCommunication;
+                State = StateOfCardReader.NotResponding;
             }
             catch (FirmwareObsoleteException)
             {
-                State = StateOfCardReader.ConnectErrorFirmwareObsolete;
+                State = StateOfCardReader.FirmwareObsolete;
             }
             catch (DriverNotInstalledException)
             {
-                State = StateOfCardReader.ConnectErrorDriverNotInstalled;
+                State = StateOfCardReader.DriverNotInstalled;
             }
             catch (DriverObsoleteException)
             {
-                State = StateOfCardReader.ConnectErrorDriverObsolete;
+                State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
             {
@@ -497,7 +497,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             if (e != null && e.Parameter != null && e.Parameter.Length != 1 && e.Parameter[0].GetType() != typeof(Parameters.GetMediaInformationParameters))
                 throw new ArgumentException("e.Parameter");
 
-            var readerMediaInformation = new MediaInformation(string.Empty, string.Empty, false, new ParameterList(), null);
+            IMediaInformation readerMediaInformation = new MediaInformation(string.Empty, string.Empty, false, new ParameterList(), null);
 
             var parameters = (e != null && e.Parameter != null && e.Parameter[0] != null ? (Parameters.GetMediaInformationParameters)e.Parameter[0] : null);
 
@@ -528,38 +528,38 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                 if (parameters != null)
                     parameters.Exception = ex;
                 if (_connectionStateOrder)
-                    State = StateOfCardReader.ConnectErrorCannotOpenPort;
+                    State = StateOfCardReader.CannotOpenPort;
                 SendCardUpdateEvent(readerMediaInformation);
             }
             catch (SecurityReaderException ex)
             {
                 if (parameters != null)
                     parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunicationSecurity;
+                State = StateOfCardReader.SecurityReaderAccess;
             }
             catch (CommunicationException ex)
             {
                 if (parameters != null)
                     parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunication;
+                State = StateOfCardReader.NotResponding;
             }
             catch (FirmwareObsoleteException ex)
             {
                 if (parameters != null)
                     parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorFirmwareObsolete;
+                State = StateOfCardReader.FirmwareObsolete;
             }
             catch (DriverNotInstalledException ex1)
             {
                 if (parameters != null)
                     parameters.Exception = ex1;
-                State = StateOfCardReader.ConnectErrorDriverNotInstalled;
+                State = StateOfCardReader.DriverNotInstalled;
             }
             catch (DriverObsoleteException ex2)
             {
                 if (parameters != null)
                     parameters.Exception = ex2;
-                State = StateOfCardReader.ConnectErrorDriverObsolete;
+                State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
             {
@@ -604,37 +604,37 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                 if (parameters != null)
                     parameters.Exception = ex;
                 if (_connectionStateOrder)
-                    State = StateOfCardReader.ConnectErrorCannotOpenPort;
+                    State = StateOfCardReader.CannotOpenPort;
             }
             catch (SecurityReaderException ex)
             {
                 if (parameters != null)
                     parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunicationSecurity;
+                State = StateOfCardReader.SecurityReaderAccess;
             }
             catch (CommunicationException ex)
             {
                 if (parameters != null)
                     parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunication;
+                State = StateOfCardReader.NotResponding;
             }
             catch (FirmwareObsoleteException ex)
             {
                 if (parameters != null)
                     parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorFirmwareObsolete;
+                State = StateOfCardReader.FirmwareObsolete;
             }
             catch (DriverNotInstalledException ex1)
             {
                 if (parameters != null)
                     parameters.Exception = ex1;
-                State = StateOfCardReader.ConnectErrorDriverNotInstalled;
+                State = StateOfCardReader.DriverNotInstalled;
             }
             catch (DriverObsoleteException ex2)
             {
                 if (parameters != null)
                     parameters.Exception = ex2;
-                State = StateOfCardReader.ConnectErrorDriverObsolete;
+                State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
             {
@@ -648,7 +648,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             if (mediaInformation == null) throw new ArgumentNullException("mediaInformation");
 
             if (_lastMediaInformation.Uid == string.Empty && mediaInformation.Uid == string.Empty)
-                return StateOfCardReader.ConnectNominalNoCard;
+                return StateOfCardReader.NoCard;
 
             var nowTick = Environment.TickCount;
 
@@ -657,14 +657,14 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                 if (_lastUnauthenticateTick == 0)
                 {
                     _lastUnauthenticateTick = nowTick;
-                    return StateOfCardReader.ConnectNominalNoCard;
+                    return StateOfCardReader.NoCard;
                 }
 
                 int lastUnauthenticateTickEndCheck = _lastUnauthenticateTick + 100;
                 if ((_lastUnauthenticateTick < nowTick || lastUnauthenticateTickEndCheck < _lastUnauthenticateTick)
                     && (nowTick < lastUnauthenticateTickEndCheck || _lastUnauthenticateTick < nowTick)
                     && (nowTick < lastUnauthenticateTickEndCheck || lastUnauthenticateTickEndCheck < _lastUnauthenticateTick))
-                    return StateOfCardReader.ConnectNominalNoCard;
+                    return StateOfCardReader.NoCard;
             }
             _lastUnauthenticateTick = 0;
 
@@ -679,8 +679,8 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                         && (nowTick < tickEnd || tickEnd < _lastUidTick))
                     {
                         return _lastMediaInformation.Authenticate ?
-                            StateOfCardReader.ConnectNominalCardWithSecurity :
-                            StateOfCardReader.ConnectNominalCardWithoutSecurity;
+                            StateOfCardReader.CardPresent :
+                            StateOfCardReader.CardNotAuthenticate;
                     }
                 }
             }
@@ -689,14 +689,14 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             if (_lastMediaInformation.Uid == mediaInformation.Uid && _lastMediaInformation.Authenticate == mediaInformation.Authenticate)
             {
                 _lastMediaInformation = mediaInformation;
-                return mediaInformation.Uid == string.Empty ? StateOfCardReader.ConnectNominalNoCard :
-                    (!mediaInformation.Authenticate ? StateOfCardReader.ConnectNominalCardWithoutSecurity : StateOfCardReader.ConnectNominalCardWithSecurity);
+                return mediaInformation.Uid == string.Empty ? StateOfCardReader.NoCard :
+                    (!mediaInformation.Authenticate ? StateOfCardReader.CardNotAuthenticate : StateOfCardReader.CardPresent);
             }
 
             _lastMediaInformation = mediaInformation;
             if (MediaStateChanged != null)
             {
-                var newMediaState = mediaInformation.Uid == string.Empty ? MediaState.Removed : MediaState.Present;
+                var newMediaState = mediaInformation.Uid == string.Empty ? MediaState.NoMedia : MediaState.MediaPresent;
                 SynchronizeThread.ExecuteInThread((sender, param) =>
                 {
                     if (MediaStateChanged != null)
@@ -704,8 +704,8 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                 }, this, null);
             }
 
-            return mediaInformation.Uid == string.Empty ? StateOfCardReader.ConnectNominalNoCard :
-                (!mediaInformation.Authenticate ? StateOfCardReader.ConnectNominalCardWithoutSecurity : StateOfCardReader.ConnectNominalCardWithSecurity);
+            return mediaInformation.Uid == string.Empty ? StateOfCardReader.NoCard :
+                (!mediaInformation.Authenticate ? StateOfCardReader.CardNotAuthenticate : StateOfCardReader.CardPresent);
         }
 
         private void CommandUpdateMedia(object sender, CommandEventArgs e)
@@ -734,7 +734,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     for (int i = 0; i < mediasStructure.Count; i++)
                     {
                         var pair = mediasStructure[i];
-                        if (pair.Action == MediaStructureAction.delete)
+                        if (pair.Action == MediaStructureAction.Delete)
                         {
                             resultMediaStructureList.Add(_deviceManager.UpdateStructure(pair));
                         }
@@ -742,7 +742,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     for (int i = 0; i < mediasStructure.Count; i++)
                     {
                         var pair = mediasStructure[i];
-                        if (pair.Action == MediaStructureAction.create)
+                        if (pair.Action == MediaStructureAction.Add)
                         {
                             resultMediaStructureList.Add(_deviceManager.UpdateStructure(pair));
                         }
@@ -750,7 +750,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     for (int i = 0; i < mediasStructure.Count; i++)
                     {
                         var pair = mediasStructure[i];
-                        if (pair.Action == MediaStructureAction.format)
+                        if (pair.Action == MediaStructureAction.Execute)
                         {
                             resultMediaStructureList.Add(_deviceManager.UpdateStructure(pair));
                         }
@@ -758,7 +758,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     for (int i = 0; i < mediasData.Count; i++)
                     {
                         var pair = mediasData[i];
-                        if (pair.Action == MediaAction.ReadMediaData)
+                        if (pair.Action == MediaAction.Read)
                         {
                             resultMediaList.Add(_deviceManager.ReaderReadData(pair));
                         }
@@ -766,7 +766,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     for (int i = 0; i < mediasData.Count; i++)
                     {
                         var pair = mediasData[i];
-                        if (pair.Action == MediaAction.WriteMediaData)
+                        if (pair.Action == MediaAction.Write)
                         {
                             resultMediaList.Add(_deviceManager.ReaderWriteData(pair));
                         }
@@ -774,8 +774,8 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                 }
                 else
                 {
-                    CompleteMediasData(mediasData, ref resultMediaList, MediaActionStatus.Fail);
-                    CompleteMediasStructure(mediasStructure, ref resultMediaStructureList, MediaActionStatus.Fail);
+                    CompleteMediasData(mediasData, ref resultMediaList, MediaActionStatus.CommunicationError);
+                    CompleteMediasStructure(mediasStructure, ref resultMediaStructureList, MediaActionStatus.CommunicationError);
                 }
                 _deviceManager.ReaderFinishSession();
             }
@@ -789,43 +789,43 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             {
                 parameters.Exception = ex;
                 if (_connectionStateOrder)
-                    State = StateOfCardReader.ConnectErrorCannotOpenPort;
+                    State = StateOfCardReader.CannotOpenPort;
                 SendCardUpdateEvent(updateMediaInformation);
             }
             catch (SecurityReaderException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunicationSecurity;
+                State = StateOfCardReader.SecurityReaderAccess;
             }
             catch (CommunicationException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunication;
+                State = StateOfCardReader.NotResponding;
             }
             catch (FirmwareObsoleteException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorFirmwareObsolete;
+                State = StateOfCardReader.FirmwareObsolete;
             }
             catch (DriverNotInstalledException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorDriverNotInstalled;
+                State = StateOfCardReader.DriverNotInstalled;
             }
             catch (DriverObsoleteException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorDriverObsolete;
+                State = StateOfCardReader.DriverObsolete;
             }
             catch (ReadCardException)
             {
-                CompleteMediasData(mediasData, ref resultMediaList, MediaActionStatus.Fail);
-                CompleteMediasStructure(mediasStructure, ref resultMediaStructureList, MediaActionStatus.Fail);
+                CompleteMediasData(mediasData, ref resultMediaList, MediaActionStatus.CommunicationError);
+                CompleteMediasStructure(mediasStructure, ref resultMediaStructureList, MediaActionStatus.CommunicationError);
             }
             catch (WriteCardException)
             {
-                CompleteMediasData(mediasData, ref resultMediaList, MediaActionStatus.Fail);
-                CompleteMediasStructure(mediasStructure, ref resultMediaStructureList, MediaActionStatus.Fail);
+                CompleteMediasData(mediasData, ref resultMediaList, MediaActionStatus.CommunicationError);
+                CompleteMediasStructure(mediasStructure, ref resultMediaStructureList, MediaActionStatus.CommunicationError);
             }
             catch (Exception ex)
             {
@@ -912,7 +912,7 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             {
                 parameters.Exception = ex;
                 if (_connectionStateOrder)
-                    State = StateOfCardReader.ConnectErrorCannotOpenPort;
+                    State = StateOfCardReader.CannotOpenPort;
                 SendCardUpdateEvent(updateMediaInformation);
             }
             catch (SecurityReaderException ex)
@@ -922,22 +922,22 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             catch (CommunicationException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunication;
+                State = StateOfCardReader.NotResponding;
             }
             catch (FirmwareObsoleteException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorFirmwareObsolete;
+                State = StateOfCardReader.FirmwareObsolete;
             }
             catch (DriverNotInstalledException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorDriverNotInstalled;
+                State = StateOfCardReader.DriverNotInstalled;
             }
             catch (DriverObsoleteException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorDriverObsolete;
+                State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
             {
@@ -951,54 +951,54 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             switch (state)
             {
                 case StateOfCardReader.NotInit:
-                    readerState.TypeOfState = StateOfCardReaderType.NotTraited;
+                    readerState.TypeOfState = StateOfCardReaderType.Deactivate;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_NOT_INIT;
                     break;
-                case StateOfCardReader.ConnectNominalClose:
-                    readerState.TypeOfState = StateOfCardReaderType.NotTraited;
+                case StateOfCardReader.Close:
+                    readerState.TypeOfState = StateOfCardReaderType.Deactivate;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_CLOSE;
                     break;
-                case StateOfCardReader.ConnectNominalOpen:
-                    readerState.TypeOfState = StateOfCardReaderType.Nominal;
+                case StateOfCardReader.Open:
+                    readerState.TypeOfState = StateOfCardReaderType.Activate;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_OPEN;
                     break;
-                case StateOfCardReader.ConnectNominalNoCard:
-                    readerState.TypeOfState = StateOfCardReaderType.Nominal;
+                case StateOfCardReader.NoCard:
+                    readerState.TypeOfState = StateOfCardReaderType.Activate;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_NO_CARD;
                     break;
-                case StateOfCardReader.ConnectNominalCardWithSecurity:
-                    readerState.TypeOfState = StateOfCardReaderType.Nominal;
+                case StateOfCardReader.CardPresent:
+                    readerState.TypeOfState = StateOfCardReaderType.Activate;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_CARD_PRESENT;
                     break;
-                case StateOfCardReader.ConnectNominalCardWithoutSecurity:
-                    readerState.TypeOfState = StateOfCardReaderType.Nominal;
+                case StateOfCardReader.CardNotAuthenticate:
+                    readerState.TypeOfState = StateOfCardReaderType.Activate;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_CARD_NOT_AUTHENTICATE;
                     break;
-                case StateOfCardReader.ConnectErrorCommunication:
+                case StateOfCardReader.NotResponding:
                     readerState.TypeOfState = StateOfCardReaderType.Error;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_NOT_RESPONDING;
                     break;
-                case StateOfCardReader.ConnectErrorCannotOpenPort:
+                case StateOfCardReader.CannotOpenPort:
                     readerState.TypeOfState = StateOfCardReaderType.Error;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_CANNOT_OPEN_PORT;
                     break;
-                case StateOfCardReader.ConnectErrorDriverNotInstalled:
+                case StateOfCardReader.DriverNotInstalled:
                     readerState.TypeOfState = StateOfCardReaderType.Error;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_DRIVER_NOT_INSTALLED;
                     break;
-                case StateOfCardReader.ConnectErrorCommunicationSecurity:
+                case StateOfCardReader.SecurityReaderAccess:
                     readerState.TypeOfState = StateOfCardReaderType.Error;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_SECURITY_ERROR;
                     break;
-                case StateOfCardReader.ConnectErrorFirmwareObsolete:
+                case StateOfCardReader.FirmwareObsolete:
                     readerState.TypeOfState = StateOfCardReaderType.Error;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_FIRMWARE_OBSOLETE;
                     break;
-                case StateOfCardReader.ConnectErrorDriverObsolete:
+                case StateOfCardReader.DriverObsolete:
                     readerState.TypeOfState = StateOfCardReaderType.Error;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_DRIVER_OBSOLETE;
                     break;
-                case StateOfCardReader.ConnectErrorNotStarted:
+                case StateOfCardReader.Error:
                     readerState.TypeOfState = StateOfCardReaderType.Error;
                     readerState.Message = ResourcesStringsAdapter.CARD_READER_ERROR;
                     break;
@@ -1006,10 +1006,10 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     switch ((int)state / 100)
                     {
                         case 0:
-                            readerState.TypeOfState = StateOfCardReaderType.NotTraited;
+                            readerState.TypeOfState = StateOfCardReaderType.Deactivate;
                             break;
                         case 1:
-                            readerState.TypeOfState = StateOfCardReaderType.Nominal;
+                            readerState.TypeOfState = StateOfCardReaderType.Activate;
                             break;
                         default:
                             readerState.TypeOfState = StateOfCardReaderType.Error;
@@ -1043,32 +1043,32 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             {
                 parameters.Exception = ex;
                 if (_connectionStateOrder)
-                    State = StateOfCardReader.ConnectErrorCannotOpenPort;
+                    State = StateOfCardReader.CannotOpenPort;
             }
             catch (SecurityReaderException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunicationSecurity;
+                State = StateOfCardReader.SecurityReaderAccess;
             }
             catch (CommunicationException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorCommunication;
+                State = StateOfCardReader.NotResponding;
             }
             catch (FirmwareObsoleteException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorFirmwareObsolete;
+                State = StateOfCardReader.FirmwareObsolete;
             }
             catch (DriverNotInstalledException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorDriverNotInstalled;
+                State = StateOfCardReader.DriverNotInstalled;
             }
             catch (DriverObsoleteException ex)
             {
                 parameters.Exception = ex;
-                State = StateOfCardReader.ConnectErrorDriverObsolete;
+                State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
             {

@@ -1,0 +1,41 @@
+using System;
+
+namespace Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes
+{
+    /// <summary>
+    /// Triple DES block cipher (ECB, no padding), handed on to System.Security.Cryptography.TripleDES.
+    /// An 8 bytes key is single DES (K1 = K2 = K3).
+    /// </summary>
+    public class TripleDESCrypto : ITripleDESCrypto
+    {
+        byte[] _key;
+
+        public void ImportKey(byte[] key)
+        {
+            if (key == null)
+                throw new ArgumentNullException("key");
+            _key = new byte[key.Length == 8 ? 16 : key.Length];
+            Array.Copy(key, 0, _key, 0, key.Length);
+            if (key.Length == 8)
+                Array.Copy(key, 0, _key, 8, 8);
+        }
+
+        public ICryptoTransformService CreateEncryptor()
+        {
+            return new CryptoTransformService(new SystemCryptoTransform(Create().CreateEncryptor(_key, null)));
+        }
+
+        public ICryptoTransformService CreateDecryptor()
+        {
+            return new CryptoTransformService(new SystemCryptoTransform(Create().CreateDecryptor(_key, null)));
+        }
+
+        static System.Security.Cryptography.TripleDES Create()
+        {
+            var tripleDes = System.Security.Cryptography.TripleDES.Create();
+            tripleDes.Mode = System.Security.Cryptography.CipherMode.ECB;
+            tripleDes.Padding = System.Security.Cryptography.PaddingMode.None;
+            return tripleDes;
+        }
+    }
+}

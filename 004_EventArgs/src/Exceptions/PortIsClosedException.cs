@@ -1,0 +1,38 @@
+using System;
+
+namespace Quarevia.SDK.CardReader.Contracts.Exceptions
+{
+    /// <summary>
+    ///     The port of the card reader is closed
+    /// </summary>
+    public class PortIsClosedException : Exception
+    {
+        #region Constructors
+
+        /// <summary>
+        ///     Create the exception without message
+        /// </summary>
+        public PortIsClosedException()
+        {
+        }
+
+        /// <summary>
+        ///     Create the exception with a message
+        /// </summary>
+        /// <param name="message">message of the exception</param>
+        public PortIsClosedException(string message) : base(message)
+        {
+        }
+
+        /// <summary>
+        ///     Create the exception with a message and the exception that caused it
+        /// </summary>
+        /// <param name="message">message of the exception</param>
+        /// <param name="innerException">exception that caused this one</param>
+        public PortIsClosedException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+
+        #endregion
+    }
+}
