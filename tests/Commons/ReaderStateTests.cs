@@ -1,0 +1,34 @@
+using Quarevia.SDK.CardReader.Commons.CardReaderDevice;
+using Quarevia.SDK.CardReader.Commons.DeviceManager;
+using Quarevia.SDK.CardReader.Commons.DeviceManager.Factories;
+using Quarevia.SDK.CardReader.Contracts.ReaderData;
+using Quarevia.SDK.CardReader.Contracts.ReaderState;
+using Quarevia.SDK.Commons.DeviceCommand;
+using Quarevia.SDK.Commons.DeviceCommand.Factories;
+using Xunit;
+
+namespace Quarevia.Tests.Commons
+{
+    public class ReaderStateTests
+    {
+        class NoDeviceManagerFactory : IDeviceManagerFactory
+        {
+            public IDeviceManager Create(ILoggingService loggingService) => null;
+        }
+
+        // The type of a state and its message (from the ResourcesStrings resources)
+        [Theory]
+        [InlineData(StateOfCardReader.Close, StateOfCardReaderType.Deactivate, "Lecteur fermé")]
+        [InlineData(StateOfCardReader.CardNotAuthenticate, StateOfCardReaderType.Activate, "Support non authentifié")]
+        [InlineData(StateOfCardReader.SecurityReaderAccess, StateOfCardReaderType.Error, "Echec d'authentification de sécurité")]
+        [InlineData((StateOfCardReader)150, StateOfCardReaderType.Activate, "État inconnu (150)")]
+        public void StateDetail_GivesTypeAndMessage(StateOfCardReader state, StateOfCardReaderType type, string message)
+        {
+            var manager = new DeviceCommandManager();
+            var device = new BaseCardReaderDevice(manager, new DeviceCommandParametersFactory(), new NoDeviceManagerFactory());
+            var detail = device.GetStateDetail(state);
+            Assert.Equal(type, detail.TypeOfState);
+            Assert.Equal(message, detail.Message);
+        }
+    }
+}
