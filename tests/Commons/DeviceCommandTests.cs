@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Threading;
 using Quarevia.SDK.Commons.DeviceCommand;
@@ -8,20 +9,29 @@ namespace Quarevia.Tests.Commons
 {
     public class DeviceCommandTests
     {
+        // A delayed command runs after each delay with the parameters of the last command asked; CommandExecuted only follows the commands asked
         [Fact]
-        public void DelayedCommand_RunsOnlyAfterItsDelay()
+        public void DelayedCommand_RunsAfterEachDelay_WithTheLastParameters()
         {
             var manager = new DeviceCommandManager();
             var runs = new SemaphoreSlim(0);
             var watch = Stopwatch.StartNew();
-            manager.CreateNewCommand(new DeviceCommandParametersFactory().Create((s, e) => runs.Release(), null, DeviceCommandState.Delayed, 400));
+            var runTimes = new ConcurrentQueue<long>();
+            var executed = 0;
+            object[] received = null;
+            var command = manager.CreateNewCommand(new DeviceCommandParametersFactory().Create((s, e) => { received = e.Parameter; runTimes.Enqueue(watch.ElapsedMilliseconds); runs.Release(); },
+                (s, e) => Interlocked.Increment(ref executed), DeviceCommandState.Manual));
             try
             {
-                manager.UnlockThread();
+                command.ExecuteNewCommand("open");
                 Assert.True(runs.Wait(5000));
-                Assert.True(watch.ElapsedMilliseconds >= 350, watch.ElapsedMilliseconds + " ms");
-                Assert.False(runs.Wait(150));
-                Assert.True(runs.Wait(5000));
+                var delayedFrom = watch.ElapsedMilliseconds;
+                command.SetState(DeviceCommandState.Delayed, 400);
+                Assert.True(runs.Wait(5000) && runs.Wait(5000));
+                var times = runTimes.ToArray();
+                Assert.True(times[1] - delayedFrom >= 390 && times[2] - times[1] >= 390, string.Join(",", times));
+                Assert.Equal(new object[] { "open" }, received);
+                Assert.Equal(1, executed);
             }
             finally
             {

@@ -5,7 +5,8 @@ namespace Quarevia.SDK.Commons.DeviceCommand
 {
     /// <summary>
     /// Command executed by the thread of a DeviceCommandManager: when asked (ExecuteNewCommand),
-    /// at each pass of the manager (Always) or after each delay (Delayed)
+    /// at each pass of the manager (Always) or after each delay (Delayed).
+    /// CommandExecuted follows only the commands asked; the automatic ones get the parameters of the last command asked.
     /// </summary>
     public class DeviceCommand : IDeviceCommand
     {
@@ -19,6 +20,11 @@ namespace Quarevia.SDK.Commons.DeviceCommand
         /// Parameters of the commands asked and not yet executed
         /// </summary>
         private readonly Queue<object[]> _commandsAsked = new Queue<object[]>();
+
+        /// <summary>
+        /// Parameters of the last command asked, given again to the automatic commands (Always, Delayed)
+        /// </summary>
+        private object[] _lastCommandAsked;
 
         /// <summary>
         /// Delay between two commands (Delayed state only)
@@ -104,14 +110,17 @@ namespace Quarevia.SDK.Commons.DeviceCommand
         /// <returns>Milliseconds before the command needs to be executed again (int.MaxValue: not before it is asked)</returns>
         public int ExecuteCommandInThread()
         {
-            object[] arg = null;
+            object[] arg;
+            bool asked;
             lock (_commandsAsked)
             {
                 var delay = GetDelayBeforeNextCommand();
                 if (delay != 0)
                     return delay;
-                if (_commandsAsked.Count != 0)
-                    arg = _commandsAsked.Dequeue();
+                asked = _commandsAsked.Count != 0;
+                if (asked)
+                    _lastCommandAsked = _commandsAsked.Dequeue();
+                arg = _lastCommandAsked;
                 _nextCommandTick = Environment.TickCount + _delayBetweenTwoCommands;
             }
 
@@ -120,7 +129,7 @@ namespace Quarevia.SDK.Commons.DeviceCommand
             if (commandToExecute != null)
                 commandToExecute(this, e);
             var commandExecuted = CommandExecuted;
-            if (arg != null && commandExecuted != null)
+            if (asked && commandExecuted != null)
                 commandExecuted(this, e);
 
             lock (_commandsAsked)
