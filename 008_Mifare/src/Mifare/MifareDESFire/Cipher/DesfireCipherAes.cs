@@ -11,7 +11,6 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
     using Commons.Utils;
     using Contracts.Exceptions;
     using Quarevia.SDK.CardReader.Mifare.MifareDESFire.Factories;
-    using Wrapper;
 
     /// <summary>
     /// Cipher using Aes (128 bits)

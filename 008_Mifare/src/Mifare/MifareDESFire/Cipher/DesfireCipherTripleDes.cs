@@ -11,7 +11,6 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
     using Quarevia.SDK.CardReader.Commons.Utils;
     using Quarevia.SDK.CardReader.Contracts.Exceptions;
     using Quarevia.SDK.CardReader.Mifare.MifareDESFire.Factories;
-    using Quarevia.SDK.CardReader.Mifare.MifareDESFire.Wrapper;
 
     /// <summary>
     /// Cipher with 2K3DES (128 bits)

@@ -48,7 +48,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Nok,
+                    Status = MediaActionStatus.CommunicationError,
                     Value = new byte[0]
                 };
 
@@ -57,7 +57,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                 Action = mediaData.Action,
                 Name = mediaData.Name,
                 MediaTypeDatas = mediaData.MediaTypeDatas,
-                Status = MediaActionStatus.Ok,
+                Status = MediaActionStatus.NoError,
                 Value = dataRead
             };
         }
@@ -78,7 +78,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Nok,
+                    Status = MediaActionStatus.CommunicationError,
                     Value = data
                 };
 
@@ -87,7 +87,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                 Action = mediaData.Action,
                 Name = mediaData.Name,
                 MediaTypeDatas = mediaData.MediaTypeDatas,
-                Status = MediaActionStatus.Ok,
+                Status = MediaActionStatus.NoError,
                 Value = data
             };
         }
@@ -145,17 +145,17 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     break;
                 }
                 if (!find)
-                    return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.Disabled);
+                    return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.ConfigurationError);
             }
             catch (Exception)
             {
-                return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.Disabled);
+                return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.ConfigurationError);
             }
 
             string info = string.Empty;
             switch (mediaStructure.Action)
             {
-                case MediaStructureAction.Write:
+                case MediaStructureAction.Execute:
                     bool breakOnError = true;
                     for (int i = 0; i < commandLineList.Count; i++)
                     {
@@ -392,24 +392,24 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                         if (breakOnError && !curLineResult)
                         {
                             _loggingService.Error(info);
-                            return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.Error);
+                            return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.CommunicationError);
                         }
                     }
                     break;
                 default:
                     _loggingService.Error(StringUtility.Format("{0} is not a valid action for Mifare DESFire script", mediaStructure.Action));
-                    return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.Disabled);
+                    return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.ConfigurationError);
             }
             if (info != string.Empty)
                 _loggingService.Info(info);
-            return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.Ok);
+            return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.NoError);
         }
 
         public IParameterList GetMediaInformationExtended(IMediaInformationRequest request)
         {
             switch (request.Action)
             {
-                case MediaInformationAction.ApplicationList:
+                case MediaInformationAction.StructureList:
                     if (_commandSet.SelectApplication(0))
                     {
                         for (int i = 0; i < request.Parameters.Count; i++)
@@ -438,7 +438,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     }
                     return new ParameterList();
 
-                case MediaInformationAction.ApplicationDetails:
+                case MediaInformationAction.StructureSettings:
                     var appId = request.Parameters["ApplicationId"].ToInt32FromHex();
                     if (!_commandSet.SelectApplication(appId))
                         throw new Exception(StringUtility.Format("Not found application {0}", appId.IntToHex()));
@@ -480,7 +480,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     }
                     return new ParameterList();
 
-                case MediaInformationAction.FileDetails:
+                case MediaInformationAction.FileSettings:
                     appId = request.Parameters["ApplicationId"].ToInt32FromHex();
                     if (!_commandSet.SelectApplication(appId))
                         throw new Exception("Not found application" + appId.IntToHex());
@@ -641,7 +641,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Disabled,
+                    Status = MediaActionStatus.ConfigurationError,
                     Value = mediaData.Value
                 };
                 return false;
@@ -654,7 +654,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Disabled,
+                    Status = MediaActionStatus.ConfigurationError,
                     Value = mediaData.Value
                 };
                 return false;

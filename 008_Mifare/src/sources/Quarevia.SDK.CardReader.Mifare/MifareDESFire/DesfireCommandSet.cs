@@ -468,7 +468,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                                           Action = mediaData.Action,
                                           Name = mediaData.Name,
                                           MediaTypeDatas = mediaData.MediaTypeDatas,
-                                          Status = MediaActionStatus.FileNotFound,
+                                          Status = MediaActionStatus.MediaCardDataNotFound,
                                           Value = mediaData.Value
                                       };
                 commMode = DesfireCommMode.Plain;
@@ -490,7 +490,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                                           Action = mediaData.Action,
                                           Name = mediaData.Name,
                                           MediaTypeDatas = mediaData.MediaTypeDatas,
-                                          Status = MediaActionStatus.FileNotFound,
+                                          Status = MediaActionStatus.MediaCardDataNotFound,
                                           Value = mediaData.Value
                                       };
                 return false;
