@@ -10,7 +10,6 @@ using Quarevia.SDK.CardReader.Contracts.Exceptions;
 using Quarevia.SDK.CardReader.Contracts.MediaAuthentication;
 using Quarevia.SDK.CardReader.Contracts.MediaData;
 using Quarevia.SDK.CardReader.Contracts.Utils;
-using Quarevia.SDK.CardReader.Mifare.CommandSet20.FormatCommand;
 using Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes;
 using Quarevia.SDK.CardReader.Legic2000.CommandSet2000;
 using Quarevia.SDK.CardReader.Legic2000.CommandSet2000.Parameter;
@@ -37,7 +36,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 				return errormediaData;
 			}
 
-			byte mode = mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.TYPE_A ? (byte) 0x02 : (byte) 0x82;
+			byte mode = mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.A ? (byte) 0x02 : (byte) 0x82;
 			byte[] mifareData = new byte[16];
 
 			if (	CommunicateCommand.SetParameterUserKey(mode & 0x7F, false, TxpKeyType.MifareCrypto1, mediaConfig.Key)
@@ -52,7 +51,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 					Action = mediaData.Action,
 					Name = mediaData.Name,
 					MediaTypeDatas = mediaData.MediaTypeDatas,
-					Status = MediaActionStatus.MOS_Ok,
+					Status = MediaActionStatus.NoError,
 					Value = dataResult
 				};
 			}
@@ -61,7 +60,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 				Action = mediaData.Action,
 				Name = mediaData.Name,
 				MediaTypeDatas = mediaData.MediaTypeDatas,
-				Status = MediaActionStatus.MOS_Ko,
+				Status = MediaActionStatus.CommunicationError,
 				Value = new byte[0]
 			};
 		}
@@ -77,7 +76,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 				return errormediaData;
 			}
 
-			byte mode = mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.TYPE_A ? (byte) 0x03 : (byte) 0x83;
+			byte mode = mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.A ? (byte) 0x03 : (byte) 0x83;
 			byte[] mifareData = new byte[16];
 
 			if (	CommunicateCommand.SetParameterUserKey(mode & 0x7F, false, TxpKeyType.MifareCrypto1, mediaConfig.Key)
@@ -93,7 +92,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 						Action = mediaData.Action,
 						Name = mediaData.Name,
 						MediaTypeDatas = mediaData.MediaTypeDatas,
-						Status = MediaActionStatus.MOS_Ok,
+						Status = MediaActionStatus.NoError,
 						Value = mediaData.Value
 					};
 				}
@@ -103,7 +102,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 				Action = mediaData.Action,
 				Name = mediaData.Name,
 				MediaTypeDatas = mediaData.MediaTypeDatas,
-				Status = MediaActionStatus.MOS_Ko,
+				Status = MediaActionStatus.CommunicationError,
 				Value = new byte[0]
 			};
 
@@ -125,7 +124,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 				return true;
 			}
 
-			byte mode = authenticationConfig.KeyType == MediaAuthenticationMifareClassic.MifareKeyType.TYPE_A ? (byte)0x01 : (byte)0x81;
+			byte mode = authenticationConfig.KeyType == MediaAuthenticationMifareClassic.MifareKeyType.A ? (byte)0x01 : (byte)0x81;
 			var result = CommunicateCommand.SetParameterUserKey(mode & 0x7F, false, TxpKeyType.MifareCrypto1, authenticationConfig.Key)
 				&& CommunicateCommand.SelectTxp(txp, SelectTxpMode.MifareClassic, mode, (byte) authenticationConfig.BlockId);
 			if (result)
@@ -166,14 +165,14 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 				{
 					case "A":
 					case "a":
-						authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.TYPE_A;
+						authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.A;
 
 						Array.Copy(byteKey, 0, authenticationConfig.Key, 0, byteKey.Length);
 						break;
 
 					case "B":
 					case "b":
-						authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.TYPE_B;
+						authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.B;
 
 						Array.Copy(byteKey, 0, authenticationConfig.Key, 8, byteKey.Length);
 						break;
@@ -216,14 +215,14 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 							{
 								case "A":
 								case "a":
-									mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.TYPE_A;
+									mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.A;
 
 									Array.Copy(byteKey, 0, mediaConfig.Key, 0, byteKey.Length);
 									break;
 
 								case "B":
 								case "b":
-									mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.TYPE_B;
+									mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.B;
 
 									Array.Copy(byteKey, 0, mediaConfig.Key, 8, byteKey.Length);
 									break;
@@ -243,7 +242,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 					Action = mediaData.Action,
 					Name = mediaData.Name,
 					MediaTypeDatas = mediaData.MediaTypeDatas,
-					Status = MediaActionStatus.MOS_ConfigureError,
+					Status = MediaActionStatus.ConfigurationError,
 					Value = mediaData.Value
 				};
 				return false;
@@ -258,7 +257,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 					Action = mediaData.Action,
 					Name = mediaData.Name,
 					MediaTypeDatas = mediaData.MediaTypeDatas,
-					Status = MediaActionStatus.MOS_ConfigureError,
+					Status = MediaActionStatus.ConfigurationError,
 					Value = mediaData.Value
 				};
 				return false;

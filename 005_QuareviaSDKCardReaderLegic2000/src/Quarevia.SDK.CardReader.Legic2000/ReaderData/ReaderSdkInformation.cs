@@ -1,10 +1,7 @@
-using Quarevia.SDK.CardReader.Commons.MediaData.Factories;
-using Quarevia.SDK.CardReader.Commons.Parameter;
 using Quarevia.SDK.CardReader.Commons.ReaderData;
 using Quarevia.SDK.CardReader.Contracts.MediaData;
 using Quarevia.SDK.CardReader.Contracts.MediaInformation;
 using Quarevia.SDK.CardReader.Contracts.ReaderData;
-using Quarevia.SDK.CardReader.Contracts.Reader;
 using Quarevia.SDK.CardReader.Contracts.Utils;
 using Quarevia.SDK.CardReader.Commons.Utils;
 using Quarevia.SDK.Commons.Utils;

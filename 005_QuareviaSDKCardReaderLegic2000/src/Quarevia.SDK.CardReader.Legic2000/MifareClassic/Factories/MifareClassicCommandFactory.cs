@@ -1,4 +1,3 @@
-using Quarevia.SDK.CardReader.Mifare.CommandSet20.FormatCommand;
 
 namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic.Factories
 {

@@ -4,11 +4,9 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
     using System.Linq;
     using Quarevia.SDK.CardReader.Commons.DeviceManager;
     using Quarevia.SDK.CardReader.Commons.MediaData;
-    using Quarevia.SDK.CardReader.Commons.MediaInformation;
     using Quarevia.SDK.CardReader.Commons.ReaderData;
     using Quarevia.SDK.CardReader.Commons.Structure;
     using Quarevia.SDK.CardReader.Commons.Utils;
-    using Quarevia.SDK.CardReader.Contracts.ConfigurationData;
     using Quarevia.SDK.CardReader.Contracts.Exceptions;
     using Quarevia.SDK.CardReader.Contracts.MediaData;
     using Quarevia.SDK.CardReader.Contracts.MediaInformation;
@@ -632,7 +630,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                 return new MediaData
                 {
                     Action = MediaAction.Read,
-                    Status = MediaActionStatus.Failed
+                    Status = MediaActionStatus.ConfigurationError
                 };
             }
 
@@ -694,7 +692,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                         Action = mediaDataToRead.Action,
                                         Name = mediaDataToRead.Name,
                                         MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                                        Status = MediaActionStatus.Failed,
+                                        Status = MediaActionStatus.ConfigurationError,
                                         Value = new byte[0]
                                     };
                                 }
@@ -706,7 +704,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                     Action = mediaDataToRead.Action,
                                     Name = mediaDataToRead.Name,
                                     MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                                    Status = MediaActionStatus.Failed,
+                                    Status = MediaActionStatus.CommunicationError,
                                     Value = new byte[0]
                                 };
                             }
@@ -723,7 +721,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                                 Action = mediaDataToRead.Action,
                                                 Name = mediaDataToRead.Name,
                                                 MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                                                Status = MediaActionStatus.Success,
+                                                Status = MediaActionStatus.NoError,
                                                 Value = data
                                             };
                                         }
@@ -734,7 +732,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                                 Action = mediaDataToRead.Action,
                                                 Name = mediaDataToRead.Name,
                                                 MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                                                Status = MediaActionStatus.InstructionFailed,
+                                                Status = MediaActionStatus.CommunicationError,
                                                 Value = new byte[0]
                                             };
                                         }
@@ -765,7 +763,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                                 Action = mediaDataToRead.Action,
                                                 Name = mediaDataToRead.Name,
                                                 MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                                                Status = MediaActionStatus.Success,
+                                                Status = MediaActionStatus.NoError,
                                                 Value = uid
                                             };
                                         }
@@ -776,7 +774,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                                 Action = mediaDataToRead.Action,
                                                 Name = mediaDataToRead.Name,
                                                 MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                                                Status = MediaActionStatus.InstructionFailed,
+                                                Status = MediaActionStatus.CommunicationError,
                                                 Value = new byte[0]
                                             };
                                         }
@@ -788,7 +786,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                         Action = mediaDataToRead.Action,
                                         Name = mediaDataToRead.Name,
                                         MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                                        Status = MediaActionStatus.Failed,
+                                        Status = MediaActionStatus.CommunicationError,
                                         Value = new byte[0]
                                     };
                             }
@@ -806,7 +804,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                             Action = mediaDataToRead.Action,
                             Name = mediaDataToRead.Name,
                             MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                            Status = MediaActionStatus.Failed,
+                            Status = MediaActionStatus.CommunicationError,
                             Value = new byte[0]
                         };
                 }
@@ -818,7 +816,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                     Action = mediaDataToRead.Action,
                     Name = mediaDataToRead.Name,
                     MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                    Status = MediaActionStatus.SecurityFailed,
+                    Status = MediaActionStatus.SecurityError,
                     Value = new byte[0]
                 };
             }
@@ -842,7 +840,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                 return new MediaData
                 {
                     Action = MediaAction.Write,
-                    Status = MediaActionStatus.Failed
+                    Status = MediaActionStatus.ConfigurationError
                 };
             }
 
@@ -853,7 +851,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                     Action = mediaDataToWrite.Action,
                     Name = mediaDataToWrite.Name,
                     MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                    Status = MediaActionStatus.Empty,
+                    Status = MediaActionStatus.DataFormatInvalid,
                     Value = new byte[0]
                 };
             }
@@ -895,7 +893,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                             Action = mediaDataToWrite.Action,
                                             Name = mediaDataToWrite.Name,
                                             MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                                            Status = MediaActionStatus.MediaDataLengthError,
+                                            Status = MediaActionStatus.ExcessiveLength,
                                             Value = new byte[0]
                                         };
                                     }
@@ -911,7 +909,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                         Action = mediaDataToWrite.Action,
                                         Name = mediaDataToWrite.Name,
                                         MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                                        Status = MediaActionStatus.Failed,
+                                        Status = MediaActionStatus.ConfigurationError,
                                         Value = new byte[0]
                                     };
                                 }
@@ -923,7 +921,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                     Action = mediaDataToWrite.Action,
                                     Name = mediaDataToWrite.Name,
                                     MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                                    Status = MediaActionStatus.Failed,
+                                    Status = MediaActionStatus.CommunicationError,
                                     Value = new byte[0]
                                 };
                             }
@@ -942,7 +940,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                             Action = mediaDataToWrite.Action,
                             Name = mediaDataToWrite.Name,
                             MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                            Status = MediaActionStatus.Failed,
+                            Status = MediaActionStatus.CommunicationError,
                             Value = mediaDataToWrite.Value
                         };
                 }
@@ -958,7 +956,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                             Action = mediaDataToWrite.Action,
                             Name = mediaDataToWrite.Name,
                             MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                            Status = MediaActionStatus.InstructionFailed,
+                            Status = MediaActionStatus.CommunicationError,
                             Value = mediaDataToWrite.Value
                         };
                     }
@@ -968,7 +966,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                         Action = mediaDataToWrite.Action,
                         Name = mediaDataToWrite.Name,
                         MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                        Status = MediaActionStatus.Success,
+                        Status = MediaActionStatus.NoError,
                         Value = mediaDataToWrite.Value
                     };
                 }
@@ -978,7 +976,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                     Action = mediaDataToWrite.Action,
                     Name = mediaDataToWrite.Name,
                     MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                    Status = MediaActionStatus.InstructionFailed,
+                    Status = MediaActionStatus.CommunicationError,
                     Value = mediaDataToWrite.Value
                 };
             }
@@ -989,7 +987,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                     Action = mediaDataToWrite.Action,
                     Name = mediaDataToWrite.Name,
                     MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                    Status = MediaActionStatus.SecurityFailed,
+                    Status = MediaActionStatus.SecurityError,
                     Value = mediaDataToWrite.Value
                 };
             }
@@ -1093,9 +1091,9 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
             {
                 return new MediaStructure(
                     string.Empty,
-                    MediaStructureAction.Insert,
+                    MediaStructureAction.Add,
                     null,
-                    MediaActionStatus.Failed);
+                    MediaActionStatus.ConfigurationError);
             }
 
             var mediaTypeStructures = mediaStructure.MediaTypeStructures;
@@ -1135,7 +1133,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                         mediaStructure.Name,
                                         mediaStructure.Action,
                                         mediaStructure.MediaTypeStructures,
-                                        MediaActionStatus.Failed);
+                                        MediaActionStatus.ConfigurationError);
                                 }
                             }
                             catch (Exception)
@@ -1144,7 +1142,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                     mediaStructure.Name,
                                     mediaStructure.Action,
                                     mediaStructure.MediaTypeStructures,
-                                    MediaActionStatus.Failed);
+                                    MediaActionStatus.ConfigurationError);
                             }
                         }
 
@@ -1152,7 +1150,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                         {
                             switch (mediaStructure.Action)
                             {
-                                case MediaStructureAction.Insert:
+                                case MediaStructureAction.Add:
                                     {
                                         int pos;
                                         if (!this._commandReader.SearchSegment(txpDataSegmentList[i].Stamp) && !this._commandReader.AddSegment(txpDataSegmentList[i], out pos))
@@ -1161,7 +1159,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                                 mediaStructure.Name,
                                                 mediaStructure.Action,
                                                 mediaStructure.MediaTypeStructures,
-                                                MediaActionStatus.MemorySegmentFailed);
+                                                MediaActionStatus.MediaCardDataNotFound);
                                         }
                                     }
 
@@ -1176,14 +1174,14 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                         mediaStructure.Name,
                                         mediaStructure.Action,
                                         mediaStructure.MediaTypeStructures,
-                                        MediaActionStatus.Failed);
+                                        MediaActionStatus.CommunicationError);
                             }
                         }
                         return new MediaStructure(
                             mediaStructure.Name,
                             mediaStructure.Action,
                             mediaStructure.MediaTypeStructures,
-                            MediaActionStatus.Success);
+                            MediaActionStatus.NoError);
 
                     case "MifareDesfire":
                         return this._desfireCommand.UpdateStructure(mediaStructure);
@@ -1193,14 +1191,14 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                             mediaStructure.Name,
                             mediaStructure.Action,
                             mediaStructure.MediaTypeStructures,
-                            MediaActionStatus.Failed);
+                            MediaActionStatus.CommunicationError);
 
                     default:
                         return new MediaStructure(
                             mediaStructure.Name,
                             mediaStructure.Action,
                             mediaStructure.MediaTypeStructures,
-                            MediaActionStatus.Failed);
+                            MediaActionStatus.CommunicationError);
                 }
             }
             catch (SecurityReaderException)
@@ -1209,7 +1207,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                     mediaStructure.Name,
                     mediaStructure.Action,
                     mediaStructure.MediaTypeStructures,
-                    MediaActionStatus.SecurityFailed);
+                    MediaActionStatus.SecurityError);
             }
         }
 
@@ -1250,7 +1248,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                 case "LegicPrime":
                     switch (request.Action)
                     {
-                        case MediaInformationAction.GetSegmentList:
+                        case MediaInformationAction.StructureList:
                             {
                                 var list = new ParameterList();
                                 byte count;
@@ -1263,7 +1261,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                 return list;
                             }
 
-                        case MediaInformationAction.GetSegment:
+                        case MediaInformationAction.StructureSettings:
                             {
                                 var segment = (byte)ConvertString.ToInt32(request.Parameters["Segment"]);
                                 var list = new ParameterList();
