@@ -7,7 +7,6 @@ using Quarevia.SDK.CardReader.Commons.MediaAuthentication;
 using Quarevia.SDK.CardReader.Commons.MediaData;
 using Quarevia.SDK.CardReader.Commons.Utils;
 using Quarevia.SDK.CardReader.Contracts.Exceptions;
-using Quarevia.SDK.CardReader.Contracts.MediaAuthentication;
 using Quarevia.SDK.CardReader.Contracts.MediaData;
 using Quarevia.SDK.CardReader.Contracts.Utils;
 using Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes;
