@@ -528,8 +528,8 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
             {
                 return new MediaData
                 {
-                    Action = MediaAction.ReadData,
-                    Status = MediaActionStatus.WrongParameter
+                    Action = MediaAction.Read,
+                    Status = MediaActionStatus.ConfigurationError
                 };
             }
 
@@ -593,7 +593,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                                     Action = mediaDataToRead.Action, 
                                                     Name = mediaDataToRead.Name, 
                                                     MediaTypeDatas = mediaDataToRead.MediaTypeDatas, 
-                                                    Status = MediaActionStatus.WrongParameter, 
+                                                    Status = MediaActionStatus.ConfigurationError, 
                                                     Value = new byte[] { }
                                                 };
                                 }
@@ -605,7 +605,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                                 Action = mediaDataToRead.Action, 
                                                 Name = mediaDataToRead.Name, 
                                                 MediaTypeDatas = mediaDataToRead.MediaTypeDatas, 
-                                                Status = MediaActionStatus.WrongParameter, 
+                                                Status = MediaActionStatus.ConfigurationError, 
                                                 Value = new byte[] { }
                                             };
                             }
@@ -613,7 +613,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                             IMediaData result;
                             switch (mediaDataLegic.DataKind)
                             {
-                                case MediaDataKind.Data:
+                                case MediaDataKind.SegmentData:
                                     {
                                         byte[] datas;
                                         int address = mediaDataLegic.Address;
@@ -630,7 +630,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                                 Action = mediaDataToRead.Action,
                                                 Name = mediaDataToRead.Name,
                                                 MediaTypeDatas = mediaDataToRead.MediaTypeDatas,
-                                                Status = MediaActionStatus.Ok,
+                                                Status = MediaActionStatus.NoError,
                                                 Value = datas
                                             };
                                         }
@@ -641,7 +641,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                                             Action = mediaDataToRead.Action, 
                                                             Name = mediaDataToRead.Name, 
                                                             MediaTypeDatas = mediaDataToRead.MediaTypeDatas, 
-                                                            Status = MediaActionStatus.NotSupported, 
+                                                            Status = MediaActionStatus.MediaCardDataNotFound, 
                                                             Value = new byte[] { }
                                                         };
                                         }
@@ -671,7 +671,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                                     Action = mediaDataToRead.Action, 
                                                     Name = mediaDataToRead.Name, 
                                                     MediaTypeDatas = mediaDataToRead.MediaTypeDatas, 
-                                                    Status = MediaActionStatus.Ok, 
+                                                    Status = MediaActionStatus.NoError, 
                                                     Value = uidData
                                                 };
                                     break;
@@ -682,7 +682,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                                     Action = mediaDataToRead.Action, 
                                                     Name = mediaDataToRead.Name, 
                                                     MediaTypeDatas = mediaDataToRead.MediaTypeDatas, 
-                                                    Status = MediaActionStatus.WrongParameter, 
+                                                    Status = MediaActionStatus.ConfigurationError, 
                                                     Value = new byte[] { }
                                                 };
 
@@ -704,7 +704,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                     Action = mediaDataToRead.Action, 
                                     Name = mediaDataToRead.Name, 
                                     MediaTypeDatas = mediaDataToRead.MediaTypeDatas, 
-                                    Status = MediaActionStatus.WrongParameter, 
+                                    Status = MediaActionStatus.ConfigurationError, 
                                     Value = new byte[] { }
                                 };
                 }
@@ -742,8 +742,8 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
             {
                 return new MediaData
                 {
-                    Action = MediaAction.WriteData,
-                    Status = MediaActionStatus.WrongParameter
+                    Action = MediaAction.Write,
+                    Status = MediaActionStatus.ConfigurationError
                 };
             }
 
@@ -754,20 +754,20 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                 Action = mediaDataToWrite.Action, 
                                 Name = mediaDataToWrite.Name, 
                                 MediaTypeDatas = mediaDataToWrite.MediaTypeDatas, 
-                                Status = MediaActionStatus.NotWritten, 
+                                Status = MediaActionStatus.DataFormatInvalid, 
                                 Value = new byte[] { }
                             };
             }
 
             IMediaTypeDataList mediaTypeDataList = mediaDataToWrite.MediaTypeDatas;
 
+            var mediaDataLegic = new MediaDataLegic();
             try
             {
                 switch (this._sessionMediaType)
                 {
                     case "LegicAdvant":
                     case "LegicPrime":
-                        var mediaDataLegic = new MediaDataLegic();
                         try
                         {
                             bool found = false;
@@ -790,7 +790,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                                     Action = mediaDataToWrite.Action, 
                                                     Name = mediaDataToWrite.Name, 
                                                     MediaTypeDatas = mediaDataToWrite.MediaTypeDatas, 
-                                                    Status = MediaActionStatus.WrongValueLength, 
+                                                    Status = MediaActionStatus.ExcessiveLength, 
                                                     Value = new byte[] { }
                                                 };
                                 }
@@ -805,7 +805,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                                 Action = mediaDataToWrite.Action, 
                                                 Name = mediaDataToWrite.Name, 
                                                 MediaTypeDatas = mediaDataToWrite.MediaTypeDatas, 
-                                                Status = MediaActionStatus.WrongParameter, 
+                                                Status = MediaActionStatus.ConfigurationError, 
                                                 Value = new byte[] { }
                                             };
                             }
@@ -819,7 +819,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                             Action = mediaDataToWrite.Action, 
                                             Name = mediaDataToWrite.Name, 
                                             MediaTypeDatas = mediaDataToWrite.MediaTypeDatas, 
-                                            Status = MediaActionStatus.WrongParameter, 
+                                            Status = MediaActionStatus.ConfigurationError, 
                                             Value = new byte[] { }
                                         };
                         }
@@ -838,7 +838,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                         Action = mediaDataToWrite.Action, 
                                         Name = mediaDataToWrite.Name, 
                                         MediaTypeDatas = mediaDataToWrite.MediaTypeDatas, 
-                                        Status = MediaActionStatus.WrongParameter, 
+                                        Status = MediaActionStatus.ConfigurationError, 
                                         Value = mediaDataToWrite.Value
                                     };
                 }
@@ -860,7 +860,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                     Action = mediaDataToWrite.Action,
                                     Name = mediaDataToWrite.Name,
                                     MediaTypeDatas = mediaDataToWrite.MediaTypeDatas,
-                                    Status = MediaActionStatus.Ok,
+                                    Status = MediaActionStatus.NoError,
                                     Value = mediaDataToWrite.Value
                                 };
                     }
@@ -870,7 +870,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                     Action = mediaDataToWrite.Action, 
                                     Name = mediaDataToWrite.Name, 
                                     MediaTypeDatas = mediaDataToWrite.MediaTypeDatas, 
-                                    Status = MediaActionStatus.NotSupported, 
+                                    Status = MediaActionStatus.CommunicationError, 
                                     Value = mediaDataToWrite.Value
                                 };
                 }
@@ -880,7 +880,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                 Action = mediaDataToWrite.Action, 
                                 Name = mediaDataToWrite.Name, 
                                 MediaTypeDatas = mediaDataToWrite.MediaTypeDatas, 
-                                Status = MediaActionStatus.NotSupported, 
+                                Status = MediaActionStatus.MediaCardDataNotFound, 
                                 Value = mediaDataToWrite.Value
                             };
 
@@ -996,9 +996,9 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
             {
                 return new MediaStructure(
                     string.Empty,
-                    MediaStructureAction.AddOrUpdate,
+                    MediaStructureAction.Add,
                     null,
-                    MediaActionStatus.WrongParameter);
+                    MediaActionStatus.ConfigurationError);
             }
 
             IMediaTypeStructureList mediaTypeStructureList = mediaStructure.MediaTypeStructures;
@@ -1009,7 +1009,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                 {
                     case "LegicAdvant":
                     case "LegicPrime":
-                        if (this._readerType == ReaderType.Legic4200)
+                        if (this._readerType == ReaderType.Sm4200)
                         {
                             throw new FirmwareObsoleteException("Legic 4200 cannot not update structure");
                         }
@@ -1024,14 +1024,14 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                             mediaStructure.Name,
                             mediaStructure.Action,
                             mediaStructure.MediaTypeStructures,
-                            MediaActionStatus.WrongParameter);
+                            MediaActionStatus.ConfigurationError);
 
                     default:
                         return new MediaStructure(
                             mediaStructure.Name,
                             mediaStructure.Action,
                             mediaStructure.MediaTypeStructures,
-                            MediaActionStatus.WrongParameter);
+                            MediaActionStatus.ConfigurationError);
                 }
 
                 TxpDataSegmentList dataSegmentList = null;
@@ -1054,7 +1054,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                             mediaStructure.Name,
                             mediaStructure.Action,
                             mediaStructure.MediaTypeStructures,
-                            MediaActionStatus.WrongParameter);
+                            MediaActionStatus.ConfigurationError);
                     }
                 }
                 catch (Exception)
@@ -1063,14 +1063,14 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                         mediaStructure.Name,
                         mediaStructure.Action,
                         mediaStructure.MediaTypeStructures,
-                        MediaActionStatus.WrongParameter);
+                        MediaActionStatus.ConfigurationError);
                 }
                 
                 for (int i = 0; i < dataSegmentList.Count; i++)
                 {
                     switch (mediaStructure.Action)
                     {
-                        case MediaStructureAction.AddOrUpdate:
+                        case MediaStructureAction.Add:
                             {
                                 int address;
                                 if (!this._commandSetLegic4000.SearchSegment(dataSegmentList[i].Stamp) &&
@@ -1078,21 +1078,21 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                         dataSegmentList[i],
                                         this._sessionMediaTxp.RfStd == RfStd.LegicRfStandard, out address))
                                 {
-                                    return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.WrongValueLength);
+                                    return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.ExcessiveLength);
                                 }
                             }
                             break;
 
-                        case MediaStructureAction.Remove:
+                        case MediaStructureAction.Delete:
                             this._commandSetLegic4000.RemoveSegment(dataSegmentList[i].Stamp);
                             break;
 
                         default:
-                            return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.WrongParameter);
+                            return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.ConfigurationError);
                     }
                 }
 
-                return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.Ok);
+                return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.NoError);
             }
             catch (SecurityReaderException)
             {
@@ -1106,7 +1106,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
 
         private static void SetSegmentDataParameter(MediaDataLegic mediaDataLegic, IParameterList parameters)
         {
-            mediaDataLegic.DataKind = MediaDataKind.Data;
+            mediaDataLegic.DataKind = MediaDataKind.SegmentData;
 
             // get segment data
             mediaDataLegic.Stamp = ConvertString.HexToByteArray(parameters["Stamp"]);
@@ -1123,7 +1123,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                 case "LegicPrime":
                     switch (request.Action)
                     {
-                        case MediaInformationAction.Overview:
+                        case MediaInformationAction.StructureList:
                             {
                                 var parameterList = new ParameterList();
                                 InfoTag info;
@@ -1133,7 +1133,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                                 return parameterList;
                             }
 
-                        case MediaInformationAction.ItemDetail:
+                        case MediaInformationAction.StructureSettings:
                             {
                                 var address = (byte)ConvertString.ToInt32(request.Parameters["Segment"]);
 

@@ -6,6 +6,7 @@ using Quarevia.SDK.CardReader.Contracts.MediaData;
 using Quarevia.SDK.CardReader.Commons.MediaAuthentication;
 using Quarevia.SDK.CardReader.Commons.MediaData;
 using Quarevia.SDK.CardReader.Contracts.Utils;
+using Quarevia.SDK.CardReader.Commons.Utils;
 using Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes;
 using Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes.Factories;
 using Quarevia.SDK.CardReader.Commons.Cryptography.Sha1;
@@ -52,7 +53,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Success,
+                    Status = MediaActionStatus.NoError,
                     Value = newDataByte
                 };
             }
@@ -61,7 +62,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                 Action = mediaData.Action,
                 Name = mediaData.Name,
                 MediaTypeDatas = mediaData.MediaTypeDatas,
-                Status = MediaActionStatus.Fail,
+                Status = MediaActionStatus.SecurityError,
                 Value = new Byte[0]
             };
         }
@@ -99,7 +100,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                             Action = mediaData.Action,
                             Name = mediaData.Name,
                             MediaTypeDatas = mediaData.MediaTypeDatas,
-                            Status = MediaActionStatus.Success,
+                            Status = MediaActionStatus.NoError,
                             Value = mediaData.Value
                         };
                     }
@@ -110,7 +111,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                 Action = mediaData.Action,
                 Name = mediaData.Name,
                 MediaTypeDatas = mediaData.MediaTypeDatas,
-                Status = MediaActionStatus.Fail,
+                Status = MediaActionStatus.SecurityError,
                 Value = new Byte[0]
             };
         }
@@ -241,7 +242,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Error,
+                    Status = MediaActionStatus.ConfigurationError,
                     Value = mediaData.Value
                 };
                 return false;
@@ -254,7 +255,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Error,
+                    Status = MediaActionStatus.ConfigurationError,
                     Value = mediaData.Value
                 };
                 return false;

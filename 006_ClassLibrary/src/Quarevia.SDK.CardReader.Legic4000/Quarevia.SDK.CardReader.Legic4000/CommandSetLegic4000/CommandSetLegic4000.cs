@@ -950,7 +950,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                             info2.ReadDisable = temp[11 + temp[4]] != 0;
                             info2.DataLength = (ushort) ((temp[12 + temp[4]] << 8) + temp[13 + temp[4]]);
                             info2.SegmentLength = (ushort) ((temp[14 + temp[4]] << 8) + temp[15 + temp[4]]);
-                            if (_rfStdSelected == RfStd.Als)
+                            if (_rfStdSelected == RfStd.LegicRfStandard)
                             {
                                 info2.OrganizationLevel = (byte) (info2.WriteReadProtection < temp[4] ? info2.WriteReadProtection : temp[4]);
                                 info2.Stamp = new byte[info2.OrganizationLevel];
