@@ -38,7 +38,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
             }
             //Retrive Type of MifareKey
             MifareClassicKeyType typeMifareKey = MifareClassicKeyType.KeyA;
-            if (mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.KeyB)
+            if (mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.B)
             {
                 typeMifareKey = MifareClassicKeyType.KeyB;
             }
@@ -82,7 +82,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
             }
             //Retrive Type of MifareKey
             MifareClassicKeyType typeMifareKey = MifareClassicKeyType.KeyA;
-            if (mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.KeyB)
+            if (mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.B)
             {
                 typeMifareKey = MifareClassicKeyType.KeyB;
             }
@@ -134,7 +134,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
             }
             //Retrive Type of MifareKey
             MifareClassicKeyType typeMifareKey = MifareClassicKeyType.KeyA;
-            if (authenticationConfig.KeyType == MediaAuthenticationMifareClassic.MifareKeyType.KeyB)
+            if (authenticationConfig.KeyType == MediaAuthenticationMifareClassic.MifareKeyType.B)
             {
                 typeMifareKey = MifareClassicKeyType.KeyB;
             }
@@ -174,12 +174,12 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                 {
                     case "A":
                     case "a":
-                        authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.KeyA;
+                        authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.A;
                         Array.Copy(key, 0, authenticationConfig.Key, 0, key.Length);
                         break;
                     case "B":
                     case "b":
-                        authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.KeyB;
+                        authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.B;
                         Array.Copy(key, 0, authenticationConfig.Key, 0, key.Length);
                         break;
                     default:
@@ -221,12 +221,12 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                         {
                             case "A":
                             case "a":
-                                mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.KeyA;
+                                mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.A;
                                 Array.Copy(key, 0, mediaConfig.Key, 0, key.Length);
                                 break;
                             case "B":
                             case "b":
-                                mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.KeyB;
+                                mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.B;
                                 Array.Copy(key, 0, mediaConfig.Key, 0, key.Length);
                                 break;
                             default:

@@ -1,4 +1,3 @@
-using Quarevia.SDK.CardReader.Contracts.Factories;
 
 namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic.Factories
 {
