@@ -84,7 +84,7 @@ namespace Quarevia.Stubs.Devices.Legic4000
         }
 
         /// <summary>CRC-16 (preset FFFF, reflected polynomial 8408, no final XOR) over the first bytes.</summary>
-        public static ushort Crc(byte[] data, int length)
+        private static ushort Crc(byte[] data, int length)
         {
             int crc = 0xFFFF;
             for (int i = 0; i < length; i++)
