@@ -6,6 +6,7 @@ using Quarevia.SDK.CardReader.Contracts.MediaData;
 using Quarevia.SDK.CardReader.Commons.MediaAuthentication;
 using Quarevia.SDK.CardReader.Commons.MediaData;
 using Quarevia.SDK.CardReader.Contracts.Utils;
+using Quarevia.SDK.CardReader.Commons.Utils;
 using Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes;
 using Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes.Factories;
 using Quarevia.SDK.CardReader.Commons.Cryptography.Sha1;
@@ -37,7 +38,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
             }
             //Retrive Type of MifareKey
             MifareClassicKeyType typeMifareKey = MifareClassicKeyType.KeyA;
-            if (mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.KeyB)
+            if (mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.B)
             {
                 typeMifareKey = MifareClassicKeyType.KeyB;
             }
@@ -52,7 +53,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Success,
+                    Status = MediaActionStatus.NoError,
                     Value = newDataByte
                 };
             }
@@ -61,7 +62,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                 Action = mediaData.Action,
                 Name = mediaData.Name,
                 MediaTypeDatas = mediaData.MediaTypeDatas,
-                Status = MediaActionStatus.Fail,
+                Status = MediaActionStatus.SecurityError,
                 Value = new Byte[0]
             };
         }
@@ -81,7 +82,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
             }
             //Retrive Type of MifareKey
             MifareClassicKeyType typeMifareKey = MifareClassicKeyType.KeyA;
-            if (mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.KeyB)
+            if (mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.B)
             {
                 typeMifareKey = MifareClassicKeyType.KeyB;
             }
@@ -99,7 +100,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                             Action = mediaData.Action,
                             Name = mediaData.Name,
                             MediaTypeDatas = mediaData.MediaTypeDatas,
-                            Status = MediaActionStatus.Success,
+                            Status = MediaActionStatus.NoError,
                             Value = mediaData.Value
                         };
                     }
@@ -110,7 +111,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                 Action = mediaData.Action,
                 Name = mediaData.Name,
                 MediaTypeDatas = mediaData.MediaTypeDatas,
-                Status = MediaActionStatus.Fail,
+                Status = MediaActionStatus.SecurityError,
                 Value = new Byte[0]
             };
         }
@@ -133,7 +134,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
             }
             //Retrive Type of MifareKey
             MifareClassicKeyType typeMifareKey = MifareClassicKeyType.KeyA;
-            if (authenticationConfig.KeyType == MediaAuthenticationMifareClassic.MifareKeyType.KeyB)
+            if (authenticationConfig.KeyType == MediaAuthenticationMifareClassic.MifareKeyType.B)
             {
                 typeMifareKey = MifareClassicKeyType.KeyB;
             }
@@ -173,12 +174,12 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                 {
                     case "A":
                     case "a":
-                        authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.KeyA;
+                        authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.A;
                         Array.Copy(key, 0, authenticationConfig.Key, 0, key.Length);
                         break;
                     case "B":
                     case "b":
-                        authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.KeyB;
+                        authenticationConfig.KeyType = MediaAuthenticationMifareClassic.MifareKeyType.B;
                         Array.Copy(key, 0, authenticationConfig.Key, 0, key.Length);
                         break;
                     default:
@@ -220,12 +221,12 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                         {
                             case "A":
                             case "a":
-                                mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.KeyA;
+                                mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.A;
                                 Array.Copy(key, 0, mediaConfig.Key, 0, key.Length);
                                 break;
                             case "B":
                             case "b":
-                                mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.KeyB;
+                                mediaConfig.KeyType = MediaDataMifareClassic.MifareKeyType.B;
                                 Array.Copy(key, 0, mediaConfig.Key, 0, key.Length);
                                 break;
                             default:
@@ -241,7 +242,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Error,
+                    Status = MediaActionStatus.ConfigurationError,
                     Value = mediaData.Value
                 };
                 return false;
@@ -254,7 +255,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                     Action = mediaData.Action,
                     Name = mediaData.Name,
                     MediaTypeDatas = mediaData.MediaTypeDatas,
-                    Status = MediaActionStatus.Error,
+                    Status = MediaActionStatus.ConfigurationError,
                     Value = mediaData.Value
                 };
                 return false;
