@@ -32,7 +32,7 @@ namespace Quarevia.Tests.Twint
             var statuses = new ConcurrentQueue<BeaconStatus>();
             var anyActiveChanges = 0;
             beacons.StatusChanged += (s, e) => { statuses.Enqueue(e.Status); };
-            beacons.AnyActiveChanged += (s, e) => anyActiveChanges++;
+            beacons.AnyActiveChanged += (s, e) => Interlocked.Increment(ref anyActiveChanges);
             Assert.Equal(2, beacons.Count);
             Assert.All(beacons, b => Assert.Equal(BeaconStatus.Close, b.Status));
 

@@ -131,8 +131,7 @@ namespace Quarevia.Stubs.Devices.Twint
                     break;
                 case 0x03: // enable: boot the image when it carries its version
                     var image = Encoding.ASCII.GetString(_flash.TakeWhile(b => b != 0xFF).ToArray());
-                    Version version;
-                    var valid = System.Version.TryParse(image, out version);
+                    var valid = System.Version.TryParse(image, out _);
                     Reply(0x83, valid ? 0 : 1);
                     if (valid)
                     {
