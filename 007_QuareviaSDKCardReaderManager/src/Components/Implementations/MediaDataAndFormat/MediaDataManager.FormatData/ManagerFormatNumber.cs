@@ -2,6 +2,7 @@ using System;
 using Quarevia.SDK.CardReader.Manager.FormatData;
 using CoreConvert = System.Convert;
 using Quarevia.SDK.CardReader.Manager.Utils;
+using Quarevia.SDK.CardReader.Commons.Utils;
 
 namespace Quarevia.SDK.CardReader.Manager.FormatData
 {
