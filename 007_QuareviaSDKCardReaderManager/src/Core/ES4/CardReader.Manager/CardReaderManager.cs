@@ -326,7 +326,6 @@ namespace Quarevia.SDK.CardReader.Manager
 						CardReaderDevice = factory.Create(readerConfigurations[i].ModelType),
 						Configuration = readerConfigurations[i]
 					};
-					_cardReaderValues.Add(cardReader);
 
 					if (cardReader.CardReaderDevice == null)
 					{
@@ -339,6 +338,7 @@ namespace Quarevia.SDK.CardReader.Manager
 						}
 						return;
 					}
+					_cardReaderValues.Add(cardReader);
 
 					cardReader.CardReaderDevice.ReaderStateChanged += OnReaderStateChanged;
 					cardReader.CardReaderDevice.MediaStateChanged += OnMediaStateChanged;
