@@ -108,14 +108,8 @@ namespace Quarevia.Tests.CardReader
         /// <summary>Closes the readers so that they stop polling their devices.</summary>
         public void Dispose()
         {
-            try
-            {
-                Readers.CloseAsync(CancellationToken.None).Wait(TimeSpan.FromSeconds(5));
-            }
-            catch (AggregateException)
-            {
-                // a reader that was refused at init has nothing to close
-            }
+            var open = Readers.Where(r => r.ReaderState.State != StateOfCardReader.Close && r.ReaderState.State != StateOfCardReader.NotInit);
+            Task.WhenAll(open.Select(r => r.CloseAsync(CancellationToken.None))).Wait(TimeSpan.FromSeconds(5));
         }
 
         public async Task Until(Func<bool> condition)
