@@ -31,7 +31,7 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "Nfc")]
         public async Task C1_InitFromMediaTypesAndFromConfigurations(string model, string portType)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
 
             await rig.Readers.InitAsync(Rig.MediaTypes, rig.Token);
             Assert.Equal(new[] { "Serial", "Nfc" }, rig.Readers.Select(r => r.ReaderConfiguration.PortType));
@@ -47,7 +47,7 @@ namespace Quarevia.Tests.CardReader
         [InlineData(null, null, typeof(ArgumentNullException))]
         public async Task C1_InitRefusesUnknownPortTypeUnknownModelAndEmptyList(string model, string portType, Type expected)
         {
-            using var rig = new Rig("Legic2000");
+            await using var rig = new Rig("Legic2000");
             var configurations = model == null ? new ICardReaderConfiguration[0] : new[] { Configuration(model, portType) };
 
             await Assert.ThrowsAsync(expected, () => rig.Readers.InitAsync(configurations, rig.Token));
@@ -59,7 +59,7 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare")]
         public async Task C2_OpenDetectsTheModelThatAnswersAndClose(string model)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             var states = new List<StateOfCardReader>();
             var types = new List<StateOfCardReaderType>();
             var anyActiveChanges = 0;
@@ -95,15 +95,14 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "MifareDesfire")]
         public async Task C3_WaitCardGetMediaInformationAndWaitCardRemoved(string model, string type)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             var reader = await rig.OpenAsync();
             var mediaStates = new List<MediaState>();
             rig.Readers.MediaStateChanged += (s, e) => { lock (mediaStates) mediaStates.Add(e.MediaState); };
             var card = Rig.Card(type);
 
-            var waiting = rig.Readers.WaitCardAsync(true, rig.Token);
-            rig.Place(card);
-            var media = await waiting;
+            await rig.PlaceAsync(card);
+            var media = await rig.Readers.WaitCardAsync(true, rig.Token);
 
             Assert.Equal(type, media.MediaTechnology);
             Assert.True(media.Authenticate);
@@ -121,9 +120,9 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare")]
         public async Task C3_OnlyAuthenticatedWaitsPastACardWithAnotherKey(string model)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             await rig.OpenAsync();
-            rig.Place(Rig.Card("MifareDesfire", "FFEEDDCCBBAA99887766554433221100"));
+            await rig.PlaceAsync(Rig.Card("MifareDesfire", "FFEEDDCCBBAA99887766554433221100"));
 
             var media = await rig.Readers.WaitCardAsync(false, rig.Token);
             Assert.False(media.Authenticate);
@@ -143,9 +142,9 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "MifareDesfire", "FileSettings", "FileSize", "ApplicationId", "010203")]
         public async Task C4_MediaInformationExtended(string model, string type, string action, string key, string parameter, string value)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             var reader = await rig.OpenAsync();
-            rig.Place(Rig.Card(type));
+            await rig.PlaceAsync(Rig.Card(type));
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
             var parameters = new ParameterList(new Parameter("Key", Rig.DesKey), new Parameter("FileId", "01"));
             if (parameter != "") parameters.Add(parameter, value);
@@ -183,9 +182,9 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "MifareDesfire")]
         public async Task C5_ReadWriteMediaDataWithFormats(string model, string type)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             var reader = await rig.OpenAsync();
-            rig.Place(Rig.Card(type));
+            await rig.PlaceAsync(Rig.Card(type));
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
 
             var written = (await ReadWrite(reader, media, Items(type, MediaAction.Write, true), rig.Token)).MediaDatas.ToList();
@@ -208,15 +207,15 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Legic4000")]
         public async Task C6_UpdateMediaAddsAndDeletesALegicSegment(string model)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             var reader = await rig.OpenAsync();
             var master = Rig.MasterToken();
-            rig.Place(master);
+            await rig.PlaceAsync(master);
             await reader.AddSecurityMediaAsync(await rig.Readers.WaitCardAsync(true, rig.Token), rig.Token);
             rig.Remove(master);
             await rig.Readers.WaitCardRemovedAsync(rig.Token);
             var card = (LegicCard)Rig.Card("LegicPrime");
-            rig.Place(card);
+            await rig.PlaceAsync(card);
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
             var segment = string.Join("\r\n", "[S_INFO1]", "S_TYPE=DATA", "S_DATA_LEN=4", "S_NUM=2", "S_OL=2", "S_CRYPT=0", "S_WRC=0", "S_RD=0", "S_DATA_WRP=0",
                 "S0000=0|0|0|0|0|0|0|0|0x12|0", "S0001=0|0|0|0|0|0|0|0|0x34|0", "[S_DATA1]", "A0000=0|0|0|0|0|0|0|0|0xCA");
@@ -233,10 +232,10 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare")]
         public async Task C6_UpdateMediaRunsADesfireChipManScript(string model)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             var reader = await rig.OpenAsync();
             var card = (DesfireCard)Rig.Card("MifareDesfire");
-            rig.Place(card);
+            await rig.PlaceAsync(card);
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
             var script = "DesfireAuth,000000,$PICC,00\r\nDesfireCreateApp,$APP,0B,81\r\nDesfireSelectApp,$APP\r\n" +
                          "DesfireAuth,$APP,00000000000000000000000000000000,00\r\nDesfireCreateStdDataFile,01,00,EEEE,040000\r\nDesfireWriteData,01,000000,040000,CAFEBABE\r\n";
@@ -257,9 +256,9 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", typeof(NotSupportedException))]
         public async Task C7_AddSecurityMedia(string model, Type refused)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             var reader = await rig.OpenAsync();
-            rig.Place(model == "Mifare" ? Rig.Card("MifareDesfire") : Rig.MasterToken());
+            await rig.PlaceAsync(model == "Mifare" ? Rig.Card("MifareDesfire") : Rig.MasterToken());
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
 
             var adding = reader.AddSecurityMediaAsync(media, rig.Token);
@@ -274,7 +273,7 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "", "Mifare")]
         public async Task C8_ReaderInformationSdkInformationAndConfiguration(string model, string firmware, string sdkModel)
         {
-            using var rig = new Rig(model);
+            await using var rig = new Rig(model);
             var reader = await rig.OpenAsync();
 
             var information = await reader.GetReaderInformationAsync(null, rig.Token);

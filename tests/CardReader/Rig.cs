@@ -16,7 +16,7 @@ using Quarevia.Stubs.Devices.Nfc;
 namespace Quarevia.Tests.CardReader
 {
     /// <summary>A terminal with a serial reader of the model (a Legic 2000 one for "Mifare") and the NFC reader, and the cards of the tests.</summary>
-    internal class Rig : IDisposable
+    internal class Rig : IAsyncDisposable
     {
         public const string DesKey = "00112233445566778899AABBCCDDEEFF";
         public const string ClassicKey = "A0A1A2A3A4A5";
@@ -98,6 +98,13 @@ namespace Quarevia.Tests.CardReader
             else ((SimulatedLegic2000Reader)Serial).Place((DesfireCard)card);
         }
 
+        /// <summary>Places the card and waits until the reader has seen it (WaitCardAsync then finds it at once).</summary>
+        public Task PlaceAsync(object card)
+        {
+            Place(card);
+            return Until(() => Reader.ReaderState.State == StateOfCardReader.CardPresent || Reader.ReaderState.State == StateOfCardReader.CardNotAuthenticate);
+        }
+
         public void Remove(object card)
         {
             if (Model == "Mifare") Nfc.Remove();
@@ -106,10 +113,10 @@ namespace Quarevia.Tests.CardReader
         }
 
         /// <summary>Closes the readers so that they stop polling their devices.</summary>
-        public void Dispose()
+        public async ValueTask DisposeAsync()
         {
-            var open = Readers.Where(r => r.ReaderState.State != StateOfCardReader.Close && r.ReaderState.State != StateOfCardReader.NotInit);
-            Task.WhenAll(open.Select(r => r.CloseAsync(CancellationToken.None))).Wait(TimeSpan.FromSeconds(5));
+            var open = Readers.Where(r => r.ReaderState.State != StateOfCardReader.Close && r.ReaderState.State != StateOfCardReader.NotInit).ToList();
+            await Task.WhenAny(Task.WhenAll(open.Select(r => r.CloseAsync(CancellationToken.None))), Task.Delay(TimeSpan.FromSeconds(5)));
         }
 
         public async Task Until(Func<bool> condition)
