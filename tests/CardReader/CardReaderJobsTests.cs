@@ -95,8 +95,8 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "MifareDesfire")]
         public async Task C3_WaitCardGetMediaInformationAndWaitCardRemoved(string model, string type)
         {
-            await using var rig = new Rig(model);
-            var reader = await rig.OpenAsync();
+            var rig = await Rig.OpenedAsync(model);
+            var reader = rig.Reader;
             var mediaStates = new List<MediaState>();
             rig.Readers.MediaStateChanged += (s, e) => { lock (mediaStates) mediaStates.Add(e.MediaState); };
             var card = Rig.Card(type);
@@ -110,8 +110,8 @@ namespace Quarevia.Tests.CardReader
             var removed = rig.Readers.WaitCardRemovedAsync(rig.Token);
             rig.Remove(card);
             await removed;
-            await rig.Until(() => mediaStates.Count >= 2);
-            Assert.Equal(new[] { MediaState.MediaPresent, MediaState.NoMedia }, mediaStates.Take(2));
+            await rig.Until(() => mediaStates.SkipWhile(m => m == MediaState.NoMedia).Count() >= 2);
+            Assert.Equal(new[] { MediaState.MediaPresent, MediaState.NoMedia }, mediaStates.SkipWhile(m => m == MediaState.NoMedia).Take(2));
         }
 
         [Theory]
@@ -120,8 +120,7 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare")]
         public async Task C3_OnlyAuthenticatedWaitsPastACardWithAnotherKey(string model)
         {
-            await using var rig = new Rig(model);
-            await rig.OpenAsync();
+            var rig = await Rig.OpenedAsync(model);
             await rig.PlaceAsync(Rig.Card("MifareDesfire", "FFEEDDCCBBAA99887766554433221100"));
 
             var media = await rig.Readers.WaitCardAsync(false, rig.Token);
@@ -142,8 +141,8 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "MifareDesfire", "FileSettings", "FileSize", "ApplicationId", "010203")]
         public async Task C4_MediaInformationExtended(string model, string type, string action, string key, string parameter, string value)
         {
-            await using var rig = new Rig(model);
-            var reader = await rig.OpenAsync();
+            var rig = await Rig.OpenedAsync(model);
+            var reader = rig.Reader;
             await rig.PlaceAsync(Rig.Card(type));
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
             var parameters = new ParameterList(new Parameter("Key", Rig.DesKey), new Parameter("FileId", "01"));
@@ -182,8 +181,8 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "MifareDesfire")]
         public async Task C5_ReadWriteMediaDataWithFormats(string model, string type)
         {
-            await using var rig = new Rig(model);
-            var reader = await rig.OpenAsync();
+            var rig = await Rig.OpenedAsync(model);
+            var reader = rig.Reader;
             await rig.PlaceAsync(Rig.Card(type));
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
 
@@ -207,8 +206,8 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Legic4000")]
         public async Task C6_UpdateMediaAddsAndDeletesALegicSegment(string model)
         {
-            await using var rig = new Rig(model);
-            var reader = await rig.OpenAsync();
+            var rig = await Rig.OpenedAsync(model);
+            var reader = rig.Reader;
             var master = Rig.MasterToken();
             await rig.PlaceAsync(master);
             await reader.AddSecurityMediaAsync(await rig.Readers.WaitCardAsync(true, rig.Token), rig.Token);
@@ -232,8 +231,8 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare")]
         public async Task C6_UpdateMediaRunsADesfireChipManScript(string model)
         {
-            await using var rig = new Rig(model);
-            var reader = await rig.OpenAsync();
+            var rig = await Rig.OpenedAsync(model);
+            var reader = rig.Reader;
             var card = (DesfireCard)Rig.Card("MifareDesfire");
             await rig.PlaceAsync(card);
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
@@ -256,8 +255,8 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", typeof(NotSupportedException))]
         public async Task C7_AddSecurityMedia(string model, Type refused)
         {
-            await using var rig = new Rig(model);
-            var reader = await rig.OpenAsync();
+            var rig = await Rig.OpenedAsync(model);
+            var reader = rig.Reader;
             await rig.PlaceAsync(model == "Mifare" ? Rig.Card("MifareDesfire") : Rig.MasterToken());
             var media = await rig.Readers.WaitCardAsync(true, rig.Token);
 
@@ -273,8 +272,8 @@ namespace Quarevia.Tests.CardReader
         [InlineData("Mifare", "", "Mifare")]
         public async Task C8_ReaderInformationSdkInformationAndConfiguration(string model, string firmware, string sdkModel)
         {
-            await using var rig = new Rig(model);
-            var reader = await rig.OpenAsync();
+            var rig = await Rig.OpenedAsync(model);
+            var reader = rig.Reader;
 
             var information = await reader.GetReaderInformationAsync(null, rig.Token);
 

@@ -35,7 +35,28 @@ namespace Quarevia.Tests.CardReader
         public readonly object Serial;
         public readonly CardReaders Readers;
         public readonly string Model;
-        public readonly CancellationToken Token = new CancellationTokenSource(TimeSpan.FromSeconds(20)).Token;
+        private static readonly Dictionary<string, Task<Rig>> Opened = new Dictionary<string, Task<Rig>>();
+        private object _card;
+
+        /// <summary>A token that cancels 20 s after it is asked for.</summary>
+        public CancellationToken Token
+        {
+            get { return new CancellationTokenSource(TimeSpan.FromSeconds(20)).Token; }
+        }
+
+        /// <summary>The opened rig of the model shared by the tests (readers go on polling their devices once opened).</summary>
+        public static Task<Rig> OpenedAsync(string model)
+        {
+            lock (Opened)
+            {
+                if (!Opened.ContainsKey(model))
+                {
+                    var rig = new Rig(model);
+                    Opened[model] = rig.OpenAsync().ContinueWith(t => { t.Wait(); return rig; });
+                }
+                return Opened[model];
+            }
+        }
 
         public Rig(string model)
         {
@@ -91,6 +112,7 @@ namespace Quarevia.Tests.CardReader
 
         public void Place(object card)
         {
+            _card = card;
             if (Model == "Mifare") Nfc.Place((DesfireCard)card);
             else if (Serial is Legic4000Reader) ((Legic4000Reader)Serial).Place(card);
             else if (card is LegicCard) ((SimulatedLegic2000Reader)Serial).Place((LegicCard)card);
@@ -99,14 +121,20 @@ namespace Quarevia.Tests.CardReader
         }
 
         /// <summary>Places the card and waits until the reader has seen it (WaitCardAsync then finds it at once).</summary>
-        public Task PlaceAsync(object card)
+        public async Task PlaceAsync(object card)
         {
+            if (_card != null)
+            {
+                Remove(_card);
+                await Until(() => Reader.ReaderState.State == StateOfCardReader.NoCard);
+            }
             Place(card);
-            return Until(() => Reader.ReaderState.State == StateOfCardReader.CardPresent || Reader.ReaderState.State == StateOfCardReader.CardNotAuthenticate);
+            await Until(() => Reader.ReaderState.State == StateOfCardReader.CardPresent || Reader.ReaderState.State == StateOfCardReader.CardNotAuthenticate);
         }
 
         public void Remove(object card)
         {
+            _card = null;
             if (Model == "Mifare") Nfc.Remove();
             else if (Serial is Legic4000Reader) ((Legic4000Reader)Serial).Remove(card);
             else ((SimulatedLegic2000Reader)Serial).Remove();
