@@ -190,7 +190,7 @@ namespace Quarevia.Tests.CardReader
             var read = (await ReadWrite(reader, media, Items(type, MediaAction.Read, false), rig.Token)).MediaDatas.ToList();
 
             Assert.Equal(new[] { MediaActionStatus.NoError, MediaActionStatus.NoError, MediaActionStatus.NoError }, written.Take(3).Select(d => d.Status));
-            Assert.NotEqual(MediaActionStatus.NoError, written[3].Status);
+            Assert.Equal(MediaActionStatus.DataFormatInvalid, written[3].Status);
             Assert.Equal(new object[] { 123456, "Zürich", new DateTime(2026, 12, 10, 8, 30, 0) }, read.Take(3).Select(d => d.Value));
         }
 

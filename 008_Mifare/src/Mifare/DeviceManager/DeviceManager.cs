@@ -195,6 +195,10 @@ namespace Quarevia.SDK.CardReader.Mifare.DeviceManager
         /// <returns>Action <c>MediaData</c> written</returns>
         public IMediaData ReaderWriteData(IMediaData mediaDataToWrite)
         {
+            // no value: the Manager could not format it (as in the LEGIC device managers)
+            if (mediaDataToWrite.Value == null)
+                return NewMediaData(mediaDataToWrite, MediaActionStatus.DataFormatInvalid);
+
             try
             {
                 return this._sessionMediaType == MediaTypeDesfire
