@@ -580,6 +580,7 @@ namespace Quarevia.SDK.CardReader.Manager
 
 				if (_numTestConfiguration >= _cardReaderValues.Count)
 				{
+					_numTestConfiguration = 0;
 					var nextCallback = _callbackOpen;
 					var nextExceptionCallback = _exceptionCallbackOpen;
 					_callbackOpen = null;
@@ -600,7 +601,6 @@ namespace Quarevia.SDK.CardReader.Manager
 							nextCallback(this, args);
 						}
 					}
-					_numTestConfiguration = 0;
 				}
 				_cardReaderValues[_numTestConfiguration].CardReaderDevice.Open(OpenCallback, OpenExceptionCallback);
 			}
