@@ -2,6 +2,7 @@ namespace Quarevia.PaymentTerminal.Droid
 {
 	using Autofac;
 	using Quarevia.SDK.CardReader.CardReader;
+	using Quarevia.SDK.CardReader.Contracts.Access.Factories;
 	using Quarevia.SDK.Twint.Beacon;
 	using System.Net;
 
@@ -13,6 +14,7 @@ namespace Quarevia.PaymentTerminal.Droid
 		{
 			base.RegisterDependencies(containerBuilder);
 
+			containerBuilder.RegisterType<Quarevia.Stubs.Devices.SimulatedAccessFactory>().As<IAccessFactory>().SingleInstance();
 			containerBuilder.RegisterType<CardReaders>().As<ICardReaders>().SingleInstance();
 			containerBuilder.RegisterType<Beacons>().As<IBeacons>().SingleInstance();
 			containerBuilder.RegisterType<Services.KeyboardService>().As<Quarevia.PaymentTerminal.Services.IKeyboardService>().SingleInstance();

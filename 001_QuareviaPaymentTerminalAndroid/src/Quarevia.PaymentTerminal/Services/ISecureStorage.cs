@@ -1,0 +1,6 @@
+namespace Quarevia.PaymentTerminal.Services
+{
+	public interface ISecureStorage
+	{
+	}
+}

@@ -1,0 +1,73 @@
+// Stand-in for the Android host starting the app: it launches MainActivity with an intent whose data comes from the
+// arguments, on a device whose maker is given (POYNT by default), drives create, resume and pause as Android does,
+// and in between wakes BackgroundActivity as a USB attach would. Usage: [intent data] [maker]
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Content;
+using Android.OS;
+using Autofac;
+using Quarevia.PaymentTerminal;
+using Quarevia.PaymentTerminal.Droid;
+using Quarevia.PaymentTerminal.Services;
+using Quarevia.SDK.CardReader.CardReader;
+using Quarevia.SDK.Twint.Beacon;
+
+namespace Quarevia.Stubs.Launcher
+{
+    public static class Program
+    {
+        public static async Task<int> Main(string[] args)
+        {
+            Build.Manufacturer = args.Length > 1 ? args[1] : "POYNT";
+            var data = args.Length > 0 ? Android.Net.Uri.Parse(args[0]) : null;
+            var main = new MainActivity { Intent = new Intent(Intent.ActionView, data) };
+
+            main.PerformCreate(null);
+            Console.WriteLine($"created: maker {Build.Manufacturer}, window flags {main.Window.Attributes.Flags}, 1234.5 shows as {1234.5:N1}");
+            Devices.PlugIn(App.Container);
+
+            main.PerformResume();
+            Console.WriteLine($"resumed with {((LaunchService)App.Container.Resolve<ILaunchService>()).Data}: {main.BoundServices.Count} Poynt services bound");
+            var cardReaders = App.Container.Resolve<ICardReaders>();
+            var beacons = App.Container.Resolve<IBeacons>();
+            await ShowAsync(cardReaders, beacons);
+
+            main.PerformPause();
+            var background = new BackgroundActivity { Intent = new Intent("android.hardware.usb.action.USB_DEVICE_ATTACHED") };
+            background.PerformCreate(null);
+            background.PerformResume();
+            Console.WriteLine($"USB attach: BackgroundActivity finishing {background.IsFinishing}");
+            main.PerformResume();
+            await ShowAsync(cardReaders, beacons);
+
+            main.PerformPause();
+            Console.WriteLine($"paused: {main.BoundServices.Count} Poynt services bound");
+            return cardReaders.AnyActive && beacons.AnyActive ? 0 : 1;
+        }
+
+        private static async Task ShowAsync(ICardReaders cardReaders, IBeacons beacons)
+        {
+            using (var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(10)))
+            {
+                try
+                {
+                    await Task.WhenAll(cardReaders.WaitAnyActiveAsync(timeout.Token), beacons.WaitAnyActiveAsync(timeout.Token));
+                }
+                catch (OperationCanceledException)
+                {
+                    Console.WriteLine("not all active within 10 s");
+                }
+            }
+            foreach (var cardReader in cardReaders)
+            {
+                Console.WriteLine($"card reader {cardReader.ReaderConfiguration?.ModelType} on {cardReader.ReaderConfiguration?.PortType}: {cardReader.ReaderState?.State} ({cardReader.ReaderState?.TypeOfState})");
+            }
+            foreach (var beacon in beacons)
+            {
+                Console.WriteLine($"beacon: {beacon.Status}, firmware {beacon.FirmwareVersion}");
+            }
+        }
+    }
+}
