@@ -3,7 +3,9 @@ namespace Quarevia.PaymentTerminal.Droid
 	using Autofac;
 	using Quarevia.SDK.CardReader.CardReader;
 	using Quarevia.SDK.CardReader.Contracts.Access.Factories;
+	using Quarevia.SDK.Contracts.DeviceAccess;
 	using Quarevia.SDK.Twint.Beacon;
+	using Quarevia.SDK.Twint.DeviceAccess.Factories;
 	using System.Net;
 
 	internal class AppSetup : Quarevia.PaymentTerminal.AppSetup
@@ -15,6 +17,7 @@ namespace Quarevia.PaymentTerminal.Droid
 			base.RegisterDependencies(containerBuilder);
 
 			containerBuilder.RegisterType<Quarevia.Stubs.Devices.SimulatedAccessFactory>().As<IAccessFactory>().SingleInstance();
+			containerBuilder.RegisterType<Quarevia.Stubs.Devices.Twint.SimulatedBeaconPorts>().As<IDeviceAccessFactory>().As<IDeviceAccessMonitor>().SingleInstance();
 			containerBuilder.RegisterType<CardReaders>().As<ICardReaders>().SingleInstance();
 			containerBuilder.RegisterType<Beacons>().As<IBeacons>().SingleInstance();
 			containerBuilder.RegisterType<Services.KeyboardService>().As<Quarevia.PaymentTerminal.Services.IKeyboardService>().SingleInstance();

@@ -15,6 +15,8 @@ namespace Quarevia.PaymentTerminal.Services
 			new CardReaderExtensions.MediaType("MifareClassic", null),
 		};
 
+		private static readonly BeaconConfiguration BeaconConfiguration = new BeaconConfiguration { OperatingParameter = "01" };
+
 		private readonly ICardReaders cardReaders;
 		private readonly IBeacons beacons;
 		private readonly SemaphoreSlim loading = new SemaphoreSlim(1, 1);
@@ -57,7 +59,7 @@ namespace Quarevia.PaymentTerminal.Services
 		{
 			if (!this.beacons.AnyActive)
 			{
-				await this.beacons.InitAsync(new BeaconConfiguration(), CancellationToken.None).ConfigureAwait(false);
+				await this.beacons.InitAsync(BeaconConfiguration, CancellationToken.None).ConfigureAwait(false);
 				await this.beacons.OpenAsync(CancellationToken.None).ConfigureAwait(false);
 			}
 		}
