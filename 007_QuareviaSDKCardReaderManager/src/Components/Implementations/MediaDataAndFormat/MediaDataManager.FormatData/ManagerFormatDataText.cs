@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using Quarevia.SDK.CardReader.Manager.FormatData;
 using Quarevia.SDK.CardReader.Manager.Utils;
+using Quarevia.SDK.CardReader.Commons.Utils;
 
 namespace Quarevia.SDK.CardReader.Manager.FormatData
 {
@@ -27,7 +28,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
 
             switch (formatText.Charset)
             {
-                case ManagerTextCharset.Ascii:
+                case ManagerTextCharset.Utf8:
                     switch (type)
                     {
                         case ManagerFormatDataReturnedType.Number:
@@ -89,7 +90,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
 
             switch (format.Charset)
             {
-                case ManagerTextCharset.Ascii:
+                case ManagerTextCharset.Utf8:
                     var byteValue = new byte[length];
                     try
                     {
