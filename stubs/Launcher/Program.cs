@@ -12,7 +12,13 @@ using Quarevia.PaymentTerminal;
 using Quarevia.PaymentTerminal.Droid;
 using Quarevia.PaymentTerminal.Services;
 using Quarevia.SDK.CardReader.CardReader;
+using Quarevia.SDK.CardReader.Contracts.Access.Factories;
+using Quarevia.SDK.Contracts.DeviceAccess;
 using Quarevia.SDK.Twint.Beacon;
+using Quarevia.Stubs.Devices;
+using Quarevia.Stubs.Devices.Legic2000;
+using Quarevia.Stubs.Devices.Nfc;
+using Quarevia.Stubs.Devices.Twint;
 
 namespace Quarevia.Stubs.Launcher
 {
@@ -26,7 +32,10 @@ namespace Quarevia.Stubs.Launcher
 
             main.PerformCreate(null);
             Console.WriteLine($"created: maker {Build.Manufacturer}, window flags {main.Window.Attributes.Flags}, 1234.5 shows as {1234.5:N1}");
-            Devices.PlugIn(App.Container);
+            // the terminal's hardware: a Legic 2000 reader on a USB serial port, the NFC controller, a Twint beacon
+            ((SimulatedAccessFactory)App.Container.Resolve<IAccessFactory>()).Plug("Serial", null, new SimulatedLegic2000Reader());
+            ((SimulatedAccessFactory)App.Container.Resolve<IAccessFactory>()).Plug("Nfc", null, new SimulatedNfcReader());
+            ((SimulatedBeaconPorts)App.Container.Resolve<IDeviceAccessMonitor>()).Plug("ttyUSB1", new SimulatedTwintBeacon("001122334455", "2.2.0.0"));
 
             main.PerformResume();
             Console.WriteLine($"resumed with {((LaunchService)App.Container.Resolve<ILaunchService>()).Data}: {main.BoundServices.Count} Poynt services bound");
