@@ -2,7 +2,6 @@
 // arguments, on a device whose maker is given (POYNT by default), drives create, resume and pause as Android does,
 // and in between wakes BackgroundActivity as a USB attach would. Usage: [intent data] [maker]
 using System;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
