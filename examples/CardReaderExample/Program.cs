@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using Quarevia.SDK.CardReader;
 using Quarevia.SDK.CardReader.CardReader;
 using Quarevia.SDK.CardReader.FormatData;
 using Quarevia.SDK.CardReader.MediaData;
@@ -46,7 +47,7 @@ Task<IMediaData> ReadWrite(ICardReader reader, IMediaDataList items)
 
 foreach (var reader in readers)
 {
-    if (reader.ReaderState.State != Quarevia.SDK.CardReader.ReaderState.StateOfCardReader.CardPresent) continue;
+    if ((await reader.GetMediaInformationAsync(cancel))?.Uid != media.Uid) continue; // the reader holding the card
     var written = await ReadWrite(reader, Item(MediaAction.Write, 1234));
     var read = await ReadWrite(reader, Item(MediaAction.Read, null));
     Console.WriteLine($"Written: {written.Status}; read: {read.Value} ({read.Status})");
