@@ -13,6 +13,8 @@ namespace Quarevia.Stubs.Devices
 
         public string Name { get; set; }
 
+        private const int BaudRate = 38400;
+
         public int ReadTimeout { get; set; } = 1000;
 
         public int WriteTimeout { get; set; } = 1000;
@@ -59,6 +61,8 @@ namespace Quarevia.Stubs.Devices
             {
                 throw new InvalidOperationException("The port is closed.");
             }
+            // the bytes take their time on the line
+            Thread.Sleep(Math.Max(1, data.Length * 10 * 1000 / BaudRate));
             Receive(data);
         }
 

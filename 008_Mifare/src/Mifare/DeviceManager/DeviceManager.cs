@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Quarevia.SDK.CardReader.Commons.DeviceManager;
 using Quarevia.SDK.CardReader.Commons.MediaData;
 using Quarevia.SDK.CardReader.Commons.ReaderData;
@@ -22,6 +23,7 @@ namespace Quarevia.SDK.CardReader.Mifare.DeviceManager
     {
         #region Members
         private const string MediaTypeDesfire = "MifareDesfire";
+        private const int SearchTimeout = 250;
 
         private readonly IDesfireCommand _desfireCommand;
         private readonly object _mediaLock = new object();
@@ -120,7 +122,8 @@ namespace Quarevia.SDK.CardReader.Mifare.DeviceManager
             string serialNumber;
             lock (this._mediaLock)
             {
-                if (this._mediaAccess == null)
+                // like the LEGIC readers' transponder search, wait a while for a media to enter the field
+                if (this._mediaAccess == null && (!Monitor.Wait(this._mediaLock, SearchTimeout) || this._mediaAccess == null))
                     return new MediaInformation(string.Empty, string.Empty, false, null, null);
                 try
                 {
@@ -288,6 +291,7 @@ namespace Quarevia.SDK.CardReader.Mifare.DeviceManager
             lock (this._mediaLock)
             {
                 this._mediaAccess = e.MediaAccess;
+                Monitor.PulseAll(this._mediaLock);
             }
         }
 
