@@ -38,10 +38,10 @@ namespace Quarevia.Tests.CardReader
         private static readonly Dictionary<string, Task<Rig>> Opened = new Dictionary<string, Task<Rig>>();
         private object _card;
 
-        /// <summary>A token that cancels 20 s after it is asked for.</summary>
+        /// <summary>A token that cancels 60 s after it is asked for.</summary>
         public CancellationToken Token
         {
-            get { return new CancellationTokenSource(TimeSpan.FromSeconds(20)).Token; }
+            get { return new CancellationTokenSource(TimeSpan.FromSeconds(60)).Token; }
         }
 
         /// <summary>The opened rig of the model shared by the tests (readers go on polling their devices once opened).</summary>

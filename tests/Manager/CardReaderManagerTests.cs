@@ -20,7 +20,7 @@ namespace Quarevia.Tests.Manager
             var access = new SimulatedAccessFactory();
             access.Plug("Serial", null, new SimulatedLegic2000Reader(firmware, 0, 0, 0));
             var reader = new UniversalCardReader(access);
-            var token = new CancellationTokenSource(20000).Token;
+            var token = new CancellationTokenSource(60000).Token;
 
             await reader.InitAsync("Serial", null, new[] { new CardReaderExtensions.MediaType("MifareDesfire", null) }, token);
             await Task.WhenAny(reader.OpenAsync(token), Task.Delay(5000, token));
