@@ -503,8 +503,16 @@ namespace Quarevia.Stubs.Devices.Cards
         /// <summary>2K3DES encryption of one block (E K1, D K2, E K1); equal halves give single DES.</summary>
         private static byte[] TripleDes(byte[] key, byte[] block)
         {
-            var k1 = Sub(key, 0, 8);
-            return Des.Crypt(k1, Des.Crypt(Sub(key, 8, 8), Des.Crypt(k1, block, false), true), false);
+            // the key goes in through CreateEncryptor: the Key property refuses the all-zero keys of new cards
+            using (var tripleDes = TripleDES.Create())
+            {
+                tripleDes.Mode = CipherMode.ECB;
+                tripleDes.Padding = PaddingMode.None;
+                using (var encryptor = tripleDes.CreateEncryptor(key, null))
+                {
+                    return encryptor.TransformFinalBlock(block, 0, block.Length);
+                }
+            }
         }
 
         /// <summary>CRC_A (ISO 14443-3, preset 6363), little endian.</summary>
@@ -569,67 +577,6 @@ namespace Quarevia.Stubs.Devices.Cards
         private static byte[] Concat(params byte[][] parts)
         {
             return parts.SelectMany(p => p).ToArray();
-        }
-
-        /// <summary>Single DES block cipher (FIPS 46-3); the framework refuses the all-zero transport keys of new cards.</summary>
-        private static class Des
-        {
-            private static readonly byte[] Pc1 = { 57, 49, 41, 33, 25, 17, 9, 1, 58, 50, 42, 34, 26, 18, 10, 2, 59, 51, 43, 35, 27, 19, 11, 3, 60, 52, 44, 36, 63, 55, 47, 39, 31, 23, 15, 7, 62, 54, 46, 38, 30, 22, 14, 6, 61, 53, 45, 37, 29, 21, 13, 5, 28, 20, 12, 4 };
-            private static readonly byte[] Pc2 = { 14, 17, 11, 24, 1, 5, 3, 28, 15, 6, 21, 10, 23, 19, 12, 4, 26, 8, 16, 7, 27, 20, 13, 2, 41, 52, 31, 37, 47, 55, 30, 40, 51, 45, 33, 48, 44, 49, 39, 56, 34, 53, 46, 42, 50, 36, 29, 32 };
-            private static readonly byte[] Shifts = { 1, 1, 2, 2, 2, 2, 2, 2, 1, 2, 2, 2, 2, 2, 2, 1 };
-            private static readonly byte[] Ip = { 58, 50, 42, 34, 26, 18, 10, 2, 60, 52, 44, 36, 28, 20, 12, 4, 62, 54, 46, 38, 30, 22, 14, 6, 64, 56, 48, 40, 32, 24, 16, 8, 57, 49, 41, 33, 25, 17, 9, 1, 59, 51, 43, 35, 27, 19, 11, 3, 61, 53, 45, 37, 29, 21, 13, 5, 63, 55, 47, 39, 31, 23, 15, 7 };
-            private static readonly byte[] Fp = { 40, 8, 48, 16, 56, 24, 64, 32, 39, 7, 47, 15, 55, 23, 63, 31, 38, 6, 46, 14, 54, 22, 62, 30, 37, 5, 45, 13, 53, 21, 61, 29, 36, 4, 44, 12, 52, 20, 60, 28, 35, 3, 43, 11, 51, 19, 59, 27, 34, 2, 42, 10, 50, 18, 58, 26, 33, 1, 41, 9, 49, 17, 57, 25 };
-            private static readonly byte[] E = { 32, 1, 2, 3, 4, 5, 4, 5, 6, 7, 8, 9, 8, 9, 10, 11, 12, 13, 12, 13, 14, 15, 16, 17, 16, 17, 18, 19, 20, 21, 20, 21, 22, 23, 24, 25, 24, 25, 26, 27, 28, 29, 28, 29, 30, 31, 32, 1 };
-            private static readonly byte[] P = { 16, 7, 20, 21, 29, 12, 28, 17, 1, 15, 23, 26, 5, 18, 31, 10, 2, 8, 24, 14, 32, 27, 3, 9, 19, 13, 30, 6, 22, 11, 4, 25 };
-            private static readonly string[] S =
-            {
-                "E4D12FB83A6C59070F74E2D1A6CB953841E8D62BFC973A50FC8249175B3EA06D",
-                "F18E6B34972DC05A3D47F28EC01A69B50E7BA4D158C6932FD8A13F42B67C05E9",
-                "A09E63F51DC7B428D709346A285ECBF1D6498F30B12C5AE71AD069874FE3B52C",
-                "7DE3069A1285BC4FD8B56F03472C1AE9A690CB7DF13E52843F06A1D8945BC72E",
-                "2C417AB6853FD0E9EB2C47D150FA3986421BAD78F9C5630EB8C71E2D6F09A453",
-                "C1AF92680D34E75BAF427C9561DE0B389EF528C3704A1DB6432C95FABE17608D",
-                "4B2EF08D3C975A61D0B7491AE35C2F8614BDC37EAF6805926BD814A7950FE23C",
-                "D2846FB1A93E50C71FD8A374C56B0E927B419CE206ADF35821E74A8DFC90356B"
-            };
-
-            private static ulong Permute(ulong input, byte[] table, int inputBits)
-            {
-                ulong result = 0;
-                foreach (var position in table) result = (result << 1) | ((input >> (inputBits - position)) & 1);
-                return result;
-            }
-
-            public static byte[] Crypt(byte[] key, byte[] block, bool decrypt)
-            {
-                ulong cd = Permute(key.Aggregate(0UL, (a, b) => (a << 8) | b), Pc1, 64);
-                uint c = (uint)(cd >> 28), d = (uint)cd & 0xFFFFFFF;
-                var subKeys = new ulong[16];
-                for (int i = 0; i < 16; i++)
-                {
-                    c = ((c << Shifts[i]) | (c >> (28 - Shifts[i]))) & 0xFFFFFFF;
-                    d = ((d << Shifts[i]) | (d >> (28 - Shifts[i]))) & 0xFFFFFFF;
-                    subKeys[i] = Permute(((ulong)c << 28) | d, Pc2, 56);
-                }
-                ulong lr = Permute(block.Aggregate(0UL, (a, b) => (a << 8) | b), Ip, 64);
-                uint l = (uint)(lr >> 32), r = (uint)lr;
-                for (int i = 0; i < 16; i++)
-                {
-                    ulong x = Permute(r, E, 32) ^ subKeys[decrypt ? 15 - i : i];
-                    uint s = 0;
-                    for (int j = 0; j < 8; j++)
-                    {
-                        int six = (int)(x >> (42 - 6 * j)) & 0x3F;
-                        s = (s << 4) | Convert.ToUInt32(S[j].Substring((six & 0x20) + ((six & 1) << 4) + ((six >> 1) & 0x0F), 1), 16);
-                    }
-                    uint f = (uint)Permute(s, P, 32);
-                    uint t = l ^ f;
-                    l = r;
-                    r = t;
-                }
-                ulong output = Permute(((ulong)r << 32) | l, Fp, 64);
-                return Enumerable.Range(0, 8).Select(i => (byte)(output >> (56 - 8 * i))).ToArray();
-            }
         }
 
         #endregion
