@@ -1,24 +1,11 @@
 namespace Quarevia.PaymentTerminal.Droid.Services
 {
-	using Android.Content;
-	using Android.OS;
 	using Quarevia.PaymentTerminal.Services;
 
 	/// <summary>
-	/// Connection to the Poynt service the main activity binds while resumed.
+	/// Connection to the Poynt print service.
 	/// </summary>
-	public class PrintService : Java.Lang.Object, IServiceConnection, IPrintService
+	public class PrintService : PoyntServiceConnection, IPrintService
 	{
-		private IBinder service;
-
-		public void OnServiceConnected(ComponentName name, IBinder service)
-		{
-			this.service = service;
-		}
-
-		public void OnServiceDisconnected(ComponentName name)
-		{
-			this.service = null;
-		}
 	}
 }

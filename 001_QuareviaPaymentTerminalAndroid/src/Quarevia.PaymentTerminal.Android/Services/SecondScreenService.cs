@@ -1,24 +1,11 @@
 namespace Quarevia.PaymentTerminal.Droid.Services
 {
-	using Android.Content;
-	using Android.OS;
 	using Quarevia.PaymentTerminal.Services;
 
 	/// <summary>
-	/// Connection to the Poynt service the main activity binds while resumed.
+	/// Connection to the Poynt second screen service.
 	/// </summary>
-	public class SecondScreenService : Java.Lang.Object, IServiceConnection, ISecondScreenService
+	public class SecondScreenService : PoyntServiceConnection, ISecondScreenService
 	{
-		private IBinder service;
-
-		public void OnServiceConnected(ComponentName name, IBinder service)
-		{
-			this.service = service;
-		}
-
-		public void OnServiceDisconnected(ComponentName name)
-		{
-			this.service = null;
-		}
 	}
 }
