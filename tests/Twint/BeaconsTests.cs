@@ -41,6 +41,8 @@ namespace Quarevia.Tests.Twint
             Assert.True(beacons.AnyActive);
             Assert.Contains(BeaconStatus.Open, statuses);
             Assert.Contains(BeaconStatus.Online, statuses);
+            // close only once both are online, so that AnyActive turns false once
+            Assert.True(SpinWait.SpinUntil(() => beacons.All(b => b.IsActive), TimeSpan.FromSeconds(20)));
 
             await beacons.CloseAsync(timeout);
             Assert.All(beacons, b => Assert.Equal(BeaconStatus.Close, b.Status));

@@ -74,7 +74,8 @@ namespace Quarevia.SDK.Twint.Beacon
 
         public Task WaitAnyActiveAsync(CancellationToken cancellationToken)
         {
-            return WaitBeaconAsync(b => b.IsActive, cancellationToken);
+            // AnyActive follows the status events: waiting for it too means the caller sees it set
+            return WaitBeaconAsync(b => b.IsActive && AnyActive, cancellationToken);
         }
 
         public async Task<string> WaitConnectAsync(CancellationToken cancellationToken)
