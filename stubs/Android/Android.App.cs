@@ -18,6 +18,18 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
+        /// <summary>The activity this one started last: the host has created it and drives the rest of its lifecycle.</summary>
+        public Activity StartedActivity { get; private set; }
+
+        /// <summary>Starts an activity of the app with an explicit intent: the host creates it (onCreate).</summary>
+        public void StartActivity(Type type)
+        {
+            var activity = (Activity)Activator.CreateInstance(type);
+            activity.Intent = new Intent(this, type);
+            activity.PerformCreate(null);
+            StartedActivity = activity;
+        }
+
         public virtual void Finish()
         {
             IsFinishing = true;

@@ -25,7 +25,7 @@ namespace Android.Content
         public bool BindService(Intent service, IServiceConnection conn, Bind flags)
         {
             _boundServices.Add(conn);
-            conn.OnServiceConnected(new ComponentName(service.Action, service.Action), new Binder());
+            conn.OnServiceConnected(new ComponentName(), new Binder());
             return true;
         }
 
@@ -52,6 +52,11 @@ namespace Android.Content
             Data = uri;
         }
 
+        /// <summary>An explicit intent for a component of the app: no action, no data.</summary>
+        public Intent(Context packageContext, Type type) : this((string)null)
+        {
+        }
+
         public string Action { get; }
 
         public Android.Net.Uri Data { get; }
@@ -66,15 +71,6 @@ namespace Android.Content
 
     public class ComponentName : Java.Lang.Object
     {
-        public ComponentName(string pkg, string cls)
-        {
-            PackageName = pkg;
-            ClassName = cls;
-        }
-
-        public string PackageName { get; }
-
-        public string ClassName { get; }
     }
 
     [Flags]

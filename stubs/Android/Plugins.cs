@@ -1,5 +1,6 @@
 // Stand-in for the Init calls of the Forms plugins: FFImageLoading (CachedImageRenderer), Rg.Plugins.Popup (Popup)
-// and ZXing.Net.Mobile (ZXingBarcodeImageViewRenderer).
+// and ZXing.Net.Mobile (ZXingBarcodeImageViewRenderer). The app shows no image, popup or barcode on the stand-in
+// host, so there is nothing for them to set up.
 using Android.Content;
 using Android.OS;
 
@@ -7,11 +8,8 @@ namespace FFImageLoading.Forms.Platform
 {
     public static class CachedImageRenderer
     {
-        public static bool? FastRenderers { get; private set; }
-
         public static void Init(bool? enableFastRenderer)
         {
-            FastRenderers = enableFastRenderer;
         }
     }
 }
@@ -20,11 +18,8 @@ namespace Rg.Plugins.Popup
 {
     public static class Popup
     {
-        public static Context Context { get; private set; }
-
         public static void Init(Context context, Bundle bundle)
         {
-            Context = context;
         }
     }
 }
@@ -33,11 +28,8 @@ namespace ZXing.Net.Mobile.Forms.Android
 {
     public static class ZXingBarcodeImageViewRenderer
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init()
         {
-            IsInitialized = true;
         }
     }
 }

@@ -1,7 +1,10 @@
-// Stand-in for Xamarin.Forms (Application, Forms.Init/SetFlags, Color with its HSL arithmetic, Button, pages) and
-// Xamarin.Forms.Platform.Android (FormsAppCompatActivity, ToAndroid, the AppCompat button and navigation page renderers).
+// Stand-in for Xamarin.Forms (Application, Forms.Init/SetFlags, Color with its HSL arithmetic, Button, pages, the
+// renderer registration) and Xamarin.Forms.Platform.Android (FormsAppCompatActivity, which shows the main page through
+// the registered renderers, ToAndroid, the AppCompat button and navigation page renderers).
 using System;
 using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -14,6 +17,23 @@ namespace Xamarin.Forms
     public class Application
     {
         public static Application Current { get; set; }
+
+        public Page MainPage { get; set; }
+    }
+
+    /// <summary>Registers the app's renderer for an element type.</summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : Attribute
+    {
+        public ExportRendererAttribute(Type elementType, Type rendererType)
+        {
+            ElementType = elementType;
+            RendererType = rendererType;
+        }
+
+        public Type ElementType { get; }
+
+        public Type RendererType { get; }
     }
 
     public static class Forms
@@ -21,10 +41,6 @@ namespace Xamarin.Forms
         private static bool _flagsSet;
 
         public static bool IsInitialized { get; private set; }
-
-        public static Context Context { get; private set; }
-
-        public static string[] Flags { get; private set; } = new string[0];
 
         public static void SetFlags(params string[] flags)
         {
@@ -36,13 +52,11 @@ namespace Xamarin.Forms
             {
                 throw new InvalidOperationException("SetFlags must be called before Init");
             }
-            Flags = (string[])flags.Clone();
             _flagsSet = true;
         }
 
         public static void Init(Context activity, Bundle bundle)
         {
-            Context = activity;
             IsInitialized = true;
         }
     }
@@ -121,18 +135,39 @@ namespace Xamarin.Forms
         private static double Clamp(double value) => Math.Min(1, Math.Max(0, value));
     }
 
-    public class VisualElement
+    public class VisualElement : INotifyPropertyChanged
     {
-        public Color BackgroundColor { get; set; } = Color.Default;
+        private Color _backgroundColor = Color.Default;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public Color BackgroundColor
+        {
+            get => _backgroundColor;
+            set
+            {
+                _backgroundColor = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(BackgroundColor)));
+            }
+        }
     }
 
-    public class Button : VisualElement
+    public class View : VisualElement
+    {
+    }
+
+    public class Button : View
     {
     }
 
     public class Page : VisualElement
     {
         public string Title { get; set; }
+    }
+
+    public class ContentPage : Page
+    {
+        public View Content { get; set; }
     }
 
     public class NavigationPage : Page
@@ -154,6 +189,9 @@ namespace Xamarin.Forms.Platform.Android
 
         public static int ToolbarResource { get; set; }
 
+        /// <summary>The renderer of the main page, which holds the renderer of the button on its page.</summary>
+        public global::Android.Views.ViewGroup ContentView { get; private set; }
+
         public void LoadApplication(Application application)
         {
             if (!Forms.IsInitialized)
@@ -161,7 +199,25 @@ namespace Xamarin.Forms.Platform.Android
                 throw new InvalidOperationException("Call Forms.Init (Activity, Bundle) before LoadApplication.");
             }
             Application.Current = application ?? throw new ArgumentNullException(nameof(application));
+            ContentView = CreateRenderer(application.MainPage);
+            if (application.MainPage is NavigationPage navigationPage && navigationPage.CurrentPage is ContentPage contentPage)
+            {
+                ContentView.AddView(CreateRenderer(contentPage.Content));
+            }
         }
+
+        private global::Android.Views.ViewGroup CreateRenderer(VisualElement element)
+        {
+            var registration = GetType().Assembly.GetCustomAttributes<ExportRendererAttribute>().First(export => export.ElementType == element.GetType());
+            var renderer = (IVisualElementRenderer)Activator.CreateInstance(registration.RendererType, this);
+            renderer.SetElement(element);
+            return (global::Android.Views.ViewGroup)renderer;
+        }
+    }
+
+    public interface IVisualElementRenderer
+    {
+        void SetElement(VisualElement element);
     }
 
     public class ElementChangedEventArgs<TElement> : EventArgs
@@ -186,7 +242,7 @@ namespace Xamarin.Forms.Platform.Android
 
 namespace Xamarin.Forms.Platform.Android.AppCompat
 {
-    public class ButtonRenderer : global::Android.Views.ViewGroup
+    public class ButtonRenderer : global::Android.Views.ViewGroup, IVisualElementRenderer
     {
         public ButtonRenderer(Context context) : base(context)
         {
@@ -202,6 +258,7 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
         {
             var oldElement = Element;
             Element = (Button)element;
+            Element.PropertyChanged += OnElementPropertyChanged;
             OnElementChanged(new ElementChangedEventArgs<Button>(oldElement, Element));
         }
 
@@ -220,7 +277,7 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
         }
     }
 
-    public class NavigationPageRenderer : global::Android.Views.ViewGroup
+    public class NavigationPageRenderer : global::Android.Views.ViewGroup, IVisualElementRenderer
     {
         public NavigationPageRenderer(Context context) : base(context)
         {

@@ -1,14 +1,20 @@
-// Stand-in for the Android host starting the app: it launches MainActivity with an intent whose data comes from the
-// arguments, on a device whose maker is given (POYNT by default), drives create, resume and pause as Android does,
-// and in between wakes BackgroundActivity as a USB attach would. Usage: [intent data] [maker]
+// Stand-in for the Android host starting the app: as Android's launcher does, it starts SplashActivity with an intent
+// whose data comes from the arguments, on a device whose maker is given (POYNT by default), then drives the activity
+// it started (MainActivity) through resume and pause as Android does, shows what the renderers drew, and in between
+// wakes BackgroundActivity as the USB attach of a second beacon would. Usage: [intent data] [maker]
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
 using Android.OS;
+using Android.Widget;
 using Autofac;
 using Quarevia.PaymentTerminal;
 using Quarevia.PaymentTerminal.Droid;
+using Quarevia.PaymentTerminal.Droid.Renderers;
 using Quarevia.PaymentTerminal.Services;
 using Quarevia.SDK.CardReader.CardReader;
 using Quarevia.SDK.CardReader.Contracts.Access.Factories;
@@ -18,6 +24,7 @@ using Quarevia.Stubs.Devices;
 using Quarevia.Stubs.Devices.Legic2000;
 using Quarevia.Stubs.Devices.Nfc;
 using Quarevia.Stubs.Devices.Twint;
+using Attr = Android.Resource.Attribute;
 
 namespace Quarevia.Stubs.Launcher
 {
@@ -27,9 +34,11 @@ namespace Quarevia.Stubs.Launcher
         {
             Build.Manufacturer = args.Length > 1 ? args[1] : "POYNT";
             var data = args.Length > 0 ? Android.Net.Uri.Parse(args[0]) : null;
-            var main = new MainActivity { Intent = new Intent(Intent.ActionView, data) };
+            var splash = new SplashActivity { Intent = new Intent(Intent.ActionView, data) };
 
-            main.PerformCreate(null);
+            splash.PerformCreate(null);
+            var main = (MainActivity)splash.StartedActivity;
+            Console.WriteLine($"splash finishing {splash.IsFinishing}, kept {SplashActivity.LauncherData}, started {main.GetType().Name}");
             Console.WriteLine($"created: maker {Build.Manufacturer}, window flags {main.Window.Attributes.Flags}, 1234.5 shows as {1234.5:N1}");
             // the terminal's hardware: a Legic 2000 reader on a USB serial port, the NFC controller, a Twint beacon
             ((SimulatedAccessFactory)App.Container.Resolve<IAccessFactory>()).Plug("Serial", null, new SimulatedLegic2000Reader());
@@ -41,18 +50,33 @@ namespace Quarevia.Stubs.Launcher
             var cardReaders = App.Container.Resolve<ICardReaders>();
             var beacons = App.Container.Resolve<IBeacons>();
             await ShowAsync(cardReaders, beacons);
+            ShowRenderers(main);
 
+            ((SimulatedBeaconPorts)App.Container.Resolve<IDeviceAccessMonitor>()).Plug("ttyUSB2", new SimulatedTwintBeacon("001122334466", "2.2.0.0"));
             main.PerformPause();
             var background = new BackgroundActivity { Intent = new Intent("android.hardware.usb.action.USB_DEVICE_ATTACHED") };
             background.PerformCreate(null);
             background.PerformResume();
             Console.WriteLine($"USB attach: BackgroundActivity finishing {background.IsFinishing}");
             main.PerformResume();
+            SpinWait.SpinUntil(() => beacons.Count == 2 && beacons.All(b => b.IsActive), TimeSpan.FromSeconds(10));
             await ShowAsync(cardReaders, beacons);
 
             main.PerformPause();
             Console.WriteLine($"paused: {main.BoundServices.Count} Poynt services bound");
-            return cardReaders.AnyActive && beacons.AnyActive ? 0 : 1;
+            return cardReaders.AnyActive && beacons.Count == 2 && beacons.All(b => b.IsActive) ? 0 : 1;
+        }
+
+        private static void ShowRenderers(MainActivity main)
+        {
+            var title = (TextView)main.ContentView.Children.OfType<Android.Support.V7.Widget.Toolbar>().Single().Children[0];
+            Console.WriteLine($"toolbar title \"{title.Text}\" in gothic.ttf: {title.Typeface == Typeface.CreateFromAsset(main.Assets, "gothic.ttf")}");
+            var background = (StateListDrawable)main.ContentView.Children.OfType<ButtonRenderer>().Single().Control.Background;
+            foreach (var (name, state) in new[] { ("released", new[] { Attr.StateEnabled }), ("pressed", new[] { Attr.StatePressed, Attr.StateEnabled }), ("disabled", new int[0]) })
+            {
+                background.SetState(state);
+                Console.WriteLine($"button {name}: #{((BitmapDrawable)background.Current).Bitmap.GetPixel(0, 0):X8}");
+            }
         }
 
         private static async Task ShowAsync(ICardReaders cardReaders, IBeacons beacons)

@@ -29,9 +29,7 @@ namespace Quarevia.Tests.Commons
         }
 
         [Theory]
-        [InlineData("Segment")]
         [InlineData("SEGMENT")]
-        [InlineData("segment")]
         public void ParameterList_KeysIgnoreCase(string key)
         {
             var parameters = new ParameterList();

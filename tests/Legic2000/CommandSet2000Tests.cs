@@ -1,37 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Quarevia.SDK.CardReader.Commons.Structure;
 using Quarevia.SDK.CardReader.Contracts.Exceptions;
 using Quarevia.SDK.CardReader.Legic2000.CommandSet2000;
-using Quarevia.SDK.Contracts.Access.DeviceAccess;
 using Xunit;
 
 namespace Quarevia.Tests.Legic2000
 {
     public class CommandSet2000Tests
     {
-        /// <summary>Port that records the frames written and hands out the given chunks, one per read.</summary>
-        private class ScriptedPort : IDeviceAccess
-        {
-            private readonly Queue<byte[]> _chunks;
-
-            public ScriptedPort(params string[] chunks)
-            {
-                _chunks = new Queue<byte[]>(chunks.Select(Hex));
-            }
-
-            public List<byte[]> Written { get; } = new List<byte[]>();
-            public string Name { get; set; } = "COM1";
-            public int ReadTimeout { get; set; }
-            public int WriteTimeout { get; set; }
-            public bool IsOpen { get; private set; } = true;
-            public void Open() { IsOpen = true; }
-            public void Close() { IsOpen = false; }
-            public void WriteData(byte[] data) { Written.Add(data); }
-            public byte[] ReadData() { return _chunks.Count > 0 ? _chunks.Dequeue() : new byte[0]; }
-        }
-
         internal static byte[] Hex(string hex)
         {
             return hex.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(h => Convert.ToByte(h, 16)).ToArray();
@@ -47,7 +24,7 @@ namespace Quarevia.Tests.Legic2000
         [Fact]
         public void Read_frames_the_request_with_length_and_xor_checksum_and_returns_the_reply_data()
         {
-            var port = new ScriptedPort("07 C0 00 03 0A 0B 0C C9");
+            var port = new ScriptedPort(Hex("07 C0 00 03 0A 0B 0C C9"));
             byte[] data;
 
             Assert.True(Reader(port).Read(0x0110, 3, out data));
@@ -65,7 +42,7 @@ namespace Quarevia.Tests.Legic2000
         [InlineData(false, "")]
         public void A_reply_is_taken_only_as_one_whole_frame_with_its_checksum(bool accepted, params string[] chunks)
         {
-            var exception = Record.Exception(() => Reader(new ScriptedPort(chunks)).Idle(false));
+            var exception = Record.Exception(() => Reader(new ScriptedPort(chunks.Select(Hex).ToArray())).Idle(false));
 
             if (accepted)
             {
@@ -80,7 +57,7 @@ namespace Quarevia.Tests.Legic2000
         [Fact]
         public void AddSegment_sends_settings_stamp_and_first_100_bytes_then_writes_the_rest_behind()
         {
-            var port = new ScriptedPort("04 C5 00 02 C3", "03 C1 00 C2");
+            var port = new ScriptedPort(Hex("04 C5 00 02 C3"), Hex("03 C1 00 C2"));
             var segment = new TxpDataSegment
             {
                 Type = 0x40, DataWriteProtection = 2, ReadDisable = 1, WriteCondition = 3, DataLength = 120,

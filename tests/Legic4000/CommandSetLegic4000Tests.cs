@@ -1,32 +1,15 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Quarevia.SDK.CardReader.Commons.Cryptography.Crc16;
 using Quarevia.SDK.CardReader.Contracts.Exceptions;
 using Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000;
 using Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000.Parameter;
-using Quarevia.SDK.Contracts.Access.DeviceAccess;
 using Xunit;
 
 namespace Quarevia.Tests.Legic4000
 {
     public class CommandSetLegic4000Tests
     {
-        /// <summary>A port that records what is written and answers with the queued frames.</summary>
-        private class ScriptedPort : IDeviceAccess
-        {
-            public readonly Queue<byte[]> Replies = new Queue<byte[]>();
-            public readonly List<byte[]> Written = new List<byte[]>();
-            public string Name { get; set; } = "COM4";
-            public int ReadTimeout { get; set; }
-            public int WriteTimeout { get; set; }
-            public bool IsOpen { get; private set; }
-            public void Open() { IsOpen = true; }
-            public void Close() { IsOpen = false; }
-            public void WriteData(byte[] data) { Written.Add(data); }
-            public byte[] ReadData() { return Replies.Count > 0 ? Replies.Dequeue() : new byte[0]; }
-        }
-
         /// <summary>LEN, the bytes, CRC16 high byte first.</summary>
         private static byte[] Frame(params byte[] body)
         {
@@ -64,12 +47,12 @@ namespace Quarevia.Tests.Legic4000
         }
 
         [Theory]
-        [InlineData(0x17, 0x00, 0x01)] // echo of another command
-        [InlineData(0x00, 0x01, 0x01)] // general error
-        [InlineData(0x00, 0x00)] // too short
-        public void ApplState_RejectsWrongAnswers(params byte[] body)
+        [InlineData("170001")] // echo of another command
+        [InlineData("000101")] // general error
+        [InlineData("0000")] // too short
+        public void ApplState_RejectsWrongAnswers(string body)
         {
-            Assert.Throws<CommunicationException>(() => Reader(new ScriptedPort(), Frame(body)).ApplState(SubCmd.Idle, out _));
+            Assert.Throws<CommunicationException>(() => Reader(new ScriptedPort(), Frame(Convert.FromHexString(body))).ApplState(SubCmd.Idle, out _));
         }
 
         [Fact]

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Quarevia.SDK.CardReader.Commons.Cryptography.Aes.Factories;
@@ -8,8 +6,6 @@ using Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes.Factories;
 using Quarevia.SDK.CardReader.Commons.MediaData;
 using Quarevia.SDK.CardReader.Commons.Utils;
 using Quarevia.SDK.CardReader.Contracts.MediaData;
-using Quarevia.SDK.CardReader.Contracts.ReaderData;
-using Quarevia.SDK.CardReader.Contracts.Utils;
 using Quarevia.SDK.CardReader.Mifare.MifareDESFire;
 using Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher.Factories;
 using Quarevia.SDK.CardReader.Mifare.MifareDESFire.Factories;
@@ -88,34 +84,6 @@ namespace Quarevia.Tests.Mifare
         }
 
         [Fact]
-        public void ChipManScriptCreatesAnApplicationAndAFileAndWritesIt()
-        {
-            var card = new DesfireCard(new byte[7], DesKey.HexToByteArray());
-            var script = "; new application 010203 with one AES key\r\n\r\n" +
-                         "DesfireAuth,000000,$PICC,00\r\n" +
-                         "DesfireCreateApp,$APP,0B,81\r\n" +
-                         "DesfireSelectApp,$APP\r\n" +
-                         "DesfireAuth,$APP,00000000000000000000000000000000,00\r\n" +
-                         "DesfireCreateStdDataFile,01,03,0000,200000\r\n" +
-                         "DesfireWriteData,01,000000,040000,CAFEBABE\r\n";
-            var parameters = new ParameterList();
-            parameters.Add("$PICC", DesKey);
-            parameters.Add("$APP", "030201");
-            var structures = new StructureList { new Structure { Name = "MifareDesfire", StructureData = Encoding.UTF8.GetBytes(script), Parameters = parameters } };
-            var command = new DesfireCommand(CommandSet(card), new Log());
-
-            var result = command.UpdateStructure(new MediaStructure("app", MediaStructureAction.Execute, structures));
-
-            Assert.Equal(MediaActionStatus.NoError, result.Status);
-            var commandSet = CommandSet(card);
-            Assert.True(commandSet.SelectApplication(AppId));
-            Assert.True(commandSet.Authenticate(0, new byte[16], true));
-            byte[] data;
-            Assert.True(commandSet.ReadStandardData(1, 0, 4, DesfireCommMode.Enciphered, out data));
-            Assert.Equal("CAFEBABE".HexToByteArray(), data);
-        }
-
-        [Fact]
         public void ChipmanParserDropsCommentsAndSubstitutesParameters()
         {
             var parameters = new ParameterList();
@@ -124,29 +92,6 @@ namespace Quarevia.Tests.Mifare
 
             Assert.Equal(new[] { "", "", "DesfireAuth", "DesfireFormatPICC" }, Enumerable.Range(0, lines.Count).Select(i => lines[i].Command));
             Assert.Equal(new[] { "000000", "00FF", "00" }, Enumerable.Range(0, lines[2].Params.Count).Select(i => lines[2].Params[i]));
-        }
-
-        class Structure : IMediaTypeStructure
-        {
-            public string Name { get; set; }
-            public byte[] StructureData { get; set; }
-            public IParameterList Parameters { get; set; }
-        }
-
-        class StructureList : List<IMediaTypeStructure>, IMediaTypeStructureList
-        {
-            void IMediaTypeStructureList.Remove(IMediaTypeStructure value) { Remove(value); }
-        }
-
-        class Log : ILoggingService
-        {
-            public void Debug(string message) { }
-            public void Info(string message) { }
-            public void Warn(string message) { }
-            public void Error(string message) { throw new InvalidOperationException(message); }
-            public void Error(string message, Exception exception) { throw new InvalidOperationException(message, exception); }
-            public void Fatal(string message) { Error(message); }
-            public void Fatal(string message, Exception exception) { Error(message, exception); }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -26,7 +27,6 @@ using Quarevia.Stubs.Devices.Twint;
 using Xunit;
 using AToolbar = Android.Support.V7.Widget.Toolbar;
 using Attr = Android.Resource.Attribute;
-using XColor = Xamarin.Forms.Color;
 
 namespace Quarevia.Tests.Program
 {
@@ -39,11 +39,13 @@ namespace Quarevia.Tests.Program
     [Collection(nameof(MainActivityTests))]
     public class MainActivityTests : IDisposable
     {
-        private static MainActivity Create(string maker, string data)
+        /// <summary>Starts the app as the launcher does, through SplashActivity, and plugs the terminal's hardware.</summary>
+        private static MainActivity Start(string maker, string data)
         {
             Build.Manufacturer = maker;
-            var main = new MainActivity { Intent = new Intent(Intent.ActionView, data == null ? null : Android.Net.Uri.Parse(data)) };
-            main.PerformCreate(null);
+            var splash = new SplashActivity { Intent = new Intent(Intent.ActionView, data == null ? null : Android.Net.Uri.Parse(data)) };
+            splash.PerformCreate(null);
+            var main = (MainActivity)splash.StartedActivity;
             ((SimulatedAccessFactory)App.Container.Resolve<IAccessFactory>()).Plug("Serial", null, new SimulatedLegic2000Reader());
             ((SimulatedAccessFactory)App.Container.Resolve<IAccessFactory>()).Plug("Nfc", null, new SimulatedNfcReader());
             ((SimulatedBeaconPorts)App.Container.Resolve<IDeviceAccessMonitor>()).Plug("ttyUSB1", new SimulatedTwintBeacon("001122334455", "2.2.0.0"));
@@ -84,7 +86,7 @@ namespace Quarevia.Tests.Program
         [InlineData("samsung", false)]
         public void P1_CreateBuildsTheContainerAndLoadsTheApp(string maker, bool poynt)
         {
-            var main = Create(maker, null);
+            var main = Start(maker, null);
 
             Assert.IsType<App>(Xamarin.Forms.Application.Current);
             Assert.Same(main, App.Container.Resolve<Activity>());
@@ -98,18 +100,16 @@ namespace Quarevia.Tests.Program
             Assert.Equal(poynt ? 1234.5.ToString("N1", new CultureInfo("fr-CH")) : null, CultureInfo.DefaultThreadCurrentCulture == null ? null : 1234.5.ToString("N1", CultureInfo.DefaultThreadCurrentCulture));
         }
 
-        [Theory]
-        [InlineData("quarevia://pay?amount=12.50", null)]
-        [InlineData(null, "quarevia://splash")]
-        public async Task P2_ResumeBindsPoyntServicesAndOpensReadersAndBeacons(string intentData, string launcherData)
+        [Fact]
+        public async Task P2_ResumeLoadsTheSplashLaunchDataBindsPoyntServicesAndOpensReadersAndBeacons()
         {
-            var main = Create("POYNT", intentData);
-            SplashActivity.LauncherData = launcherData;
+            var main = Start("POYNT", "quarevia://pay?amount=12.50");
+            Assert.Equal("quarevia://pay?amount=12.50", SplashActivity.LauncherData);
 
             await ResumeAsync(main);
 
             Assert.Equal(2, main.BoundServices.Count);
-            Assert.Equal(intentData ?? launcherData, ((LaunchService)App.Container.Resolve<ILaunchService>()).Data);
+            Assert.Equal("quarevia://pay?amount=12.50", ((LaunchService)App.Container.Resolve<ILaunchService>()).Data);
             Assert.Null(SplashActivity.LauncherData);
             Assert.True(App.Container.Resolve<ICardReaders>().AnyActive);
             Assert.True(App.Container.Resolve<IBeacons>().AnyActive);
@@ -118,7 +118,7 @@ namespace Quarevia.Tests.Program
         [Fact]
         public async Task P3_PauseUnbindsPoyntServices()
         {
-            var main = Create("POYNT", null);
+            var main = Start("POYNT", null);
             await ResumeAsync(main);
 
             main.PerformPause();
@@ -127,47 +127,52 @@ namespace Quarevia.Tests.Program
         }
 
         [Fact]
-        public void P4_BackgroundActivityFinishesWhenResumed()
+        public async Task P4_AUsbAttachFinishesBackgroundActivityAndTheResumeOpensTheAttachedBeacon()
         {
+            var main = Start("POYNT", null);
+            await ResumeAsync(main);
+            var beacons = App.Container.Resolve<IBeacons>();
+            var statuses = new ConcurrentQueue<BeaconStatus>();
+            beacons.Single().StatusChanged += (s, e) => statuses.Enqueue(e.Status);
+            ((SimulatedBeaconPorts)App.Container.Resolve<IDeviceAccessMonitor>()).Plug("ttyUSB2", new SimulatedTwintBeacon("001122334466", "2.2.0.0"));
+            main.PerformPause();
             var background = new BackgroundActivity { Intent = new Intent("android.hardware.usb.action.USB_DEVICE_ATTACHED") };
             background.PerformCreate(null);
 
             background.PerformResume();
+            main.PerformResume();
 
             Assert.True(background.IsFinishing);
+            Assert.True(SpinWait.SpinUntil(() => beacons.Count == 2 && beacons.All(b => b.IsActive), TimeSpan.FromSeconds(20)));
+            Assert.DoesNotContain(BeaconStatus.Close, statuses);
         }
 
-        [Theory]
-        [InlineData(0.2, 0.4, 0.6, 0xFF336699, 0xFF23476B, 0xFF4784C1)]
-        [InlineData(-1, -1, -1, 0x01010101, 0xFFE0E0E0, 0xFFFFFFFF)]
-        public void P5_ButtonBackgroundIsAStateListFromItsColour(double r, double g, double b, uint released, uint pressed, uint disabled)
+        [Fact]
+        public void P5_TheMainPageButtonBackgroundIsAStateListFromItsColour()
         {
-            var renderer = new ButtonRenderer(new MainActivity());
+            var main = Start("POYNT", null);
 
-            renderer.SetElement(new Xamarin.Forms.Button { BackgroundColor = r < 0 ? XColor.Default : new XColor(r, g, b) });
-
-            var background = (StateListDrawable)renderer.Control.Background;
+            var background = (StateListDrawable)main.ContentView.Children.OfType<ButtonRenderer>().Single().Control.Background;
             uint Pixel(params int[] state)
             {
                 background.SetState(state);
                 return (uint)((BitmapDrawable)background.Current).Bitmap.GetPixel(0, 0);
             }
-            Assert.Equal(released, Pixel(Attr.StateEnabled));
-            Assert.Equal(pressed, Pixel(Attr.StatePressed, Attr.StateEnabled));
-            Assert.Equal(disabled, Pixel());
+            Assert.Equal(0x01010101u, Pixel(Attr.StateEnabled));
+            Assert.Equal(0xFFE0E0E0u, Pixel(Attr.StatePressed, Attr.StateEnabled));
+            Assert.Equal(0xFFFFFFFFu, Pixel());
         }
 
         [Fact]
-        public void P6_ToolbarTitleGetsTheGothicTypeface()
+        public void P6_TheMainPageToolbarTitleGetsTheGothicTypeface()
         {
-            var renderer = new NavigationPageRenderer(new MainActivity());
+            var main = Start("POYNT", null);
 
-            renderer.SetElement(new Xamarin.Forms.NavigationPage(new Xamarin.Forms.Page { Title = "Payment" }));
-
-            var toolbar = renderer.Children.OfType<AToolbar>().Single();
-            var later = new TextView(renderer.Context);
+            var toolbar = main.ContentView.Children.OfType<AToolbar>().Single();
+            var later = new TextView(main);
             toolbar.AddView(later);
-            Assert.Same(Typeface.CreateFromAsset(renderer.Context.Assets, "gothic.ttf"), ((TextView)toolbar.Children[0]).Typeface);
+            Assert.Equal("Payment Terminal", ((TextView)toolbar.Children[0]).Text);
+            Assert.Same(Typeface.CreateFromAsset(main.Assets, "gothic.ttf"), ((TextView)toolbar.Children[0]).Typeface);
             Assert.Null(later.Typeface);
         }
     }

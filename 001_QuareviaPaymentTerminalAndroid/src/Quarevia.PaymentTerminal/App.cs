@@ -8,6 +8,7 @@ namespace Quarevia.PaymentTerminal
 		public App(AppSetup appSetup)
 		{
 			Container = appSetup.CreateContainer();
+			this.MainPage = new NavigationPage(new ContentPage { Title = "Payment Terminal", Content = new Button() });
 		}
 
 		public static IContainer Container { get; private set; }

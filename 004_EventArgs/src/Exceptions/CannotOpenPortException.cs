@@ -10,13 +10,6 @@ namespace Quarevia.SDK.CardReader.Contracts.Exceptions
         #region Constructors
 
         /// <summary>
-        ///     Create the exception without message
-        /// </summary>
-        public CannotOpenPortException()
-        {
-        }
-
-        /// <summary>
         ///     Create the exception with a message
         /// </summary>
         /// <param name="message">message of the exception</param>

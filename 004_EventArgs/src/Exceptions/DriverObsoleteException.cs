@@ -10,26 +10,10 @@ namespace Quarevia.SDK.CardReader.Contracts.Exceptions
         #region Constructors
 
         /// <summary>
-        ///     Create the exception without message
-        /// </summary>
-        public DriverObsoleteException()
-        {
-        }
-
-        /// <summary>
         ///     Create the exception with a message
         /// </summary>
         /// <param name="message">message of the exception</param>
         public DriverObsoleteException(string message) : base(message)
-        {
-        }
-
-        /// <summary>
-        ///     Create the exception with a message and the exception that caused it
-        /// </summary>
-        /// <param name="message">message of the exception</param>
-        /// <param name="innerException">exception that caused this one</param>
-        public DriverObsoleteException(string message, Exception innerException) : base(message, innerException)
         {
         }
 

@@ -24,15 +24,6 @@ namespace Quarevia.SDK.CardReader.Contracts.Exceptions
         {
         }
 
-        /// <summary>
-        ///     Create the exception with a message and the exception that caused it
-        /// </summary>
-        /// <param name="message">message of the exception</param>
-        /// <param name="innerException">exception that caused this one</param>
-        public PortIsClosedException(string message, Exception innerException) : base(message, innerException)
-        {
-        }
-
         #endregion
     }
 }

@@ -57,11 +57,9 @@ namespace Quarevia.PaymentTerminal.Services
 
 		private async Task LoadBeaconsAsync()
 		{
-			if (!this.beacons.AnyActive)
-			{
-				await this.beacons.InitAsync(BeaconConfiguration, CancellationToken.None).ConfigureAwait(false);
-				await this.beacons.OpenAsync(CancellationToken.None).ConfigureAwait(false);
-			}
+			// each load adds the beacons attached since the last one; those already open stay as they are
+			await this.beacons.InitAsync(BeaconConfiguration, CancellationToken.None).ConfigureAwait(false);
+			await this.beacons.OpenAsync(CancellationToken.None).ConfigureAwait(false);
 		}
 	}
 }

@@ -18,14 +18,10 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
 
         IMediaData WriteData(IMediaData mediaData);
 
-        bool Authentification(IParameterList authenticationData);
-
         IMediaStructure UpdateStructure(IMediaStructure mediaStructure);
 
         IParameterList GetMediaInformationExtended(IMediaInformationRequest request);
 
         bool AuthenticationAnUid(IParameterList parameters, ref string uid, IStringList applicationList);
-
-        bool Authentication(IParameterList parameters, ref string uid, IStringList applicationList);
     }
 }

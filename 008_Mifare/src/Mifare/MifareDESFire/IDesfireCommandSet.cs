@@ -14,11 +14,6 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
         /// </summary>
         CommunicateWithMedia CommunicateCommand { get; set; }
 
-        /// <summary>
-        /// Application selected (-1 if none)
-        /// </summary>
-        int ApplicationSelected { get; set; }
-
         bool SelectApplication(int applicationId);
 
         bool ReadStandardData(int fileId, int address, int length, DesfireCommMode commMode, out byte[] data);

@@ -1,16 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.Specialized;
-using System.Linq;
-using System.Threading;
-using System.Threading.Tasks;
-using Quarevia.SDK.Twint.Beacon.Firmware;
-using Quarevia.SDK.Contracts.DeviceAccess;
-using Quarevia.SDK.Twint.DeviceAccess.Factories;
-
 namespace Quarevia.SDK.Twint.Beacon
 {
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Collections.Specialized;
+    using System.Linq;
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    using Quarevia.SDK.Contracts.DeviceAccess;
+    using Quarevia.SDK.Twint.Beacon.Firmware;
+    using Quarevia.SDK.Twint.DeviceAccess.Factories;
+
     public class Beacons : IBeacons
     {
         private const string SerialPortType = "Serial";
@@ -58,6 +59,8 @@ namespace Quarevia.SDK.Twint.Beacon
                     _beacons.Add(beacon);
                     CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, beacon, _beacons.Count - 1));
                 }
+                else if (beacon.Status != BeaconStatus.Close && beacon.Status != BeaconStatus.CannotOpenPort)
+                    continue; // its port is open: it stays as it is
                 await beacon.InitAsync(portName, configuration, cancellationToken);
             }
         }

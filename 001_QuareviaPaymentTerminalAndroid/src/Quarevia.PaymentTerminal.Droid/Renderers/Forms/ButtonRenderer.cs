@@ -9,6 +9,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AWidget = Android.Widget;
 
+[assembly: ExportRenderer(typeof(Button), typeof(ButtonRenderer))]
+
 namespace Quarevia.PaymentTerminal.Droid.Renderers
 {
     public class ButtonRenderer : Xamarin.Forms.Platform.Android.AppCompat.ButtonRenderer

@@ -13,6 +13,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AWidget = Android.Widget;
 
+[assembly: ExportRenderer(typeof(NavigationPage), typeof(Quarevia.PaymentTerminal.Droid.Renderers.NavigationPageRenderer))]
 
 namespace Quarevia.PaymentTerminal.Droid.Renderers
 {
