@@ -59,12 +59,12 @@ namespace Quarevia.Stubs.Launcher
             background.PerformResume();
             Console.WriteLine($"USB attach: BackgroundActivity finishing {background.IsFinishing}");
             main.PerformResume();
-            SpinWait.SpinUntil(() => beacons.Count == 2 && beacons.All(b => b.IsActive), TimeSpan.FromSeconds(10));
+            var bothBeaconsOnline = SpinWait.SpinUntil(() => beacons.Count == 2 && beacons.All(b => b.IsActive), TimeSpan.FromSeconds(10));
             await ShowAsync(cardReaders, beacons);
 
             main.PerformPause();
             Console.WriteLine($"paused: {main.BoundServices.Count} Poynt services bound");
-            return cardReaders.AnyActive && beacons.Count == 2 && beacons.All(b => b.IsActive) ? 0 : 1;
+            return cardReaders.AnyActive && bothBeaconsOnline ? 0 : 1;
         }
 
         private static void ShowRenderers(MainActivity main)
