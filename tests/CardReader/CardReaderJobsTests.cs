@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -81,6 +82,26 @@ namespace Quarevia.Tests.CardReader
             await rig.Until(() => !rig.Readers.AnyActive && anyActiveChanges == 2);
             Assert.Equal(StateOfCardReader.Close, rig.Reader.ReaderState.State);
             Assert.Equal(StateOfCardReaderType.Deactivate, types.Last());
+        }
+
+        /// <summary>A reader that is active from the second look at its state on, with no state event.</summary>
+        public class ActiveOnSecondLook : DispatchProxy
+        {
+            private int _looks;
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                return method.Name == "get_ReaderState"
+                    ? new ReaderState(StateOfCardReader.NoCard, Interlocked.Increment(ref _looks) == 1 ? StateOfCardReaderType.Deactivate : StateOfCardReaderType.Activate, "")
+                    : null;
+            }
+        }
+
+        // The reader becomes active between WaitActiveAsync's look at its state and its handler's registration
+        [Fact]
+        public async Task C2_WaitActiveSeesAReaderActivatedBeforeItListens()
+        {
+            await DispatchProxy.Create<ICardReader, ActiveOnSecondLook>().WaitActiveAsync(new CancellationTokenSource(5000).Token);
         }
 
         [Theory]

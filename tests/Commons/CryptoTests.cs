@@ -14,10 +14,11 @@ namespace Quarevia.Tests.Commons
     {
         static byte[] Hex(string hex) => Convert.FromHexString(hex);
 
-        // SP 800-38A F.1.1 (ECB: one block, zero IV), SP 800-38A F.2.1 (CBC, two blocks)
+        // SP 800-38A F.1.1 (ECB: one block, zero IV), SP 800-38A F.2.1 (CBC, two blocks), SP 800-38A F.1.5 (AES-256, ECB)
         [Theory]
         [InlineData("2b7e151628aed2a6abf7158809cf4f3c", "00000000000000000000000000000000", "6bc1bee22e409f96e93d7e117393172a", "3ad77bb40d7a3660a89ecaf32466ef97")]
         [InlineData("2b7e151628aed2a6abf7158809cf4f3c", "000102030405060708090a0b0c0d0e0f", "6bc1bee22e409f96e93d7e117393172aae2d8a571e03ac9c9eb76fac45af8e51", "7649abac8119b246cee98e9b12e9197d5086cb9b507219ee95db113a917678b2")]
+        [InlineData("603deb1015ca71be2b73aef0857d77811f352c073b6108d72d9810a30914dff4", "00000000000000000000000000000000", "6bc1bee22e409f96e93d7e117393172a", "f3eed1bdb5d2a03c064b5a7e3db181f8")]
         public void Aes_MatchesPublishedVectors(string key, string iv, string plain, string cipher)
         {
             var aes = new AesCryptoFactory().Create();

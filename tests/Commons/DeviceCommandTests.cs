@@ -39,6 +39,38 @@ namespace Quarevia.Tests.Commons
             }
         }
 
+        // The manager waits for the shortest delay of its commands, and takes commands again once started after Finish
+        [Fact]
+        public void DelayedCommands_RunAfterTheShortestDelay_AndAgainAfterFinish()
+        {
+            var manager = new DeviceCommandManager();
+            var runs = new SemaphoreSlim(0);
+            var factory = new DeviceCommandParametersFactory();
+            var fast = manager.CreateNewCommand(factory.Create((s, e) => runs.Release(), (s, e) => { }, DeviceCommandState.Manual));
+            var slow = manager.CreateNewCommand(factory.Create((s, e) => { }, (s, e) => { }, DeviceCommandState.Manual));
+            try
+            {
+                fast.SetState(DeviceCommandState.Delayed, 100);
+                slow.SetState(DeviceCommandState.Delayed, 4000);
+                var watch = Stopwatch.StartNew();
+                Assert.True(runs.Wait(5000) && runs.Wait(5000) && runs.Wait(5000));
+                Assert.True(watch.ElapsedMilliseconds < 2000, watch.ElapsedMilliseconds.ToString());
+
+                fast.SetState(DeviceCommandState.Manual);
+                manager.Finish();
+                Thread.Sleep(500);
+                while (runs.Wait(0))
+                {
+                }
+                fast.ExecuteNewCommand();
+                Assert.True(runs.Wait(5000));
+            }
+            finally
+            {
+                manager.Finish();
+            }
+        }
+
         [Fact]
         public void ManualCommand_RunsOnlyWhenAsked_WithItsParameters()
         {

@@ -1,6 +1,8 @@
+using System.Threading.Tasks;
 using Quarevia.SDK.CardReader.Commons.CardReaderDevice;
 using Quarevia.SDK.CardReader.Commons.DeviceManager;
 using Quarevia.SDK.CardReader.Commons.DeviceManager.Factories;
+using Quarevia.SDK.CardReader.Contracts.Exceptions;
 using Quarevia.SDK.CardReader.Contracts.ReaderData;
 using Quarevia.SDK.CardReader.Contracts.ReaderState;
 using Quarevia.SDK.Commons.DeviceCommand;
@@ -29,6 +31,26 @@ namespace Quarevia.Tests.Commons
             var detail = device.GetStateDetail(state);
             Assert.Equal(type, detail.TypeOfState);
             Assert.Equal(message, detail.Message);
+        }
+
+        // Media information asked of a reader without device manager: the exception callback, not an empty media as success
+        [Fact]
+        public void GetMediaInformation_NotInitialised_CallsTheExceptionCallback()
+        {
+            var manager = new DeviceCommandManager();
+            var device = new BaseCardReaderDevice(manager, new DeviceCommandParametersFactory(), new NoDeviceManagerFactory());
+            var result = new TaskCompletionSource<object>();
+            try
+            {
+                device.Open(null, null);
+                device.GetMediaInformation((s, e) => result.TrySetResult(e.MediaInformation), (s, e) => result.TrySetResult(e.Exception));
+                Assert.True(result.Task.Wait(5000));
+                Assert.IsType<NotInitializedException>(result.Task.Result);
+            }
+            finally
+            {
+                manager.Finish();
+            }
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Quarevia.Tests.Commons
         {
             var structure = string.Join("\r\n",
                 "[S_INFO1]", "S_TYPE=DATA", "S_DATA_LEN=3", "S_NUM=1", "S_OL=2", "S_CRYPT=0", "S_WRC=4", "S_RD=1", "S_DATA_WRP=3",
-                "S0000=0|0|0|0|0|0|0|0|0x5A|0", "S0001=0|0|0|0|0|0|0|0|0x01|0",
+                "S0000=0|0|0|0|0|0|0|0|0x5A|0", "S0001=0|0|0|0|0|0|0|0|0x01",
                 "[S_INFO2]", "S_TYPE=ADMIN",
                 "[S_DATA1]", "A0000=0|0|0|0|0|0|0|0|0x12", "A0001=0|0|0|0|0|0|0|0|0xut", "A0002=0|0|0|0|0|0|0|0|0xFF");
 

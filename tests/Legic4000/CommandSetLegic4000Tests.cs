@@ -112,5 +112,25 @@ namespace Quarevia.Tests.Legic4000
             InfoTag tag;
             Assert.False(Reader(new ScriptedPort(), Frame(0x14, 0x01, 0x00)).GetInfo(InfoParameter.SegmentInfo, 3, out tag));
         }
+
+        [Fact]
+        public void GetIdbActivationByte_WrongParameterValue_IsNoMifareSupport()
+        {
+            bool mifare;
+            Assert.True(Reader(new ScriptedPort(), Frame(0x0A, 0x03)).GetIdbActivationByte(out mifare));
+            Assert.False(mifare);
+        }
+
+        // Data longer than a frame holds goes in several frames, each at its address
+        [Fact]
+        public void Write_LongerThanAFrame_IsSentInFrames()
+        {
+            var port = new ScriptedPort();
+            var data = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
+            Assert.True(Reader(port, Frame(0x04, 0x00), Frame(0x04, 0x00)).Write(0x10, data));
+            Assert.All(port.Written, frame => Assert.Equal(frame.Length, frame[0] + 1));
+            Assert.Equal(data, port.Written.SelectMany(frame => frame.Skip(5).Take(frame[4])));
+            Assert.Equal(0x10 + 249, (port.Written[1][2] << 8) + port.Written[1][3]);
+        }
     }
 }

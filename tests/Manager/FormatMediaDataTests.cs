@@ -35,6 +35,7 @@ namespace Quarevia.Tests.Manager
         public void ValueLongerThanItsLength_IsRefused()
         {
             Assert.Throws<IndexOutOfRangeException>(() => FormatMediaDataNumber.GetArray(0x123456, new ManagerFormatNumber(ManagerBaseNumber.Hexadecimal, ManagerFormatEndian.Big, ManagerBaseNumber.Bcd), 2));
+            Assert.Throws<IndexOutOfRangeException>(() => FormatMediaDataNumber.GetArray("123456", new ManagerFormatNumber(ManagerBaseNumber.Hexadecimal, ManagerFormatEndian.Big, ManagerBaseNumber.Hexadecimal), 2));
         }
     }
 }

@@ -152,7 +152,8 @@ namespace Quarevia.Tests.Program
         {
             var main = Start("POYNT", null);
 
-            var background = (StateListDrawable)main.ContentView.Children.OfType<ButtonRenderer>().Single().Control.Background;
+            var renderer = main.ContentView.Children.OfType<ButtonRenderer>().Single();
+            var background = (StateListDrawable)renderer.Control.Background;
             uint Pixel(params int[] state)
             {
                 background.SetState(state);
@@ -161,6 +162,10 @@ namespace Quarevia.Tests.Program
             Assert.Equal(0x01010101u, Pixel(Attr.StateEnabled));
             Assert.Equal(0xFFE0E0E0u, Pixel(Attr.StatePressed, Attr.StateEnabled));
             Assert.Equal(0xFFFFFFFFu, Pixel());
+
+            renderer.Element.BackgroundColor = new Xamarin.Forms.Color(1, 0, 0);
+            background = (StateListDrawable)renderer.Control.Background;
+            Assert.Equal(0xFFFF0000u, Pixel(Attr.StateEnabled));
         }
 
         [Fact]

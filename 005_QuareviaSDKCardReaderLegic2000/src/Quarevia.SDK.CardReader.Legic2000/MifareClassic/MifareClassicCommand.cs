@@ -206,6 +206,8 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 							mediaConfig.Length = mediaData.MediaTypeDatas[i].Length;
 							mediaConfig.Address = Convert.ToInt32(iparameters["Address"]);
 							mediaConfig.BlockId = Convert.ToInt32(iparameters["BlockId"]);
+							if (mediaConfig.Address + mediaConfig.Length > 16)
+								throw new ConfigurationException("Address and length exceed the block");
 							mediaConfig.Key = new byte[32];
 
 							byte[] byteKey = DecryptKeyValue(iparameters["Key"].HexToByteArray());

@@ -214,6 +214,8 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                         IParameterList param = mediaData.MediaTypeDatas[i].Parameters;
                         mediaConfig.Address = Convert.ToInt32(param["Address"]);
                         mediaConfig.BlockId = Convert.ToInt32(param["BlockId"]);
+                        if (mediaConfig.Address + mediaConfig.Length > 16)
+                            throw new ConfigurationException("Address and length exceed the block");
                         //Retrive Key
                         Byte[] key = DecryptKeyValue(ConvertString.HexToByteArray(param["Key"]));
                         mediaConfig.Key = new Byte[key.Length];

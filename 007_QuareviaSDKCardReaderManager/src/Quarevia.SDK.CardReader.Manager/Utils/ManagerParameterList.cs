@@ -66,7 +66,7 @@ namespace Quarevia.SDK.CardReader.Manager.Utils
             {
                 if (((Data) _arraylist[i]).Key == key)
                 {
-                    _arraylist.Remove(_arraylist[i]);
+                    _arraylist.Remove(_arraylist[i--]);
                 }
             }
         }

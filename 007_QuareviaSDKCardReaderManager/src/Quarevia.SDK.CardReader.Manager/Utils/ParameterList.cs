@@ -69,7 +69,7 @@ namespace Quarevia.SDK.CardReader.Manager.Utils
             {
                 if (((Data) _arraylist[i]).Key.ToUpper() == key)
                 {
-                    _arraylist.Remove(_arraylist[i]);
+                    _arraylist.Remove(_arraylist[i--]);
                 }
             }
         }

@@ -29,7 +29,7 @@ namespace Quarevia.PaymentTerminal.Droid.Renderers
         {
             base.OnElementPropertyChanged(sender, e);
 
-            if (e.PropertyName == "PropertyName")
+            if (e.PropertyName == nameof(Button.BackgroundColor))
             {
                 UpdateBackground();
             }

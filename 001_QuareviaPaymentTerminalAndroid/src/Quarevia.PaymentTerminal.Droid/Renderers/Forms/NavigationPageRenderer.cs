@@ -40,7 +40,7 @@ namespace Quarevia.PaymentTerminal.Droid.Renderers
         {
             base.Dispose(disposing);
 
-            if (disposing)
+            if (disposing && _toolbar != null)
             {
                 _toolbar.ChildViewAdded -= OnToolbarChildViewAdded;
                 _toolbar = null;

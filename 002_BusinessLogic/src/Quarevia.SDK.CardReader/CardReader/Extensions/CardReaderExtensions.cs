@@ -299,6 +299,13 @@ namespace Quarevia.SDK.CardReader.CardReader
 
             cardReader.ReaderStateChanged += readerStateChangedEventHandler;
 
+            // active before the handler was registered
+            if (cardReader.ReaderState.TypeOfState == ReaderState.StateOfCardReaderType.Activate)
+            {
+                cardReader.ReaderStateChanged -= readerStateChangedEventHandler;
+                tcs.TrySetResult(cardReader.ReaderState);
+            }
+
             return tcs.Task;
         }
 
@@ -357,17 +364,18 @@ namespace Quarevia.SDK.CardReader.CardReader
                 tcs.TrySetResult(args.MediaInformation);
             };
 
-            cancellationToken.Register(() =>
+            using (cancellationToken.Register(() =>
             {
                 // unregister handler
                 cardReader.MediaStateChanged -= mediaStateChangedEventHandler;
 
                 tcs.TrySetCanceled();
-            });
+            }))
+            {
+                cardReader.MediaStateChanged += mediaStateChangedEventHandler;
 
-            cardReader.MediaStateChanged += mediaStateChangedEventHandler;
-
-            return await tcs.Task;
+                return await tcs.Task;
+            }
         }
 
         public static async Task WaitCardRemovedAsync(this ICardReader cardReader, CancellationToken cancellationToken)
@@ -415,17 +423,18 @@ namespace Quarevia.SDK.CardReader.CardReader
                 tcs.TrySetResult(null);
             };
 
-            cancellationToken.Register(() =>
+            using (cancellationToken.Register(() =>
             {
                 // unregister handler
                 cardReader.MediaStateChanged -= mediaStateChangedEventHandler;
 
                 tcs.TrySetCanceled();
-            });
+            }))
+            {
+                cardReader.MediaStateChanged += mediaStateChangedEventHandler;
 
-            cardReader.MediaStateChanged += mediaStateChangedEventHandler;
-
-            await tcs.Task;
+                await tcs.Task;
+            }
         }
 
         public static Task<MediaData.IMediaInformation> GetMediaInformationAsync(this ICardReader cardReader, CancellationToken cancellationToken)

@@ -57,6 +57,7 @@ namespace Quarevia.SDK.CardReader.CardReader
 				cardReader.ReaderStateChanged -= OnReaderStateChanged;
 				cardReader.ReaderTypeOfStateChanged -= OnReaderTypeOfStateChanged;
 				cardReader.MediaStateChanged -= OnMediaStateChanged;
+				cardReader.Close(null, null);
 				OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, cardReader, index));
 			}
 
@@ -104,10 +105,13 @@ namespace Quarevia.SDK.CardReader.CardReader
 		public async Task<IMediaInformation> WaitCardAsync(bool onlyAuthenticated, CancellationToken cancellationToken)
 		{
 			await WaitAnyActiveAsync(cancellationToken);
+			var activeReaders = ActiveReaders.ToList();
+			if (activeReaders.Count == 0)
+				return await WaitCardAsync(onlyAuthenticated, cancellationToken);
 
 			using (var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
 			{
-				var first = await Task.WhenAny(ActiveReaders.Select(r => r.WaitCardAsync(onlyAuthenticated, cts.Token)));
+				var first = await Task.WhenAny(activeReaders.Select(r => r.WaitCardAsync(onlyAuthenticated, cts.Token)));
 				cts.Cancel();
 				return await first;
 			}

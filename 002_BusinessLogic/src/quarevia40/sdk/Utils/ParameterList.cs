@@ -102,7 +102,7 @@ namespace Quarevia.SDK.CardReader.Utils
             {
                 if (((Data)_arraylist[i]).Key.ToUpper() == key)
                 {
-                    _arraylist.Remove(_arraylist[i]);
+                    _arraylist.Remove(_arraylist[i--]);
                 }
             }
         }

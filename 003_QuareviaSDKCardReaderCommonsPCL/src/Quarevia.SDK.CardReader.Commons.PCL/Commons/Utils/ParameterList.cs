@@ -103,7 +103,7 @@ namespace Quarevia.SDK.CardReader.Commons.Utils
             for (var i = 0; i < _arraylist.Count; i++)
             {
                 if (((Data)_arraylist[i]).Key.ToUpper() == key)
-                    _arraylist.Remove(_arraylist[i]);
+                    _arraylist.Remove(_arraylist[i--]);
             }
         }
         /// <summary>

@@ -125,7 +125,7 @@ namespace Quarevia.SDK.CardReader.Commons.Cryptography.Aes
             {
                 case 16:
                 case 32:
-                    BlockSizeValue = rgbKey.Length * 8;
+                    BlockSizeValue = 128;
                     FeedbackSizeValue = BlockSizeValue;
                     return new RijndaelManagedTransform(rgbKey, mode, rgbIV, BlockSizeValue, feedbackSize, Padding, encryptMode);
                 default:
@@ -175,7 +175,7 @@ namespace Quarevia.SDK.CardReader.Commons.Cryptography.Aes
                 if (_key == value)
                     return;
                 _key = value;
-                BlockSizeValue = _key.Length*8;
+                BlockSizeValue = 128;
                 FeedbackSizeValue = BlockSizeValue;
             }
         }

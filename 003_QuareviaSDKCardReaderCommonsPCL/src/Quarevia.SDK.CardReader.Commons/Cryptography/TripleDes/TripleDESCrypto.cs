@@ -22,12 +22,14 @@ namespace Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes
 
         public ICryptoTransformService CreateEncryptor()
         {
-            return new CryptoTransformService(new SystemCryptoTransform(Create().CreateEncryptor(_key, null)));
+            using (var tripleDes = Create())
+                return new CryptoTransformService(new SystemCryptoTransform(tripleDes.CreateEncryptor(_key, null)));
         }
 
         public ICryptoTransformService CreateDecryptor()
         {
-            return new CryptoTransformService(new SystemCryptoTransform(Create().CreateDecryptor(_key, null)));
+            using (var tripleDes = Create())
+                return new CryptoTransformService(new SystemCryptoTransform(tripleDes.CreateDecryptor(_key, null)));
         }
 
         static System.Security.Cryptography.TripleDES Create()

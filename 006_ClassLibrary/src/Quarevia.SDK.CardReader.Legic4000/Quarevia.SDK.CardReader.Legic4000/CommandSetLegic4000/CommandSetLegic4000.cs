@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 
 
 using Quarevia.SDK.CardReader.Commons.Cryptography.Crc16;
@@ -398,6 +399,11 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             {
                 return true;
             }
+            if (data.Length > 249)
+            {
+                // the length byte of a frame counts at most 249 data bytes
+                return Write(address, data.Take(249).ToArray()) && Write(address + 249, data.Skip(249).ToArray());
+            }
 
             //envoie de la commande
             byte[] command = new byte[4 + data.Length];
@@ -541,7 +547,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             }
 
             //remplissage des parametres de sortie
-            mifareSupport = (data[5] & 0x01) == 0x01;
+            mifareSupport = data.Length > 5 && (data[5] & 0x01) == 0x01;
 
             StatusGetIdb statusGetidb = (StatusGetIdb) data[2];
             switch (statusGetidb)

@@ -175,18 +175,18 @@ namespace Quarevia.SDK.CardReader.Manager
 					ManagerReaderState readerState = null;
 					for (var i = 0; i < _cardReaderValues.Count; i++)
 					{
+						if (_cardReaderValues[i].State.TypeOfState == ManagerStateOfCardReaderType.Activate)
+						{
+							ReaderState = _cardReaderValues[i].State;
+							return;
+						}
+
 						if (readerState == null)
 						{
 							readerState = _cardReaderValues[i].State;
 						}
 						else
 						{
-							if (_cardReaderValues[i].State.TypeOfState == ManagerStateOfCardReaderType.Activate)
-							{
-								ReaderState = _cardReaderValues[i].State;
-								return;
-							}
-
 							readerState = GetMostPriorityState(readerState, _cardReaderValues[i].State);
 						}
 					}
@@ -320,6 +320,7 @@ namespace Quarevia.SDK.CardReader.Manager
 					{
 						throw new ConfigurationException("Cannot use different portType");
 					}
+					portType = readerConfigurations[i].PortType;
 
 					var cardReader = new CardReaderValue
 					{
@@ -583,14 +584,16 @@ namespace Quarevia.SDK.CardReader.Manager
 					_numTestConfiguration = 0;
 					var nextCallback = _callbackOpen;
 					var nextExceptionCallback = _exceptionCallbackOpen;
+					var nextException = _exceptionOpen;
 					_callbackOpen = null;
 					_exceptionCallbackOpen = null;
+					_exceptionOpen = null;
 
-					if (_exceptionOpen != null)
+					if (nextException != null)
 					{
 						if (nextExceptionCallback != null)
 						{
-							nextExceptionCallback(this, _exceptionOpen);
+							nextExceptionCallback(this, nextException);
 						}
 					}
 					else
@@ -1056,6 +1059,8 @@ namespace Quarevia.SDK.CardReader.Manager
 			{
 				lock (this)
 				{
+					if (_cardReaderValues.Count == 0)
+						throw new NotInitializedException("Not initialized");
 					return ReaderSdkInformationWrapper.Convert(_cardReaderValues[_numTestConfiguration].CardReaderDevice.SdkInformation);
 				}
 			}

@@ -92,6 +92,7 @@ namespace Quarevia.SDK.Commons.DeviceCommand
 
             if (_threadForCommand != null)
                 return;
+            _threadTerminated = false;
             _threadForCommand = new Task(ManageCommandList);
             _threadForCommand.Start();
         }
@@ -152,12 +153,12 @@ namespace Quarevia.SDK.Commons.DeviceCommand
                 try
                 {
                     timeMil = int.MaxValue;
-                    var currentMilliSeconds = timeMil;
+                    int currentMilliSeconds;
                     for (var i = 0; i < _commandList.Count; i++)
                     {
-                        if (_commandList[i].ExecuteCommandInThread() < currentMilliSeconds)
+                        if ((currentMilliSeconds = _commandList[i].ExecuteCommandInThread()) < timeMil)
                         {
-                            timeMil = _commandList[i].ExecuteCommandInThread();
+                            timeMil = currentMilliSeconds;
                         }
                     }
                 }

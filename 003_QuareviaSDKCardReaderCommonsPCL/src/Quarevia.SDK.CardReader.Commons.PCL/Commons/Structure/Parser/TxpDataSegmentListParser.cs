@@ -60,7 +60,7 @@ namespace Quarevia.SDK.CardReader.Commons.Structure.Parser
                             for (var i = 0; i < segment.OrganisationLevel; i++)
                             {
                                 var stamps = file.IniReadValue("S_INFO" + indexInfo, "S" + StringUtility.Format("{0:0000}", i)).Split('|');
-                                if (stamps.Length <= 9)
+                                if (stamps.Length < 9)
                                     continue;
 
                                 segment.Stamp[i] = ConvertString.HexStringToByte(stamps[8].Substring(2, 2));

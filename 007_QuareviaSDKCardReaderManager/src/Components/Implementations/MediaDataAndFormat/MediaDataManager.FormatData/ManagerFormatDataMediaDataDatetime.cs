@@ -64,7 +64,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
                 }
                 return new DateTime(year, month, day, hours, minutes, seconds);
             }
-            catch (ArgumentOutOfRangeException)
+            catch (Exception e) when (e is ArgumentOutOfRangeException || e is IndexOutOfRangeException)
             {
                 throw new FormatException("dateTime");
             }

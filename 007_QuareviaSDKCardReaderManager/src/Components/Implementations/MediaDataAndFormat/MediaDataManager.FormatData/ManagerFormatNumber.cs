@@ -135,7 +135,11 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
                 {
                     case ManagerBaseNumber.Hexadecimal:
                         if(formatNumber.Base == ManagerBaseNumber.Hexadecimal)
+                        {
+                            if(((string) value).Length > length * 2)
+                                throw new IndexOutOfRangeException();
                             return ApplyStringToArray(length, (string) value, formatNumber.Endian);
+                        }
                         tmpNumber = FormatMediaDataUtils.ParseUInt64Hex((string)value);
                         break;
                     case ManagerBaseNumber.Bcd:

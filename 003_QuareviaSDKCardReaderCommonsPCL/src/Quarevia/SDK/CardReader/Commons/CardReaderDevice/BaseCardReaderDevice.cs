@@ -225,6 +225,15 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
 
             var parameters = (Parameters.GetMediaInformationParameters)e.Parameter[0];
 
+            if (parameters.Exception != null)
+            {
+                if (parameters.ExceptionCallback != null)
+                {
+                    parameters.ExceptionCallback(this, new ExceptionEventArgs { Exception = parameters.Exception });
+                }
+                return;
+            }
+
             if (parameters.Callback != null)
             {
                 parameters.Callback(this, new MediaInformationEventArgs { MediaInformation = parameters.MediaInformation });

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Quarevia.SDK.CardReader.Commons.Structure;
 using Quarevia.SDK.CardReader.Commons.Utils;
 using Quarevia.SDK.CardReader.Contracts.Exceptions;
@@ -452,6 +453,11 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
         public Boolean Write(Int32 address, Byte[] data)
         {
+            if (data.Length > 0xF7)
+            {
+                // the length byte of a frame counts at most 0xF7 data bytes
+                return Write(address, data.Take(0xF7).ToArray()) && Write(address + 0xF7, data.Skip(0xF7).ToArray());
+            }
             Byte[] command = new Byte[7 + data.Length];
             command[0] = (Byte)Command.Write;
             command[1] = 0x00;
@@ -722,14 +728,15 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                                 if (updateKey)
                                     return false;
                                 updateKey = true;
-                                if (SetParameterUserKey(keyId, false, TxpKeyType.None, key) && // clear key
-                                    SetParameterUserKey(keyId, permanent, keyType, key))       // Update Key
+                                try
+                                {
+                                    return SetParameterUserKey(keyId, false, TxpKeyType.None, key) && // clear key
+                                           SetParameterUserKey(keyId, permanent, keyType, key);       // Update Key
+                                }
+                                finally
                                 {
                                     updateKey = false;
-                                    return true;
                                 }
-                                updateKey = false;
-                                return false;
                             default:
                                 throw new ConfigurationException(StringUtility.Format("Not valid key parameter: {0}", result[2]));
                         }
