@@ -6,6 +6,7 @@ using Quarevia.SDK.CardReader.Commons.Cryptography.TripleDes.Factories;
 using Quarevia.SDK.CardReader.Commons.MediaData;
 using Quarevia.SDK.CardReader.Commons.Utils;
 using Quarevia.SDK.CardReader.Contracts.MediaData;
+using Quarevia.SDK.CardReader.Contracts.Utils;
 using Quarevia.SDK.CardReader.Mifare.MifareDESFire;
 using Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher.Factories;
 using Quarevia.SDK.CardReader.Mifare.MifareDESFire.Factories;
@@ -81,6 +82,17 @@ namespace Quarevia.Tests.Mifare
 
             Assert.Equal(MediaActionStatus.NoError, read.Status);
             Assert.Equal(value, read.Value);
+        }
+
+        [Fact]
+        public void ListsFileIdsNotInAscendingOrder()
+        {
+            var commandSet = CommandSet(null);
+            commandSet.CommunicateCommand = (byte[] send, out byte[] received) => { received = new byte[] { 0x00, 0x03, 0x01 }; return true; };
+            IStringList fileIds;
+
+            Assert.True(commandSet.GetFileIds(out fileIds));
+            Assert.Equal(new[] { "03", "01" }, Enumerable.Range(0, fileIds.Count).Select(i => fileIds[i]));
         }
 
         [Fact]

@@ -134,7 +134,7 @@ namespace Quarevia.SDK.CardReader.Mifare.DeviceManager
                 catch (Exception)
                 {
                     // the media left the field
-                    this._connection = null;
+                    this.Disconnect();
                     return new MediaInformation(string.Empty, string.Empty, false, null, null);
                 }
             }

@@ -17,6 +17,8 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
     /// </summary>
     public class DesfireCipherAes : DesfireCipher
     {
+        private readonly IAesCryptoFactory _aesCryptoFactory;
+
         /// <summary>
         /// Constructor
         /// </summary>
@@ -29,6 +31,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             : base(randomFactory, communicateCommand, sha1CryptoFactory, tripleDesCryptoFactory)
         {
             this.Algorithm = EncryptionAlgorithm.Aes;
+            this._aesCryptoFactory = aesCryptoFactory;
         }
 
         /// <summary>
@@ -240,7 +243,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             var dataToEncrypt = new byte[length];
             Array.Copy(data, offset, dataToEncrypt, 0, length);
 
-            IAesCrypto AesCrypto = new AesCryptoFactory().Create();
+            IAesCrypto AesCrypto = this._aesCryptoFactory.Create();
             AesCrypto.ImportKey(keyValue);
             AesCrypto.ImportIv(iv);
 
@@ -268,7 +271,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             var decryptedData = new byte[length];
             Array.Copy(data, offset, decryptedData, 0, length);
 
-            IAesCrypto AesCrypto = new AesCryptoFactory().Create();
+            IAesCrypto AesCrypto = this._aesCryptoFactory.Create();
             AesCrypto.ImportKey(keyValue);
             AesCrypto.ImportIv(iv);
 

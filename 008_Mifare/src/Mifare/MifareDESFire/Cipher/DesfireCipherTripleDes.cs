@@ -152,7 +152,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
 
             // Generate the session key
             int offset = 0;
-            for (int i = 1; i < keyValue.Length / 2; i++)
+            for (int i = 0; i < keyValue.Length / 2; i++)
             {
                 if (keyValue[i] != keyValue[keyValue.Length / 2 + i])
                 {
@@ -236,7 +236,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             var dataToEncrypt = new byte[length];
             Array.Copy(data, offset, dataToEncrypt, 0, length);
 
-            ITripleDESCrypto TripleDESCrypto = new TripleDESCryptoFactory().Create();
+            ITripleDESCrypto TripleDESCrypto = this.TripleDesCryptoFactory.Create();
             TripleDESCrypto.ImportKey(keyValue);
 
             var res = new byte[dataToEncrypt.Length];
@@ -272,7 +272,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             var dataToDecrypt = new byte[length];
             Array.Copy(data, offset, dataToDecrypt, 0, length);
 
-            ITripleDESCrypto TripleDESCrypto = new TripleDESCryptoFactory().Create();
+            ITripleDESCrypto TripleDESCrypto = this.TripleDesCryptoFactory.Create();
             TripleDESCrypto.ImportKey(keyValue);
 
             var decryptedData = new byte[dataToDecrypt.Length];
@@ -369,7 +369,14 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             }
 
             // Decrypted the key value if encrypted
-            newKey = this.DecryptKeyValue(newKey);
+            newKey = (byte[])this.DecryptKeyValue(newKey).Clone();
+
+            // The key version is stored in the parity bits of the first 8 bytes (and of the last 8 where they repeat them: a DES key stays DES)
+            for (int i = 0; i < 8; i++)
+            {
+                newKey[i] = (byte)((newKey[i] & 0xFE) | ((newKeyVersion >> (7 - i)) & 0x01));
+                if ((newKey[i + 8] & 0xFE) == (newKey[i] & 0xFE)) newKey[i + 8] = newKey[i];
+            }
 
             if (oldKey != null && oldKey.Length != 0)
             {

@@ -605,7 +605,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             }
             catch (ConfigurationException)
             {
-                if (!authenticationConfig.Authentication)
+                if (authenticationConfig.Authentication)
                 {
                     authenticationConfig = null;
                     return false;

@@ -151,9 +151,9 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     switch (fileSettings.FileType)
                     {
                         case DesfireFileType.StandardDataFile:
+                        case DesfireFileType.BackupDataFile:
                             fileSettings.FileSize = dataReceived[5] + (dataReceived[6] << 8) + (dataReceived[7] << 16);
                             return (_cipher == null || _cipher.VerifyCmac(dataReceived));
-                        case DesfireFileType.BackupDataFile:
                         case DesfireFileType.ValueFileWithBackup:
                         case DesfireFileType.LinearRecordFileWithBackup:
                         case DesfireFileType.CyclicRecordFileWithBackup:
@@ -758,12 +758,10 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             {
                 case DesfireStatus.OperationOk:
                     bool addCipher = false;
-                    int ind = 0;
                     foreach (byte b in dataReceived)
                     {
-                        if ((b < 0x20) && (b >= ind))
-                            ind = b;
-                        else
+                        // file IDs (in any order) are below 20H: a byte above is part of the session's CMAC
+                        if (b >= 0x20)
                         {
                             addCipher = true;
                             break;
