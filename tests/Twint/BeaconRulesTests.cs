@@ -17,6 +17,26 @@ namespace Quarevia.Tests.Twint
             protected override void Receive(byte[] data) => Send(data);
         }
 
+        /// <summary>A beacon whose port opens and closes only once its gates are set.</summary>
+        private class GatedBeacon : SimulatedTwintBeacon
+        {
+            public readonly TaskCompletionSource Opening = new TaskCompletionSource(), Closing = new TaskCompletionSource();
+
+            public GatedBeacon() : base("001122334455", "2.2.0.0") { }
+
+            public override void Open()
+            {
+                Opening.Task.Wait();
+                base.Open();
+            }
+
+            public override void Close()
+            {
+                Closing.Task.Wait();
+                base.Close();
+            }
+        }
+
         [Theory]
         [InlineData("handshake", "FE014D04024A")]
         [InlineData("read", "FE024D0240000D")]
@@ -76,6 +96,33 @@ namespace Quarevia.Tests.Twint
             device.SendLine(line);
 
             await reached.Task.WaitAsync(TimeSpan.FromSeconds(3));
+            await beacon.CloseAsync(timeout);
+        }
+
+        [Fact]
+        public async Task AWaitCancelledWhileAnotherOperationHoldsTheBeaconLetsNoOneElseIn()
+        {
+            var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token;
+            var ports = new SimulatedBeaconPorts();
+            var device = new GatedBeacon();
+            ports.Plug("ttyUSB0", device);
+            var beacon = new UniversalBeacon(ports);
+            await beacon.InitAsync("ttyUSB0", new BeaconConfiguration { OperatingParameter = "01" }, timeout);
+            var open = beacon.OpenAsync(timeout);
+
+            // an open given up while the first one holds the beacon; a close that cancels the loops the first open
+            // starts behind it; an open behind the close, which must wait for the port to close
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => beacon.OpenAsync(new CancellationToken(true)));
+            var close = beacon.CloseAsync(timeout);
+            var reopen = beacon.OpenAsync(timeout);
+            device.Opening.SetResult();
+            await open;
+            var early = await Task.WhenAny(reopen, Task.Delay(500)) == reopen;
+            device.Closing.SetResult();
+            await Task.WhenAll(close, reopen);
+
+            Assert.False(early);
+            Assert.Equal(BeaconStatus.Open, beacon.Status);
             await beacon.CloseAsync(timeout);
         }
     }

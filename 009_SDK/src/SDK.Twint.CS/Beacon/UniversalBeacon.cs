@@ -72,9 +72,9 @@ namespace Quarevia.SDK.Twint.Beacon
         {
             if (configuration == null)
                 throw new ArgumentNullException(nameof(configuration));
+            await DeviceAccessSemaphore.WaitAsync(cancellationToken);
             try
             {
-                await DeviceAccessSemaphore.WaitAsync(cancellationToken);
                 Configuration = configuration;
                 if (_deviceAccess?.IsOpen ?? false)
                     await CloseAsync();
@@ -92,9 +92,9 @@ namespace Quarevia.SDK.Twint.Beacon
 
         public virtual async Task OpenAsync(CancellationToken cancellationToken)
         {
+            await DeviceAccessSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
             try
             {
-                await DeviceAccessSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
                 if (_deviceAccess == null)
                     throw new Exception("Not initialized");
                 if (Configuration == null)
@@ -115,7 +115,7 @@ namespace Quarevia.SDK.Twint.Beacon
                 PollingTaskCancellationToken = new CancellationTokenSource();
                 await SendCommandAsync(PollingCommand);
                 ReadingTask = Run(ReadingCommandAsync, TimeSpan.FromMilliseconds(0), ReadingTaskCancellationToken.Token);
-                InitBeaconAsync().ConfigureAwait(false);
+                await InitBeaconAsync().ConfigureAwait(false);
                 PollingTask = Run(PollingCommandAsync, TimeSpan.FromSeconds(5), PollingTaskCancellationToken.Token);
 
                 
@@ -128,9 +128,9 @@ namespace Quarevia.SDK.Twint.Beacon
 
         public virtual async Task CloseAsync(CancellationToken cancellationToken)
         {
+            await DeviceAccessSemaphore.WaitAsync(cancellationToken);
             try
             {
-                await DeviceAccessSemaphore.WaitAsync(cancellationToken);
                 await CloseAsync();
             }
             finally
@@ -196,9 +196,9 @@ namespace Quarevia.SDK.Twint.Beacon
 
         private async Task PollingCommandAsync(CancellationToken cancellationToken)
         {
+            await DeviceAccessSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
             try
             {
-                await DeviceAccessSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
                 if (cancellationToken.IsCancellationRequested)
                     return;
                 await SendCommandAsync(PollingCommand);
@@ -218,9 +218,9 @@ namespace Quarevia.SDK.Twint.Beacon
                         Status = BeaconStatus.NotResponding;
                         return;
                     }
+                    await DeviceAccessSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
                     try
                     {
-                        await DeviceAccessSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
                         if (cancellationToken.IsCancellationRequested)
                             return;
                         var beaconFirmware = new BeaconFirmware(_deviceAccess);
@@ -246,9 +246,9 @@ namespace Quarevia.SDK.Twint.Beacon
 
         private async Task ReadingCommandAsync(CancellationToken cancellationToken)
         {
+            await DeviceAccessSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
             try
             {
-                await DeviceAccessSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
                 if (cancellationToken.IsCancellationRequested)
                     return;
                 try
@@ -264,7 +264,14 @@ namespace Quarevia.SDK.Twint.Beacon
                     else
                         _readBuffer = string.Empty;
                     for (var i = 0; i < messages.Length; i++)
-                        await HandleBeaconMessageAsync(messages[i]);
+                        try
+                        {
+                            await HandleBeaconMessageAsync(messages[i]);
+                        }
+                        catch (Exception)
+                        {
+                            Status = BeaconStatus.NotResponding;
+                        }
                 }
                 catch (Exception)
                 {

@@ -143,8 +143,8 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware.Sbl
                 throw new NotSupportedException(
                     string.Format(
                         "Response SubSystem or Code is not supported. [subsys: '0x{0:X2}'; code: '0x{1:X2}']",
-                        subsystem,
-                        response));
+                        (byte)subsystem,
+                        (byte)response));
             }
 
             switch (response)
@@ -165,8 +165,8 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware.Sbl
                     throw new NotSupportedException(
                         string.Format(
                             "Response SubSystem or Code is not supported. [subsys: '0x{0:X2}'; code: '0x{1:X2}']",
-                            subsystem,
-                            response));
+                            (byte)subsystem,
+                            (byte)response));
             }
         }
     }

@@ -119,81 +119,11 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware
             var memoryBlockSize = SblCommand.MemoryBlockSize;
             var buffer = new byte[memoryBlockSize];
             this._deviceAccess.ReadTimeout = 200;
-
-            // store fw slices
-            int writeCount = 0;
-            while (writeCount < firmwareStream.Length)
+            try
             {
-                // Read next block of firmware data (pad with 0xFF)
-                for (var j = firmwareStream.Read(buffer, 0, buffer.Length); j < buffer.Length; j++)
-                {
-                    buffer[j] = 0xFF;
-                }
-
-                Exception lastException = null;
-                for (var numTry = 1; numTry <= 5; numTry++)
-                {
-                    try
-                    {
-                        // Send firmware data in block of buffer.Length.
-                        var writeDataToSend = new SblWriteCommand((uint)writeCount, buffer).GetBytes();
-                        this._deviceAccess.WriteData(writeDataToSend);
-
-                        // Check whether the response is correct.
-                        var response = new ParseAction().Execute(this._deviceAccess);
-                        if (response.Response != SblResponseCode.WriteConfirm)
-                        {
-                            throw new Exception(
-                                string.Format(
-                                    "Device response to 'Write' command is invalid: RSP = 0x{0:X2}. [addr: 0x{1:X4}]",
-                                    (byte)response.Response,
-                                    writeCount));
-                        }
-
-                        if (response.Status != SblStatusCode.Success)
-                        {
-                            throw new Exception(
-                                string.Format(
-                                    "'Write' command failed with status: 0x{0:X2}. [addr: 0x{1:X4}]",
-                                    (byte)response.Status,
-                                    writeCount));
-                        }
-
-                        lastException = null;
-                    }
-                    catch (Exception ex)
-                    {
-                        if (lastException == null)
-                        {
-                            lastException = ex;
-                        }
-
-                        continue;
-                    }
-
-                    // No exception, we can continue
-                    break;
-                }
-
-                if (lastException != null)
-                {
-                    throw lastException;
-                }
-
-                writeCount += buffer.Length;
-            }
-
-            // Verify that the writing operation is successful
-            if (verify)
-            {
-                // reset stream to first byte.
-                firmwareStream.Position = 0;
-
-                // Read memory by block
-                buffer = new byte[memoryBlockSize];
-
-                var readCount = 0;
-                for (uint memLength = 0; memLength < firmwareStream.Length; memLength += (byte)buffer.Length)
+                // store fw slices
+                int writeCount = 0;
+                while (writeCount < firmwareStream.Length)
                 {
                     // Read next block of firmware data (pad with 0xFF)
                     for (var j = firmwareStream.Read(buffer, 0, buffer.Length); j < buffer.Length; j++)
@@ -206,36 +136,28 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware
                     {
                         try
                         {
-                            // Send read command
-                            this._deviceAccess.WriteData(new SblReadCommand(memLength).GetBytes());
+                            // Send firmware data in block of buffer.Length.
+                            var writeDataToSend = new SblWriteCommand((uint)writeCount, buffer).GetBytes();
+                            this._deviceAccess.WriteData(writeDataToSend);
 
-                            // Check the response
+                            // Check whether the response is correct.
                             var response = new ParseAction().Execute(this._deviceAccess);
-                            if (response.Response != SblResponseCode.ReadConfirm)
+                            if (response.Response != SblResponseCode.WriteConfirm)
                             {
                                 throw new Exception(
                                     string.Format(
-                                        "Device response to 'Read' command is invalid: RSP = 0x{0:X2}. [addr: 0x{1:X4}]",
+                                        "Device response to 'Write' command is invalid: RSP = 0x{0:X2}. [addr: 0x{1:X4}]",
                                         (byte)response.Response,
-                                        memLength));
+                                        writeCount));
                             }
 
                             if (response.Status != SblStatusCode.Success)
                             {
                                 throw new Exception(
                                     string.Format(
-                                        "'Read' command failed with status: 0x{0:X2}. [addr: 0x{1:X4}]",
+                                        "'Write' command failed with status: 0x{0:X2}. [addr: 0x{1:X4}]",
                                         (byte)response.Status,
-                                        memLength));
-                            }
-
-                            if (!response.Data.SequenceEqual(buffer))
-                            {
-                                throw new Exception(
-                                    string.Format(
-                                        "Memory verification failed at block #{0}. [addr: 0x{1:X4}]",
-                                        readCount,
-                                        memLength));
+                                        writeCount));
                             }
 
                             lastException = null;
@@ -259,35 +181,117 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware
                         throw lastException;
                     }
 
-                    readCount++;
+                    writeCount += buffer.Length;
+                }
+
+                // Verify that the writing operation is successful
+                if (verify)
+                {
+                    // reset stream to first byte.
+                    firmwareStream.Position = 0;
+
+                    // Read memory by block
+                    buffer = new byte[memoryBlockSize];
+
+                    var readCount = 0;
+                    for (uint memLength = 0; memLength < firmwareStream.Length; memLength += (byte)buffer.Length)
+                    {
+                        // Read next block of firmware data (pad with 0xFF)
+                        for (var j = firmwareStream.Read(buffer, 0, buffer.Length); j < buffer.Length; j++)
+                        {
+                            buffer[j] = 0xFF;
+                        }
+
+                        Exception lastException = null;
+                        for (var numTry = 1; numTry <= 5; numTry++)
+                        {
+                            try
+                            {
+                                // Send read command
+                                this._deviceAccess.WriteData(new SblReadCommand(memLength).GetBytes());
+
+                                // Check the response
+                                var response = new ParseAction().Execute(this._deviceAccess);
+                                if (response.Response != SblResponseCode.ReadConfirm)
+                                {
+                                    throw new Exception(
+                                        string.Format(
+                                            "Device response to 'Read' command is invalid: RSP = 0x{0:X2}. [addr: 0x{1:X4}]",
+                                            (byte)response.Response,
+                                            memLength));
+                                }
+
+                                if (response.Status != SblStatusCode.Success)
+                                {
+                                    throw new Exception(
+                                        string.Format(
+                                            "'Read' command failed with status: 0x{0:X2}. [addr: 0x{1:X4}]",
+                                            (byte)response.Status,
+                                            memLength));
+                                }
+
+                                if (!response.Data.SequenceEqual(buffer))
+                                {
+                                    throw new Exception(
+                                        string.Format(
+                                            "Memory verification failed at block #{0}. [addr: 0x{1:X4}]",
+                                            readCount,
+                                            memLength));
+                                }
+
+                                lastException = null;
+                            }
+                            catch (Exception ex)
+                            {
+                                if (lastException == null)
+                                {
+                                    lastException = ex;
+                                }
+
+                                continue;
+                            }
+
+                            // No exception, we can continue
+                            break;
+                        }
+
+                        if (lastException != null)
+                        {
+                            throw lastException;
+                        }
+
+                        readCount++;
+                    }
+                }
+
+                // Send Enable command to switch to firmware
+                this._deviceAccess.WriteData(new SblEnableCommand().GetBytes());
+
+                // Check the response
+                var responseEnable = new ParseAction().Execute(this._deviceAccess);
+                if (responseEnable.Response != SblResponseCode.EnableConfirm)
+                {
+                    var message = string.Format(
+                        "Device response to 'Enable' command is invalid: RSP = 0x{0:X2}.",
+                        (byte)responseEnable.Response);
+
+                    throw new Exception(message);
+                }
+
+                if (responseEnable.Status != SblStatusCode.Success)
+                {
+                    var message = string.Format(
+                        "'Enable' command failed with status: 0x{0:X2}.",
+                        (byte)responseEnable.Status);
+
+                    throw new Exception(message);
                 }
             }
-
-            // Send Enable command to switch to firmware
-            this._deviceAccess.WriteData(new SblEnableCommand().GetBytes());
-
-            // Check the response
-            var responseEnable = new ParseAction().Execute(this._deviceAccess);
-            if (responseEnable.Response != SblResponseCode.EnableConfirm)
+            finally
             {
-                var message = string.Format(
-                    "Device response to 'Enable' command is invalid: RSP = 0x{0:X2}.",
-                    (byte)responseEnable.Response);
-
-                throw new Exception(message);
+                // Reset default value
+                this._deviceAccess.ReadTimeout = defaultTimeout;
             }
-
-            if (responseEnable.Status != SblStatusCode.Success)
-            {
-                var message = string.Format(
-                    "'Enable' command failed with status: 0x{0:X2}.",
-                    (byte)responseEnable.Status);
-
-                throw new Exception(message);
-            }
-
-            // Reset default value
-            this._deviceAccess.ReadTimeout = defaultTimeout;
 
             await Task.Delay(500);
         }
