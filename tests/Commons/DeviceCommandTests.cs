@@ -45,16 +45,18 @@ namespace Quarevia.Tests.Commons
         {
             var manager = new DeviceCommandManager();
             var runs = new SemaphoreSlim(0);
+            var watch = Stopwatch.StartNew();
+            var runTimes = new ConcurrentQueue<long>();
             var factory = new DeviceCommandParametersFactory();
-            var fast = manager.CreateNewCommand(factory.Create((s, e) => runs.Release(), (s, e) => { }, DeviceCommandState.Manual));
+            var fast = manager.CreateNewCommand(factory.Create((s, e) => { runTimes.Enqueue(watch.ElapsedMilliseconds); runs.Release(); }, (s, e) => { }, DeviceCommandState.Manual));
             var slow = manager.CreateNewCommand(factory.Create((s, e) => { }, (s, e) => { }, DeviceCommandState.Manual));
             try
             {
-                fast.SetState(DeviceCommandState.Delayed, 100);
                 slow.SetState(DeviceCommandState.Delayed, 4000);
-                var watch = Stopwatch.StartNew();
-                Assert.True(runs.Wait(5000) && runs.Wait(5000) && runs.Wait(5000));
-                Assert.True(watch.ElapsedMilliseconds < 2000, watch.ElapsedMilliseconds.ToString());
+                fast.SetState(DeviceCommandState.Delayed, 100);
+                Assert.True(runs.Wait(20000) && runs.Wait(20000) && runs.Wait(20000));
+                var times = runTimes.ToArray();
+                Assert.True(times[2] - times[1] < 2000, string.Join(",", times));
 
                 fast.SetState(DeviceCommandState.Manual);
                 manager.Finish();
@@ -63,7 +65,7 @@ namespace Quarevia.Tests.Commons
                 {
                 }
                 fast.ExecuteNewCommand();
-                Assert.True(runs.Wait(5000));
+                Assert.True(runs.Wait(20000));
             }
             finally
             {

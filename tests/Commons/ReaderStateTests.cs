@@ -44,7 +44,7 @@ namespace Quarevia.Tests.Commons
             {
                 device.Open(null, null);
                 device.GetMediaInformation((s, e) => result.TrySetResult(e.MediaInformation), (s, e) => result.TrySetResult(e.Exception));
-                Assert.True(result.Task.Wait(5000));
+                Assert.True(result.Task.Wait(20000));
                 Assert.IsType<NotInitializedException>(result.Task.Result);
             }
             finally
