@@ -153,10 +153,10 @@ namespace Quarevia.SDK.Commons.DeviceCommand
                 try
                 {
                     timeMil = int.MaxValue;
-                    int currentMilliSeconds;
                     for (var i = 0; i < _commandList.Count; i++)
                     {
-                        if ((currentMilliSeconds = _commandList[i].ExecuteCommandInThread()) < timeMil)
+                        var currentMilliSeconds = _commandList[i].ExecuteCommandInThread();
+                        if (currentMilliSeconds < timeMil)
                         {
                             timeMil = currentMilliSeconds;
                         }
