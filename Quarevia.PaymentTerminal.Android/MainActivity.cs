@@ -36,7 +36,7 @@ namespace Quarevia.PaymentTerminal.Droid
 
 			base.OnCreate(bundle);
 
-			if ((int)Build.VERSION.SdkInt >= 21)
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
 			{
 				this.Window.AddFlags(Android.Views.WindowManagerFlags.DrawsSystemBarBackgrounds);
 			}

@@ -44,32 +44,32 @@ namespace Quarevia.PaymentTerminal.Droid.Renderers
 
             using (var drawable = new StateListDrawable())
             {
-                using (var pressed = Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888))
                 using (var released = Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888))
                 using (var disabled = Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888))
+                using (var pressed = Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888))
                 {
-                    pressed.EraseColor(Element.BackgroundColor.ToAndroid()
+                    released.EraseColor(Element.BackgroundColor.ToAndroid()
                                               .ToArgb());
                     var backgroundColor = Element.BackgroundColor == global::Xamarin.Forms.Color.Default ? global::Xamarin.Forms.Color.White : Element.BackgroundColor;
-                    released.EraseColor(backgroundColor.AddLuminosity(0.12).ToAndroid()
+                    disabled.EraseColor(backgroundColor.AddLuminosity(0.12).ToAndroid()
                                               .ToArgb());
-                    disabled.EraseColor(backgroundColor.AddLuminosity(-0.12).ToAndroid()
+                    pressed.EraseColor(backgroundColor.AddLuminosity(-0.12).ToAndroid()
                                               .ToArgb());
 
                     drawable.AddState(new[]
                     {
                         -global::Android.Resource.Attribute.StatePressed,
                         global::Android.Resource.Attribute.StateEnabled
-                    }, new BitmapDrawable(Context.Resources, pressed));
+                    }, new BitmapDrawable(Context.Resources, released));
                     drawable.AddState(new[]
                     {
                         global::Android.Resource.Attribute.StatePressed,
                         global::Android.Resource.Attribute.StateEnabled
-                    }, new BitmapDrawable(Context.Resources, disabled));
+                    }, new BitmapDrawable(Context.Resources, pressed));
                     drawable.AddState(new[]
                     {
                         -global::Android.Resource.Attribute.StateEnabled
-                    }, new BitmapDrawable(Context.Resources, released));
+                    }, new BitmapDrawable(Context.Resources, disabled));
 
                     Control.Background = drawable;
                 }
