@@ -194,7 +194,7 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware
                     buffer = new byte[memoryBlockSize];
 
                     var readCount = 0;
-                    for (uint memLength = 0; memLength < firmwareStream.Length; memLength += (byte)buffer.Length)
+                    for (uint address = 0; address < firmwareStream.Length; address += (byte)buffer.Length)
                     {
                         // Read next block of firmware data (pad with 0xFF)
                         for (var j = firmwareStream.Read(buffer, 0, buffer.Length); j < buffer.Length; j++)
@@ -208,7 +208,7 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware
                             try
                             {
                                 // Send read command
-                                this._deviceAccess.WriteData(new SblReadCommand(memLength).GetBytes());
+                                this._deviceAccess.WriteData(new SblReadCommand(address).GetBytes());
 
                                 // Check the response
                                 var response = new ParseAction().Execute(this._deviceAccess);
@@ -218,7 +218,7 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware
                                         string.Format(
                                             "Device response to 'Read' command is invalid: RSP = 0x{0:X2}. [addr: 0x{1:X4}]",
                                             (byte)response.Response,
-                                            memLength));
+                                            address));
                                 }
 
                                 if (response.Status != SblStatusCode.Success)
@@ -227,7 +227,7 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware
                                         string.Format(
                                             "'Read' command failed with status: 0x{0:X2}. [addr: 0x{1:X4}]",
                                             (byte)response.Status,
-                                            memLength));
+                                            address));
                                 }
 
                                 if (!response.Data.SequenceEqual(buffer))
@@ -236,7 +236,7 @@ namespace Quarevia.SDK.Twint.Beacon.Firmware
                                         string.Format(
                                             "Memory verification failed at block #{0}. [addr: 0x{1:X4}]",
                                             readCount,
-                                            memLength));
+                                            address));
                                 }
 
                                 lastException = null;
