@@ -15,12 +15,12 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 			return list;
 		}
 
-		public static ManagerMediaData.ManagerMediaDataList Convert(IMediaDataList managerMediasData)
+		public static ManagerMediaData.ManagerMediaDataList Convert(IMediaDataList mediasData)
 		{
 			var list = new ManagerMediaData.ManagerMediaDataList();
-			for (int i = 0; i < managerMediasData.Count; i++)
+			for (int i = 0; i < mediasData.Count; i++)
 			{
-				list.Add(MediaDataWrapper.Convert(managerMediasData[i]));
+				list.Add(MediaDataWrapper.Convert(mediasData[i]));
 			}
 			return list;
 		}

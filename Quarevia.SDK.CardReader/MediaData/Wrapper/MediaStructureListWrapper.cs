@@ -14,12 +14,12 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 			return list;
 		}
 
-		public static ManagerMediaData.ManagerMediaStructureList Convert(IMediaStructureList managerMediasStructure)
+		public static ManagerMediaData.ManagerMediaStructureList Convert(IMediaStructureList mediasStructure)
 		{
 			var list = new ManagerMediaData.ManagerMediaStructureList(new ManagerMediaData.ManagerMediaStructure[0]);
-			for (int i = 0; i < managerMediasStructure.Count; i++)
+			for (int i = 0; i < mediasStructure.Count; i++)
 			{
-				list.Add(MediaStructureWrapper.Convert(managerMediasStructure[i]));
+				list.Add(MediaStructureWrapper.Convert(mediasStructure[i]));
 			}
 			return list;
 		}

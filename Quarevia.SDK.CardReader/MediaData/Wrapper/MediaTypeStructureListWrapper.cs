@@ -14,12 +14,12 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 			return list;
 		}
 
-		public static ManagerMediaData.ManagerMediaTypeStructureList Convert(IMediaTypeStructureList managerMediasTypeStructure)
+		public static ManagerMediaData.ManagerMediaTypeStructureList Convert(IMediaTypeStructureList mediasTypeStructure)
 		{
 			var list = new ManagerMediaData.ManagerMediaTypeStructureList(new ManagerMediaData.ManagerMediaTypeStructure[0]);
-			for (int i = 0; i < managerMediasTypeStructure.Count; i++)
+			for (int i = 0; i < mediasTypeStructure.Count; i++)
 			{
-				list.Add(MediaTypeStructureWrapper.Convert(managerMediasTypeStructure[i]));
+				list.Add(MediaTypeStructureWrapper.Convert(mediasTypeStructure[i]));
 			}
 			return list;
 		}

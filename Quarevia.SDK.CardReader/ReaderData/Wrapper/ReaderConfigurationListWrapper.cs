@@ -24,12 +24,12 @@ namespace Quarevia.SDK.CardReader.ReaderData.Wrapper
         /// <summary>
         /// Converts ICardReaderConfigurationList (SDK) to ManagerReaderConfigurationList (SDK Manager) 
         /// </summary>
-        public static ManagerReaderConfigurationList Convert(ICardReaderConfigurationList managerReaderConfigurations)
+        public static ManagerReaderConfigurationList Convert(ICardReaderConfigurationList cardReaderConfigurations)
         {
             var readerConfigurations = new ManagerReaderConfigurationList();
-            for (int i = 0; i < managerReaderConfigurations.Count; i++)
+            for (int i = 0; i < cardReaderConfigurations.Count; i++)
             {
-                readerConfigurations.Add(ReaderConfigurationWrapper.Convert(managerReaderConfigurations[i]));
+                readerConfigurations.Add(ReaderConfigurationWrapper.Convert(cardReaderConfigurations[i]));
             }
             return readerConfigurations;
         }

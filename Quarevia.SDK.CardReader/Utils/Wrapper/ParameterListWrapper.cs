@@ -33,15 +33,15 @@ namespace Quarevia.SDK.CardReader.Utils.Wrapper
         /// <returns>The ParameterList converted</returns>
         internal static IParameterList Convert(ManagerParameterList parameterList)
         {
-            ParameterList managerParamList = new ParameterList();
+            ParameterList sdkParamList = new ParameterList();
             for (int i = 0; i < parameterList.Count; i++)
             {
                 string key;
                 string value;
                 parameterList.Key(i, out key, out value);
-                managerParamList.Add(key, value);
+                sdkParamList.Add(key, value);
             }
-            return managerParamList;
+            return sdkParamList;
         }
     }
 }

@@ -26,13 +26,13 @@ namespace Quarevia.SDK.CardReader.Utils.Wrapper
         /// </summary>
         public static IStringList Convert(ManagerStringList stringList)
         {
-            StringList managerStringList = new StringList();
+            StringList sdkStringList = new StringList();
             for (int i = 0; stringList != null && i < stringList.Count; i++)
             {
                 string value = stringList[i];
-                managerStringList.Add(value);
+                sdkStringList.Add(value);
             }
-            return managerStringList;
+            return sdkStringList;
         }
     }
 }
