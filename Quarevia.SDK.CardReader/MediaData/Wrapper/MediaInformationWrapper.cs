@@ -1,5 +1,4 @@
 using ManagerMediaData = Quarevia.SDK.CardReader.Manager.MediaData;
-using ManagerUtils = Quarevia.SDK.CardReader.Manager.Utils;
 using Utils = Quarevia.SDK.CardReader.Utils.Wrapper;
 
 namespace Quarevia.SDK.CardReader.MediaData.Wrapper
@@ -19,7 +18,7 @@ namespace Quarevia.SDK.CardReader.MediaData.Wrapper
 		{
 			if (null == mediaInformation)
 				return new ManagerMediaData.ManagerMediaInformation(string.Empty, string.Empty, false,
-					(ManagerUtils.ManagerParameterList) null, (ManagerMediaData.ManagerMediaConfigurationList) null);
+					null, null);
 
 			return new ManagerMediaData.ManagerMediaInformation(mediaInformation.Uid, mediaInformation.MediaTechnology, mediaInformation.Authenticate,
 				Utils.Wrapper.ParameterListWrapper.Convert(mediaInformation.Parameters), MediaConfigurationListWrapper.Convert(mediaInformation.MediaConfigurations));
