@@ -108,11 +108,11 @@ namespace Quarevia.SDK.CardReader.CardReader
             var mediaConfigurations =
                 mediaTypeParameters.Select(c => c.ToMediaConfiguration());
 
-            var supportedPortTypes = SupportedPortTypesMediaReaderTypes[portType];
+            var portMediaReaderTypes = SupportedPortTypesMediaReaderTypes[portType];
 
             return
                 (from kvp in SupportedMediaReaderTypes
-                    where supportedPortTypes.Contains(kvp.Key)
+                    where portMediaReaderTypes.Contains(kvp.Key)
                     let m =
                         new MediaData.MediaConfigurationList(
                             mediaConfigurations.Where(m => kvp.Value.Contains(m.MediaTypeName, StringComparer.OrdinalIgnoreCase)).ToArray())
