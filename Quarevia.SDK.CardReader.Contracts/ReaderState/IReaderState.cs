@@ -25,7 +25,7 @@ namespace Quarevia.SDK.CardReader.Contracts.ReaderState
     /// </summary>
     public enum StateOfCardReader
     {
-        NotInit = 000,
+        NotInit = 0,
 		Close = 1,
 		Open = 101,
         NoCard = 102,
