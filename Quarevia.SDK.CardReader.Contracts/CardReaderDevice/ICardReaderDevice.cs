@@ -24,9 +24,9 @@ namespace Quarevia.SDK.CardReader.Contracts.CardReaderDevice
 
 		void GetMediaInformationExtended(IMediaInformationRequest request, EventArgs.MediaInformationExtendedEventHandler callback, EventArgs.ExceptionEventHandler exceptionCallback);
 
-		void UpdateMedia(Contracts.MediaData.IMediaInformation mediaInformation, Contracts.MediaData.IMediaDataList mediasData, Contracts.MediaData.IMediaStructureList mediaStructures, EventArgs.UpdateMediaEventHandler callback, EventArgs.ExceptionEventHandler exceptionCallback);
+		void UpdateMedia(MediaData.IMediaInformation mediaInformation, MediaData.IMediaDataList mediasData, MediaData.IMediaStructureList mediaStructures, EventArgs.UpdateMediaEventHandler callback, EventArgs.ExceptionEventHandler exceptionCallback);
 
-		void AddSecurityMedia(Contracts.MediaData.IMediaInformation mediaInformation, EventHandler callback, EventArgs.ExceptionEventHandler exceptionCallback);
+		void AddSecurityMedia(MediaData.IMediaInformation mediaInformation, EventHandler callback, EventArgs.ExceptionEventHandler exceptionCallback);
 
 		void GetReaderInformation(EventArgs.ReaderInformationEventHandler callback, EventArgs.ExceptionEventHandler exceptionCallback);
 
