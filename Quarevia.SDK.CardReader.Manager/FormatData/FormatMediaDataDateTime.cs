@@ -32,13 +32,13 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
 
             try
             {
-                foreach (var t in formatData.Format)
+                foreach (var formatChar in formatData.Format)
                 {
-                    if (inChar != t)
+                    if (inChar != formatChar)
                     {
                         if (cntValueBinary > value.Length) throw new FormatException();
 
-                        switch (t)
+                        switch (formatChar)
                         {
                             case 'D':
                                 day = GetSimpleValue(value, formatData.Base, ref cntValueBinary);
@@ -59,7 +59,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
                                 seconds = GetSimpleValue(value, formatData.Base, ref cntValueBinary);
                                 break;
                         }
-                        inChar = t;
+                        inChar = formatChar;
                     }
                 }
                 return new DateTime(year, month, day, hours, minutes, seconds);
@@ -190,9 +190,9 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
                     var tmpvalue = value.ToString();
                     while (tmpvalue.Length < numChar)
                         tmpvalue = "0" + tmpvalue;
-                    foreach (var t in tmpvalue)
+                    foreach (var digit in tmpvalue)
                     {
-                        datetimeArray[posDateTimeArray] = (byte)t;
+                        datetimeArray[posDateTimeArray] = (byte)digit;
                         posDateTimeArray++;
                     }
                     numChar = 1;

@@ -1,6 +1,5 @@
 using System;
 using Quarevia.SDK.CardReader.Manager.FormatData;
-using CoreConvert = System.Convert;
 using Quarevia.SDK.CardReader.Manager.Utils;
 using Quarevia.SDK.CardReader.Commons.Utils;
 
@@ -48,7 +47,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
                         case ManagerBaseNumber.Bcd:
                             try
                             {
-                                return CoreConvert.ToInt32(
+                                return Convert.ToInt32(
                                     ConvertString.ByteArrayToHex(ApplyEndian(value, formatNumber.Endian)));
                             }
                             catch (Exception)
@@ -143,7 +142,7 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
                         tmpNumber = FormatMediaDataUtils.ParseUInt64Hex((string)value);
                         break;
                     case ManagerBaseNumber.Bcd:
-                        tmpNumber = CoreConvert.ToUInt64((string)value);
+                        tmpNumber = Convert.ToUInt64((string)value);
                         break;
                     default:
                         throw new ArgumentException("InputBase");
@@ -182,17 +181,17 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
 
         public static byte[] GetArray(string value, int length, ManagerBaseNumber baseNumber, ManagerFormatEndian endian)
         {
-            var num = FormatMediaDataUtils.ConvertToUInt64(value);
+            var number = FormatMediaDataUtils.ConvertToUInt64(value);
 
             string strValue;
 
             switch (baseNumber)
             {
                 case ManagerBaseNumber.Hexadecimal:
-                    strValue = num.ToString("X2");
+                    strValue = number.ToString("X2");
                     break;
                 case ManagerBaseNumber.Bcd:
-                    strValue = num.ToString();
+                    strValue = number.ToString();
                     break;
                 default:
                     throw new ArgumentException("Base");
@@ -200,12 +199,12 @@ namespace Quarevia.SDK.CardReader.Manager.FormatData
             while (strValue.Length < (length * 2))
                 strValue = "0" + strValue;
 
-            var array = ApplyEndian(ConvertString.HexToByteArray(strValue), endian);
+            var bytes = ApplyEndian(ConvertString.HexToByteArray(strValue), endian);
 
-            if (array.Length != length)
+            if (bytes.Length != length)
                 throw new IndexOutOfRangeException();
 
-            return array;
+            return bytes;
         }
 
         /// <exception cref="ArgumentException"><paramref name="endian" /> is not valid.</exception>
