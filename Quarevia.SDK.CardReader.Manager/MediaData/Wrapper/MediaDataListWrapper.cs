@@ -22,18 +22,18 @@ namespace Quarevia.SDK.CardReader.Manager.MediaData.Wrapper
             return mediasData;
         }
 
-        public static ManagerMediaDataList Convert(Contracts.MediaData.IMediaDataList managerMediasData,ManagerMediaDataList mediasData)
+        public static ManagerMediaDataList Convert(Contracts.MediaData.IMediaDataList mediasData,ManagerMediaDataList requestedMediasData)
         {
-            var managerMediaData = new ManagerMediaDataList();
-            for (var i = 0; i < managerMediasData.Count; i++)
-                for (var j = 0; j < mediasData.Count; j++)
-                    if (mediasData[j].Name == managerMediasData[i].Name)
+            var managerMediasData = new ManagerMediaDataList();
+            for (var i = 0; i < mediasData.Count; i++)
+                for (var j = 0; j < requestedMediasData.Count; j++)
+                    if (requestedMediasData[j].Name == mediasData[i].Name)
                     {
-                        managerMediaData.Add(MediaDataWrapper.Convert(managerMediasData[i], mediasData[j].Format));
+                        managerMediasData.Add(MediaDataWrapper.Convert(mediasData[i], requestedMediasData[j].Format));
                         break;
                     }
 
-            return managerMediaData;
+            return managerMediasData;
         }
     }
 }

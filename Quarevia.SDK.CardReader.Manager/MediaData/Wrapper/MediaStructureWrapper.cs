@@ -52,14 +52,14 @@ namespace Quarevia.SDK.CardReader.Manager.MediaData.Wrapper
         }
 
         public static ManagerMediaStructureList Convert(
-            Contracts.MediaData.IMediaStructureList managerMediasStructure)
+            Contracts.MediaData.IMediaStructureList mediasStructure)
         {
-            var mediasStructure = new ManagerMediaStructureList(new ManagerMediaStructure[0]);
-            for (var i = 0; i < managerMediasStructure.Count; i++)
+            var managerMediasStructure = new ManagerMediaStructureList(new ManagerMediaStructure[0]);
+            for (var i = 0; i < mediasStructure.Count; i++)
             {
-                mediasStructure.Add(MediaStructureWrapper.Convert(managerMediasStructure[i]));
+                managerMediasStructure.Add(MediaStructureWrapper.Convert(mediasStructure[i]));
             }
-            return mediasStructure;
+            return managerMediasStructure;
         }
     }
 

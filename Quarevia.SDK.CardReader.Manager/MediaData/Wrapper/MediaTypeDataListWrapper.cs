@@ -5,19 +5,19 @@ namespace Quarevia.SDK.CardReader.Manager.MediaData.Wrapper
         public static Contracts.MediaData.IMediaTypeDataList Convert(
             ManagerMediaTypeDataList mediaTypeDatas)
         {
-            var mediatypeDatas = new MediaTypeDataList();
+            var result = new MediaTypeDataList();
             for(var i = 0; i < mediaTypeDatas.Count;i++)
-                mediatypeDatas.Add(MediaTypeDataWrapper.Convert(mediaTypeDatas[i]));
-            return mediatypeDatas;
+                result.Add(MediaTypeDataWrapper.Convert(mediaTypeDatas[i]));
+            return result;
         }
 
         public static ManagerMediaTypeDataList Convert(
             Contracts.MediaData.IMediaTypeDataList mediaTypeDatas)
         {
-            var managermediatypeDatas = new ManagerMediaTypeDataList();
+            var managerMediaTypeDatas = new ManagerMediaTypeDataList();
             for (var i = 0; i < mediaTypeDatas.Count; i++)
-                managermediatypeDatas.Add(MediaTypeDataWrapper.Convert(mediaTypeDatas[i]));
-            return managermediatypeDatas;
+                managerMediaTypeDatas.Add(MediaTypeDataWrapper.Convert(mediaTypeDatas[i]));
+            return managerMediaTypeDatas;
         }
     }
 }

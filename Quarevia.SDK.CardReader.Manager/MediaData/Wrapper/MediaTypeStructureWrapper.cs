@@ -16,14 +16,14 @@ namespace Quarevia.SDK.CardReader.Manager.MediaData.Wrapper
         }
 
         public static ManagerMediaTypeStructureList Convert(
-            Contracts.MediaData.IMediaTypeStructureList managerMediasTypeStructure)
+            Contracts.MediaData.IMediaTypeStructureList mediasTypeStructure)
         {
-            var mediasTypeStructure = new ManagerMediaTypeStructureList(new ManagerMediaTypeStructure[0]);
-            for (var i = 0; i < managerMediasTypeStructure.Count; i++)
+            var managerMediasTypeStructure = new ManagerMediaTypeStructureList(new ManagerMediaTypeStructure[0]);
+            for (var i = 0; i < mediasTypeStructure.Count; i++)
             {
-                mediasTypeStructure.Add(MediaTypeStructureWrapper.Convert(managerMediasTypeStructure[i]));
+                managerMediasTypeStructure.Add(MediaTypeStructureWrapper.Convert(mediasTypeStructure[i]));
             }
-            return mediasTypeStructure;
+            return managerMediasTypeStructure;
         }
     }
 
