@@ -470,10 +470,10 @@ namespace Quarevia.SDK.CardReader.Manager
 					return;
 				}
 
-				var readerCardReader = ReaderSelected;
-				if (readerCardReader != null)
+				var selectedReader = ReaderSelected;
+				if (selectedReader != null)
 				{
-					readerCardReader.Open((sender, e) =>
+					selectedReader.Open((sender, e) =>
 					{
 						if (callback != null)
 						{
@@ -546,8 +546,7 @@ namespace Quarevia.SDK.CardReader.Manager
 
 			if (nextCallback != null)
 			{
-				var args = new System.EventArgs();
-				nextCallback(this, args);
+				nextCallback(this, new System.EventArgs());
 			}
 
 			#endregion //Callback
@@ -600,8 +599,7 @@ namespace Quarevia.SDK.CardReader.Manager
 					{
 						if (nextCallback != null)
 						{
-							var args = new System.EventArgs();
-							nextCallback(this, args);
+							nextCallback(this, new System.EventArgs());
 						}
 					}
 				}

@@ -12,9 +12,7 @@ namespace Quarevia.SDK.CardReader.Manager.Utils.Wrapper
 
             for (int i = 0; i < stringList.Count; i++)
             {
-                string value = stringList[i];
-
-                result.Add(value);
+                result.Add(stringList[i]);
             }
 
             return result;
@@ -26,9 +24,7 @@ namespace Quarevia.SDK.CardReader.Manager.Utils.Wrapper
 
             for (int i = 0; i < stringList.Count; i++)
             {
-                string value = stringList[i];
-
-                result.Add(value);
+                result.Add(stringList[i]);
             }
 
             return result;
