@@ -491,7 +491,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             //envoie de la commande
             byte[] command = new byte[2];
             command[0] = (byte) Command.GetIdb;
-            command[1] = 0x00;
+            command[1] = (byte) Tag.Versions;
             command = AddSizeAndCrc(command);
             byte[] data = SendCommand(command);
 
@@ -533,7 +533,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             //envoie de la commande
             byte[] command = new byte[2];
             command[0] = (byte) Command.GetIdb;
-            command[1] = 0x1F;
+            command[1] = (byte) Tag.ActivationByte;
             command = AddSizeAndCrc(command);
             byte[] data = SendCommand(command);
             //test de l'integrité de la réponse
