@@ -358,23 +358,23 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             command[2] = (byte) (address & 0xFF);
             command[3] = (byte) length;
             command = AddSizeAndCrc(command);
-            byte[] temp = SendCommand(command);
+            byte[] response = SendCommand(command);
 
             //test de l'integrité de la réponse
-            if (temp.Length < 4)
+            if (response.Length < 4)
             {
-                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(temp)));
+                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(response)));
             }
-            if (temp[1] != (byte) Command.Read)
+            if (response[1] != (byte) Command.Read)
             {
-                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", temp[1], (byte) Command.Read));
+                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", response[1], (byte) Command.Read));
             }
 
             //remplissage des parametres de sortie
-            data = new byte[temp[3]];
-            Array.Copy(temp, 4, data, 0, data.Length);
+            data = new byte[response[3]];
+            Array.Copy(response, 4, data, 0, data.Length);
 
-            StatusRead statusRead = (StatusRead) temp[2];
+            StatusRead statusRead = (StatusRead) response[2];
             switch (statusRead)
             {
                 case StatusRead.Ok:
@@ -389,7 +389,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                 case StatusRead.WrongApplicationState:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", statusRead));
                 default:
-                    throw new CommunicationException(StringUtility.Format("Error N°{0}", temp[2]));
+                    throw new CommunicationException(StringUtility.Format("Error N°{0}", response[2]));
             }
         }
 
@@ -413,19 +413,19 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             command[3] = (byte) data.Length;
             data.CopyTo(command, 4);
             command = AddSizeAndCrc(command);
-            byte[] temp = SendCommand(command);
+            byte[] response = SendCommand(command);
 
             //test de l'integrité de la réponse
-            if (temp.Length < 3)
+            if (response.Length < 3)
             {
-                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(temp)));
+                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(response)));
             }
-            if (temp[1] != (byte) Command.Write)
+            if (response[1] != (byte) Command.Write)
             {
-                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", temp[1], (byte) Command.Write));
+                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", response[1], (byte) Command.Write));
             }
 
-            StatusWrite statusWrite = (StatusWrite) temp[2];
+            StatusWrite statusWrite = (StatusWrite) response[2];
             switch (statusWrite)
             {
                 case StatusWrite.Ok:
@@ -440,7 +440,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                 case StatusWrite.WrongApplicationState:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", statusWrite));
                 default:
-                    throw new CommunicationException(StringUtility.Format("Error N°{0}", temp[2]));
+                    throw new CommunicationException(StringUtility.Format("Error N°{0}", response[2]));
             }
         }
 
@@ -452,23 +452,23 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             command[1] = (byte) dataToSend.Length;
             dataToSend.CopyTo(command, 2);
             command = AddSizeAndCrc(command);
-            byte[] temp = SendCommand(command);
+            byte[] response = SendCommand(command);
 
             //test de l'integrité de la réponse
-            if (temp.Length < 4)
+            if (response.Length < 4)
             {
-                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(temp)));
+                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(response)));
             }
-            if (temp[1] != (byte) Command.Envelope)
+            if (response[1] != (byte) Command.Envelope)
             {
-                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", temp[1], (byte) Command.Envelope));
+                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", response[1], (byte) Command.Envelope));
             }
 
             //remplissage des parametres de sortie
-            dataReceived = new byte[temp[3]];
-            Array.Copy(temp, 4, dataReceived, 0, dataReceived.Length);
+            dataReceived = new byte[response[3]];
+            Array.Copy(response, 4, dataReceived, 0, dataReceived.Length);
 
-            StatusEnvelope statusEnvelope = (StatusEnvelope) temp[2];
+            StatusEnvelope statusEnvelope = (StatusEnvelope) response[2];
             switch (statusEnvelope)
             {
                 case StatusEnvelope.Ok:
@@ -482,7 +482,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                 case StatusEnvelope.WrongApplicationState:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", statusEnvelope));
                 default:
-                    throw new CommunicationException(StringUtility.Format("Error N°{0}", temp[2]));
+                    throw new CommunicationException(StringUtility.Format("Error N°{0}", response[2]));
             }
         }
 
@@ -512,8 +512,8 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             {
                 firmwareVersion[i] = data[10 + i];
             }
-            StatusGetIdb statusGetidb = (StatusGetIdb) data[2];
-            switch (statusGetidb)
+            StatusGetIdb statusGetIdb = (StatusGetIdb) data[2];
+            switch (statusGetIdb)
             {
                 case StatusGetIdb.Ok:
                     return true;
@@ -521,7 +521,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                 case StatusGetIdb.ParameterOutOfRange:
                 case StatusGetIdb.WrongCommandLength:
                 case StatusGetIdb.WrongParameterValue:
-                    throw new CommunicationException(StringUtility.Format("Error N°{0}", statusGetidb));
+                    throw new CommunicationException(StringUtility.Format("Error N°{0}", statusGetIdb));
                 default:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", data[2]));
             }
@@ -549,8 +549,8 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             //remplissage des parametres de sortie
             mifareSupport = data.Length > 5 && (data[5] & 0x01) == 0x01;
 
-            StatusGetIdb statusGetidb = (StatusGetIdb) data[2];
-            switch (statusGetidb)
+            StatusGetIdb statusGetIdb = (StatusGetIdb) data[2];
+            switch (statusGetIdb)
             {
                 case StatusGetIdb.Ok:
                     return true;
@@ -560,7 +560,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                 case StatusGetIdb.GeneralError:
                 case StatusGetIdb.ParameterOutOfRange:
                 case StatusGetIdb.WrongCommandLength:
-                    throw new CommunicationException(StringUtility.Format("Error N°{0}", statusGetidb));
+                    throw new CommunicationException(StringUtility.Format("Error N°{0}", statusGetIdb));
                 default:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", data[2]));
             }
@@ -593,26 +593,26 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             command[4] = blockId;
 
             command = AddSizeAndCrc(command);
-            byte[] temp = SendCommand(command);
+            byte[] response = SendCommand(command);
 
             //test de l'integrité de la réponse
-            if (temp.Length < 4)
+            if (response.Length < 4)
             {
-                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(temp)));
+                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(response)));
             }
-            if (temp[1] != (byte) Command.Mifare)
+            if (response[1] != (byte) Command.Mifare)
             {
-                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", temp[1], (byte) Command.Mifare));
+                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", response[1], (byte) Command.Mifare));
             }
 
             //remplissage des parametres de sortie
-            if (temp[3] > 0)
+            if (response[3] > 0)
             {
-                data = new byte[temp[3]];
-                Array.Copy(temp, 4, data, 0, data.Length);
+                data = new byte[response[3]];
+                Array.Copy(response, 4, data, 0, data.Length);
             }
 
-            StatusMifare statusMifare = (StatusMifare) temp[2];
+            StatusMifare statusMifare = (StatusMifare) response[2];
             switch (statusMifare)
             {
                 case StatusMifare.Ok:
@@ -625,7 +625,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                 case StatusMifare.WrongApplicationState:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", statusMifare));
                 default:
-                    throw new CommunicationException(StringUtility.Format("Error N°{0}", temp[2]));
+                    throw new CommunicationException(StringUtility.Format("Error N°{0}", response[2]));
             }
         }
 
@@ -640,19 +640,19 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             Array.Copy(key, 0, command, 4, key.Length);
 
             command = AddSizeAndCrc(command);
-            byte[] temp = SendCommand(command);
+            byte[] response = SendCommand(command);
 
             //test de l'integrité de la réponse
-            if (temp.Length < 4)
+            if (response.Length < 4)
             {
-                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(temp)));
+                throw new CommunicationException(StringUtility.Format("'{0}' is not complete", ConvertString.ByteArrayToHex(response)));
             }
-            if (temp[1] != (byte) Command.SetUserKey)
+            if (response[1] != (byte) Command.SetUserKey)
             {
-                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", temp[1], (byte) Command.SetUserKey));
+                throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", response[1], (byte) Command.SetUserKey));
             }
 
-            StatusSetUserKey statusSetUserKey = (StatusSetUserKey) temp[2];
+            StatusSetUserKey statusSetUserKey = (StatusSetUserKey) response[2];
             switch (statusSetUserKey)
             {
                 case StatusSetUserKey.Ok:
@@ -662,7 +662,7 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                 case StatusSetUserKey.WrongParameterValue:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", statusSetUserKey));
                 default:
-                    throw new CommunicationException(StringUtility.Format("Error N°{0}", temp[2]));
+                    throw new CommunicationException(StringUtility.Format("Error N°{0}", response[2]));
             }
         }
 
@@ -936,50 +936,50 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             {
                 case StatusGetInfo.Ok:
                     //remplissage des parametres de sortie  
-                    byte[] temp = new byte[data[5]];
-                    Array.Copy(data, 6, temp, 0, data[5]);
+                    byte[] tagData = new byte[data[5]];
+                    Array.Copy(data, 6, tagData, 0, data[5]);
                     switch (data[4])
                     {
                         case 1:
                             InfoTag1 info1 = new InfoTag1();
-                            info1.SegmentStatus = (SegStat) temp[0];
-                            info1.SegmentLength = (ushort) ((temp[1] << 8) + temp[2]);
+                            info1.SegmentStatus = (SegStat) tagData[0];
+                            info1.SegmentLength = (ushort) ((tagData[1] << 8) + tagData[2]);
                             infoTag = info1;
                             break;
                         case 2:
                             InfoTag2 info2 = new InfoTag2();
-                            info2.SegmentType = (SegType) temp[2];
-                            info2.FunctionLevel = temp[6 + temp[4]];
-                            info2.OrganizationLevelEnable = temp[7 + temp[4]] != 0;
-                            info2.WriteReadConditional = temp[8 + temp[4]];
-                            info2.WriteReadProtection = (ushort) ((temp[9 + temp[4]] << 8) + temp[10 + temp[4]]);
-                            info2.ReadDisable = temp[11 + temp[4]] != 0;
-                            info2.DataLength = (ushort) ((temp[12 + temp[4]] << 8) + temp[13 + temp[4]]);
-                            info2.SegmentLength = (ushort) ((temp[14 + temp[4]] << 8) + temp[15 + temp[4]]);
+                            info2.SegmentType = (SegType) tagData[2];
+                            info2.FunctionLevel = tagData[6 + tagData[4]];
+                            info2.OrganizationLevelEnable = tagData[7 + tagData[4]] != 0;
+                            info2.WriteReadConditional = tagData[8 + tagData[4]];
+                            info2.WriteReadProtection = (ushort) ((tagData[9 + tagData[4]] << 8) + tagData[10 + tagData[4]]);
+                            info2.ReadDisable = tagData[11 + tagData[4]] != 0;
+                            info2.DataLength = (ushort) ((tagData[12 + tagData[4]] << 8) + tagData[13 + tagData[4]]);
+                            info2.SegmentLength = (ushort) ((tagData[14 + tagData[4]] << 8) + tagData[15 + tagData[4]]);
                             if (_rfStdSelected == RfStd.LegicRfStandard)
                             {
-                                info2.OrganizationLevel = (byte) (info2.WriteReadProtection < temp[4] ? info2.WriteReadProtection : temp[4]);
+                                info2.OrganizationLevel = (byte) (info2.WriteReadProtection < tagData[4] ? info2.WriteReadProtection : tagData[4]);
                                 info2.Stamp = new byte[info2.OrganizationLevel];
-                                info2.DataLength = (ushort)(((temp[12 + temp[4]]) << 8) + temp[13 + temp[4]] - info2.Stamp.Length);
+                                info2.DataLength = (ushort)(((tagData[12 + tagData[4]]) << 8) + tagData[13 + tagData[4]] - info2.Stamp.Length);
                                 info2.WriteReadProtection = (ushort)(info2.WriteReadProtection - info2.OrganizationLevel);
                             }
                             else
                             {
-                                info2.OrganizationLevel = temp[4];
+                                info2.OrganizationLevel = tagData[4];
                                 info2.Stamp = new byte[info2.OrganizationLevel];
-                                info2.DataLength = (ushort)(((temp[12 + temp[4]]) << 8) + temp[13 + temp[4]]);
+                                info2.DataLength = (ushort)(((tagData[12 + tagData[4]]) << 8) + tagData[13 + tagData[4]]);
                             }
                             
-                            Array.Copy(temp, 5, info2.Stamp, 0, info2.Stamp.Length);
+                            Array.Copy(tagData, 5, info2.Stamp, 0, info2.Stamp.Length);
                             infoTag = info2;
                             break;
                         case 3:
                             InfoTag3 info3 = new InfoTag3();
-                            info3.TxpFamily = (ushort) ((temp[0] << 8) + temp[1]);
-                            info3.FileSystemVersion = temp[2];
-                            info3.YearCreationFileSystem = temp[3];
-                            info3.WeekCreationFileSystem = temp[4];
-                            info3.TxpDataLength = (ushort) ((temp[5] << 8) + temp[6]);
+                            info3.TxpFamily = (ushort) ((tagData[0] << 8) + tagData[1]);
+                            info3.FileSystemVersion = tagData[2];
+                            info3.YearCreationFileSystem = tagData[3];
+                            info3.WeekCreationFileSystem = tagData[4];
+                            info3.TxpDataLength = (ushort) ((tagData[5] << 8) + tagData[6]);
                             infoTag = info3;
                             break;
                         default:
@@ -1020,13 +1020,13 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
         private static byte[] AddSizeAndCrc(byte[] command)
         {
             //ajout du CRC
-            byte[] buffer2 = new byte[command.Length + 3];
-            buffer2[0] = (byte) (command.Length + 2);
-            command.CopyTo(buffer2, 1);
-            byte[] buffer = Crc16.ComputeCrc16(buffer2, 0, command.Length + 1, 0xFFFF);
-            buffer2[buffer2.Length - 2] = buffer[1];
-            buffer2[buffer2.Length - 1] = buffer[0];
-            return buffer2;
+            byte[] frame = new byte[command.Length + 3];
+            frame[0] = (byte) (command.Length + 2);
+            command.CopyTo(frame, 1);
+            byte[] crc = Crc16.ComputeCrc16(frame, 0, command.Length + 1, 0xFFFF);
+            frame[frame.Length - 2] = crc[1];
+            frame[frame.Length - 1] = crc[0];
+            return frame;
         }
 
         private byte[] ReceiveResponse(int timeout)
@@ -1035,10 +1035,10 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
             _readerAccess.ReadTimeout = timeout;
             do
             {
-                byte[] temp;
+                byte[] chunk;
                 try
                 {
-                    temp = _readerAccess.ReadData();
+                    chunk = _readerAccess.ReadData();
                 }
                 catch (TimeoutException ex)
                 {
@@ -1048,13 +1048,13 @@ namespace Quarevia.SDK.CardReader.Legic4000.CommandSetLegic4000
                 {
                     throw new CommunicationException("Error when reading data.", ex);
                 }
-                if (temp.Length == 0)
+                if (chunk.Length == 0)
                 {
                     throw new CommunicationException("No answer from the reader");
                 }
-                byte[] buffer = new byte[temp.Length + data.Length];
+                byte[] buffer = new byte[chunk.Length + data.Length];
                 data.CopyTo(buffer, 0);
-                temp.CopyTo(buffer, data.Length);
+                chunk.CopyTo(buffer, data.Length);
                 data = buffer;
             } while (data.Length <= data[0]);
 
