@@ -272,16 +272,16 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
             return new MediaInformation(string.Empty, string.Empty, false, null, null);
         }
 
-        private bool Compare(byte[] a, int b)
+        private bool Compare(byte[] bytes, int value)
         {
-            for (int i = a.Length - 1; i >= 0; i--)
+            for (int i = bytes.Length - 1; i >= 0; i--)
             {
-                if (a[i] != (b & 0xFF))
+                if (bytes[i] != (value & 0xFF))
                 {
                     return false;
                 }
 
-                b >>= 8;
+                value >>= 8;
             }
 
             return true;
@@ -1072,11 +1072,11 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
                     {
                         case MediaStructureAction.Add:
                             {
-                                int address;
+                                int segmentNumber;
                                 if (!this._commandSetLegic4000.SearchSegment(dataSegmentList[i].Stamp) &&
                                     !this._commandSetLegic4000.AddSegment(
                                         dataSegmentList[i],
-                                        this._sessionMediaTxp.RfStd == RfStd.LegicRfStandard, out address))
+                                        this._sessionMediaTxp.RfStd == RfStd.LegicRfStandard, out segmentNumber))
                                 {
                                     return new MediaStructure(mediaStructure.Name, mediaStructure.Action, mediaStructure.MediaTypeStructures, MediaActionStatus.ExcessiveLength);
                                 }
@@ -1135,21 +1135,21 @@ namespace Quarevia.SDK.CardReader.Legic4000.DeviceManager
 
                         case MediaInformationAction.StructureSettings:
                             {
-                                var address = (byte)ConvertString.ToInt32(request.Parameters["Segment"]);
+                                var segmentNumber = (byte)ConvertString.ToInt32(request.Parameters["Segment"]);
 
                                 InfoTag segmentInfo;
-                                if (!this._commandSetLegic4000.GetInfo(InfoParameter.SegmentInfo, address, out segmentInfo))
+                                if (!this._commandSetLegic4000.GetInfo(InfoParameter.SegmentInfo, segmentNumber, out segmentInfo))
                                 {
                                     return new ParameterList();
                                 }
 
                                 var detailList = new ParameterList();
 
-                                var txpInfo = segmentInfo as InfoTag1;
-                                if (txpInfo != null)
+                                var segmentStatusInfo = segmentInfo as InfoTag1;
+                                if (segmentStatusInfo != null)
                                 {
-                                    detailList.Add("SegmentLength", txpInfo.SegmentLength.ToString());
-                                    switch (txpInfo.SegmentStatus)
+                                    detailList.Add("SegmentLength", segmentStatusInfo.SegmentLength.ToString());
+                                    switch (segmentStatusInfo.SegmentStatus)
                                     {
                                         case SegStat.Empty:
                                         case SegStat.Deleted:
