@@ -43,11 +43,11 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                 typeMifareKey = MifareClassicKeyType.KeyB;
             }
             // Data read
-            Byte[] myBytes = new Byte[16];
-            if (CommunicateCommand.AuthenticateTxpMifareClassic((byte)mediaConfig.BlockId, typeMifareKey, mediaConfig.Key) && CommunicateCommand.Mifare(MifareCmd.Read, (Byte)mediaConfig.BlockId, ref myBytes))
+            Byte[] blockData = new Byte[16];
+            if (CommunicateCommand.AuthenticateTxpMifareClassic((byte)mediaConfig.BlockId, typeMifareKey, mediaConfig.Key) && CommunicateCommand.Mifare(MifareCmd.Read, (Byte)mediaConfig.BlockId, ref blockData))
             {
                 Byte[] newDataByte = new Byte[mediaConfig.Length];
-                Array.Copy(myBytes, mediaConfig.Address, newDataByte, 0, mediaConfig.Length);
+                Array.Copy(blockData, mediaConfig.Address, newDataByte, 0, mediaConfig.Length);
                 return new MediaData
                 {
                     Action = mediaData.Action,
@@ -86,14 +86,14 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
             {
                 typeMifareKey = MifareClassicKeyType.KeyB;
             }
-            Byte[] myBytes = new Byte[16];
+            Byte[] blockData = new Byte[16];
 
             if (CommunicateCommand.AuthenticateTxpMifareClassic((byte)mediaConfig.BlockId, typeMifareKey, mediaConfig.Key))
             {
-                if (CommunicateCommand.Mifare(MifareCmd.Read, (Byte)mediaConfig.BlockId, ref myBytes))
+                if (CommunicateCommand.Mifare(MifareCmd.Read, (Byte)mediaConfig.BlockId, ref blockData))
                 {
-                    Array.Copy(mediaData.Value, 0, myBytes, mediaConfig.Address, mediaConfig.Length);
-                    if (CommunicateCommand.Mifare(MifareCmd.Write, (Byte)mediaConfig.BlockId, ref myBytes))
+                    Array.Copy(mediaData.Value, 0, blockData, mediaConfig.Address, mediaConfig.Length);
+                    if (CommunicateCommand.Mifare(MifareCmd.Write, (Byte)mediaConfig.BlockId, ref blockData))
                     {
                         return new MediaData
                         {
@@ -281,12 +281,12 @@ namespace Quarevia.SDK.CardReader.Legic4000.MifareClassic
                 }
                 Byte[] keyBuffer = new Byte[0x10];
                 Array.Copy(initialValue, 0, keyBuffer, 0, 0x10);
-                Byte[] buffer2 = (new Sha1CryptoFactory()).Create().ComputeHash(keyBuffer);
-                byte[] buffer3 = new Byte[8];
-                Array.Copy(initialValue, 16, buffer3, 0, 8);
-                for (int j = 0; j < buffer3.Length; j++)
+                Byte[] keyHash = (new Sha1CryptoFactory()).Create().ComputeHash(keyBuffer);
+                byte[] expectedHash = new Byte[8];
+                Array.Copy(initialValue, 16, expectedHash, 0, 8);
+                for (int j = 0; j < expectedHash.Length; j++)
                 {
-                    if (buffer2[j] != buffer3[j])
+                    if (keyHash[j] != expectedHash[j])
                     {
                         return null;
                     }
