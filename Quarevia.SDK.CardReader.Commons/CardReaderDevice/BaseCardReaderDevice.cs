@@ -381,14 +381,14 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                 parameters.Exception = new ConfigurationException("No valid device manager");
                 State = StateOfCardReader.NotInit;
             }
-            catch (DriverNotInstalledException ex1)
+            catch (DriverNotInstalledException ex)
             {
-                parameters.Exception = ex1;
+                parameters.Exception = ex;
                 State = StateOfCardReader.DriverNotInstalled;
             }
-            catch (DriverObsoleteException ex2)
+            catch (DriverObsoleteException ex)
             {
-                parameters.Exception = ex2;
+                parameters.Exception = ex;
                 State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
@@ -434,14 +434,14 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
             {
                 State = StateOfCardReader.FirmwareObsolete;
             }
-            catch (DriverNotInstalledException ex1)
+            catch (DriverNotInstalledException ex)
             {
-                parameters.Exception = ex1;
+                parameters.Exception = ex;
                 State = StateOfCardReader.DriverNotInstalled;
             }
-            catch (DriverObsoleteException ex2)
+            catch (DriverObsoleteException ex)
             {
-                parameters.Exception = ex2;
+                parameters.Exception = ex;
                 State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
@@ -558,16 +558,16 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     parameters.Exception = ex;
                 State = StateOfCardReader.FirmwareObsolete;
             }
-            catch (DriverNotInstalledException ex1)
+            catch (DriverNotInstalledException ex)
             {
                 if (parameters != null)
-                    parameters.Exception = ex1;
+                    parameters.Exception = ex;
                 State = StateOfCardReader.DriverNotInstalled;
             }
-            catch (DriverObsoleteException ex2)
+            catch (DriverObsoleteException ex)
             {
                 if (parameters != null)
-                    parameters.Exception = ex2;
+                    parameters.Exception = ex;
                 State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
@@ -633,16 +633,16 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     parameters.Exception = ex;
                 State = StateOfCardReader.FirmwareObsolete;
             }
-            catch (DriverNotInstalledException ex1)
+            catch (DriverNotInstalledException ex)
             {
                 if (parameters != null)
-                    parameters.Exception = ex1;
+                    parameters.Exception = ex;
                 State = StateOfCardReader.DriverNotInstalled;
             }
-            catch (DriverObsoleteException ex2)
+            catch (DriverObsoleteException ex)
             {
                 if (parameters != null)
-                    parameters.Exception = ex2;
+                    parameters.Exception = ex;
                 State = StateOfCardReader.DriverObsolete;
             }
             catch (Exception ex)
