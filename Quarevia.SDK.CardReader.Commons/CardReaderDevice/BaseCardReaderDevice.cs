@@ -742,42 +742,42 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
                     State = SendCardUpdateEvent(updateMediaInformation);
                     for (int i = 0; i < mediasStructure.Count; i++)
                     {
-                        var pair = mediasStructure[i];
-                        if (pair.Action == MediaStructureAction.Delete)
+                        var mediaStructure = mediasStructure[i];
+                        if (mediaStructure.Action == MediaStructureAction.Delete)
                         {
-                            resultMediaStructureList.Add(_deviceManager.UpdateStructure(pair));
+                            resultMediaStructureList.Add(_deviceManager.UpdateStructure(mediaStructure));
                         }
                     }
                     for (int i = 0; i < mediasStructure.Count; i++)
                     {
-                        var pair = mediasStructure[i];
-                        if (pair.Action == MediaStructureAction.Add)
+                        var mediaStructure = mediasStructure[i];
+                        if (mediaStructure.Action == MediaStructureAction.Add)
                         {
-                            resultMediaStructureList.Add(_deviceManager.UpdateStructure(pair));
+                            resultMediaStructureList.Add(_deviceManager.UpdateStructure(mediaStructure));
                         }
                     }
                     for (int i = 0; i < mediasStructure.Count; i++)
                     {
-                        var pair = mediasStructure[i];
-                        if (pair.Action == MediaStructureAction.Execute)
+                        var mediaStructure = mediasStructure[i];
+                        if (mediaStructure.Action == MediaStructureAction.Execute)
                         {
-                            resultMediaStructureList.Add(_deviceManager.UpdateStructure(pair));
+                            resultMediaStructureList.Add(_deviceManager.UpdateStructure(mediaStructure));
                         }
                     }
                     for (int i = 0; i < mediasData.Count; i++)
                     {
-                        var pair = mediasData[i];
-                        if (pair.Action == MediaAction.Read)
+                        var mediaData = mediasData[i];
+                        if (mediaData.Action == MediaAction.Read)
                         {
-                            resultMediaList.Add(_deviceManager.ReaderReadData(pair));
+                            resultMediaList.Add(_deviceManager.ReaderReadData(mediaData));
                         }
                     }
                     for (int i = 0; i < mediasData.Count; i++)
                     {
-                        var pair = mediasData[i];
-                        if (pair.Action == MediaAction.Write)
+                        var mediaData = mediasData[i];
+                        if (mediaData.Action == MediaAction.Write)
                         {
-                            resultMediaList.Add(_deviceManager.ReaderWriteData(pair));
+                            resultMediaList.Add(_deviceManager.ReaderWriteData(mediaData));
                         }
                     }
                 }
@@ -849,14 +849,14 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
         {
             for (int i = 0; i < mediasData.Count; i++)
             {
-                bool status = false;
+                bool found = false;
                 for (int j = 0; j < resultMediaList.Count; j++)
                     if (mediasData[i].Name == resultMediaList[j].Name)
                     {
-                        status = true;
+                        found = true;
                         break;
                     }
-                if (!status)
+                if (!found)
                     resultMediaList.Add(new MediaData.MediaData
                     {
                         Action = mediasData[i].Action,
@@ -872,14 +872,14 @@ namespace Quarevia.SDK.CardReader.Commons.CardReaderDevice
         {
             for (int i = 0; i < mediasStructure.Count; i++)
             {
-                bool status = false;
+                bool found = false;
                 for (int j = 0; j < resultMediaStructureList.Count; j++)
                     if (mediasStructure[i].Name == resultMediaStructureList[j].Name)
                     {
-                        status = true;
+                        found = true;
                         break;
                     }
-                if (!status)
+                if (!found)
                     resultMediaStructureList.Add(new MediaData.MediaStructure(mediasStructure[i].Name, mediasStructure[i].Action, mediasStructure[i].MediaTypeStructures, actionStatus));
             }
         }
