@@ -19,34 +19,34 @@ namespace Quarevia.SDK.CardReader.Commons.Utils
         /// <param name="structure">Structuration of ini file</param>
         public IniFile(byte[] structure)
         {
-            var structures = new string(Encoding.UTF8.GetChars(structure)).Split('\r');
+            var lines = new string(Encoding.UTF8.GetChars(structure)).Split('\r');
 
             _data = new IniSectionList();
             IniSection section = null;
 
-            for (var i = 0; i < structures.Length; i++)
+            for (var i = 0; i < lines.Length; i++)
             {
-                var s = structures[i].Trim();
+                var line = lines[i].Trim();
 
-                if (s.Length <= 0 || s[0] == ':')
+                if (line.Length <= 0 || line[0] == ':')
                     continue;
 
-                if ((s[0] == '[') && (s[s.Length - 1] == ']'))
+                if ((line[0] == '[') && (line[line.Length - 1] == ']'))
                 {
-                    section = new IniSection {Name = s.Substring(1, s.LastIndexOf(']') - 1).ToLower()};
+                    section = new IniSection {Name = line.Substring(1, line.LastIndexOf(']') - 1).ToLower()};
                     _data.Add(section);
                 }
                 else
                 {
                     if (section == null) continue;
 
-                    var i2 = s.IndexOf('=');
-                    if (i2 <= 0) continue;
+                    var separatorIndex = line.IndexOf('=');
+                    if (separatorIndex <= 0) continue;
 
-                    var k = s.Substring(0, i2).ToLower();
-                    var v = s.Substring(i2 + 1);
+                    var key = line.Substring(0, separatorIndex).ToLower();
+                    var value = line.Substring(separatorIndex + 1);
 
-                    section.Parameters.Add(k, v);
+                    section.Parameters.Add(key, value);
                 }
             }
         }
