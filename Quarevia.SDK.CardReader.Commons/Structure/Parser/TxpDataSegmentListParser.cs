@@ -68,20 +68,20 @@ namespace Quarevia.SDK.CardReader.Commons.Structure.Parser
 
                             // Build data
                             var dataIn = string.Empty;
-                            var iData = 0;
+                            var dataIndex = 0;
                             try
                             {
                                 while (true)
                                 {
-                                    var data = file.IniReadValue("S_DATA" + indexInfo, "A" + StringUtility.Format("{0:0000}", iData)).Split('|');
+                                    var data = file.IniReadValue("S_DATA" + indexInfo, "A" + StringUtility.Format("{0:0000}", dataIndex)).Split('|');
                                     if (data.Length < 9)
                                         break;
 
-                                    var k = data[8].Substring(2, 2);
-                                    if (k == "ut") 
-                                        k = "00";
-                                    dataIn += k;
-                                    iData++;
+                                    var byteHex = data[8].Substring(2, 2);
+                                    if (byteHex == "ut") 
+                                        byteHex = "00";
+                                    dataIn += byteHex;
+                                    dataIndex++;
                                 }
                             }
                             catch (ConfigurationException){}
