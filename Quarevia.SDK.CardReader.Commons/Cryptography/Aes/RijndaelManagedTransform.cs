@@ -16,8 +16,8 @@ namespace Quarevia.SDK.CardReader.Commons.Cryptography.Aes
             aes.BlockSize = blockSize;
             if (mode == CipherMode.CFB || mode == CipherMode.OFB)
                 aes.FeedbackSize = feedbackSize;
-            aes.Mode = (System.Security.Cryptography.CipherMode)(int)mode;
-            aes.Padding = (System.Security.Cryptography.PaddingMode)(int)padding;
+            aes.Mode = (System.Security.Cryptography.CipherMode)mode;
+            aes.Padding = (System.Security.Cryptography.PaddingMode)padding;
             if (mode == CipherMode.ECB && iv == null)
                 iv = new byte[blockSize / 8];
             return transformMode == RijndaelManagedTransformMode.Encrypt ? aes.CreateEncryptor(key, iv) : aes.CreateDecryptor(key, iv);
