@@ -102,8 +102,8 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             }
 
             // Decipher received bytes
-            var deciphered = new byte[16];
-            byte[] iv = this.DecryptedAesReceiveMode(keyValue, ref deciphered, response, 1, 16);
+            var iv = new byte[16];
+            byte[] piccChallenge = this.DecryptedAesReceiveMode(keyValue, ref iv, response, 1, 16);
 
             // Generate agent challenge
             var challenge = new byte[16];
@@ -111,8 +111,8 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
 
             // Gather and rotated Picc's challenge
             var rotatedPiccChallenge = new byte[16]; 
-            Array.Copy(iv, 1, rotatedPiccChallenge, 0, 15);
-            rotatedPiccChallenge[15] = iv[0];
+            Array.Copy(piccChallenge, 1, rotatedPiccChallenge, 0, 15);
+            rotatedPiccChallenge[15] = piccChallenge[0];
 
             // Generate SAM's response
             var agentResponse = new byte[32];
@@ -120,7 +120,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             Array.Copy(rotatedPiccChallenge, 0, agentResponse, 16, 16);
 
             // Encrypt SAM's response with AES
-            byte[] toSend = this.EncryptedAesSendMode(keyValue, ref deciphered, agentResponse, 0, agentResponse.Length);
+            byte[] toSend = this.EncryptedAesSendMode(keyValue, ref iv, agentResponse, 0, agentResponse.Length);
 
             // Create the raw data 
             commandAuthenticate = new byte[33];
@@ -134,21 +134,21 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
                 return false;
             }
 
-            if (response2.Length != 1 + iv.Length)
+            if (response2.Length != 1 + piccChallenge.Length)
             {
                 return false;
             }
 
-            byte[] deciphered2 = this.DecryptedAesReceiveMode(keyValue, ref deciphered, response2, 1, 16);
+            byte[] rotatedChallenge = this.DecryptedAesReceiveMode(keyValue, ref iv, response2, 1, 16);
 
             // Verify if rotated PICC's challenge is ok
-            if (challenge[0] != deciphered2[15])
+            if (challenge[0] != rotatedChallenge[15])
             {
                 return false;
             }
-            for (int i = 1; i < deciphered2.Length; i++)
+            for (int i = 1; i < rotatedChallenge.Length; i++)
             {
-                if (challenge[i] != deciphered2[i - 1])
+                if (challenge[i] != rotatedChallenge[i - 1])
                 {
                     return false;
                 }
@@ -157,9 +157,9 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             // Generate the session key
             this.SessionKey = new byte[16];
             Array.Copy(challenge, 0, this.SessionKey, 0, 4);
-            Array.Copy(iv, 0, this.SessionKey, 4, 4);
+            Array.Copy(piccChallenge, 0, this.SessionKey, 4, 4);
             Array.Copy(challenge, 12, this.SessionKey, 8, 4);
-            Array.Copy(iv, 12, this.SessionKey, 12, 4);
+            Array.Copy(piccChallenge, 12, this.SessionKey, 12, 4);
 
             // Set the IV to zero
             this.Iv = new byte[16];
@@ -243,11 +243,11 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             var dataToEncrypt = new byte[length];
             Array.Copy(data, offset, dataToEncrypt, 0, length);
 
-            IAesCrypto AesCrypto = this._aesCryptoFactory.Create();
-            AesCrypto.ImportKey(keyValue);
-            AesCrypto.ImportIv(iv);
+            IAesCrypto aesCrypto = this._aesCryptoFactory.Create();
+            aesCrypto.ImportKey(keyValue);
+            aesCrypto.ImportIv(iv);
 
-            byte[] res = AesCrypto.CreateEncryptor().TransformFinalBlock(dataToEncrypt, 0, length);
+            byte[] res = aesCrypto.CreateEncryptor().TransformFinalBlock(dataToEncrypt, 0, length);
             Array.Copy(res, res.Length - 16, iv, 0, iv.Length);
 
             return res;
@@ -268,14 +268,14 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             {
                 throw new SecurityReaderException("No valid authentication");
             }
-            var decryptedData = new byte[length];
-            Array.Copy(data, offset, decryptedData, 0, length);
+            var dataToDecrypt = new byte[length];
+            Array.Copy(data, offset, dataToDecrypt, 0, length);
 
-            IAesCrypto AesCrypto = this._aesCryptoFactory.Create();
-            AesCrypto.ImportKey(keyValue);
-            AesCrypto.ImportIv(iv);
+            IAesCrypto aesCrypto = this._aesCryptoFactory.Create();
+            aesCrypto.ImportKey(keyValue);
+            aesCrypto.ImportIv(iv);
 
-            byte[] res = AesCrypto.CreateDecryptor().TransformFinalBlock(decryptedData, 0, length);
+            byte[] res = aesCrypto.CreateDecryptor().TransformFinalBlock(dataToDecrypt, 0, length);
             Array.Copy(data, data.Length - 16, iv, 0, iv.Length);
 
             return res;

@@ -135,16 +135,16 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
                 return false;
             }
 
-            byte[] deciphered2 = this.Decrypted3DesReceiveMode(keyValue, response2, 1, 8);
+            byte[] rotatedChallenge = this.Decrypted3DesReceiveMode(keyValue, response2, 1, 8);
 
             // Verify if rotated PICC's challenge is ok
-            if (challenge[0] != deciphered2[7])
+            if (challenge[0] != rotatedChallenge[7])
             {
                 return false;
             }
-            for (int i = 1; i < deciphered2.Length; i++)
+            for (int i = 1; i < rotatedChallenge.Length; i++)
             {
-                if (challenge[i] != deciphered2[i - 1])
+                if (challenge[i] != rotatedChallenge[i - 1])
                 {
                     return false;
                 }
@@ -236,12 +236,12 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             var dataToEncrypt = new byte[length];
             Array.Copy(data, offset, dataToEncrypt, 0, length);
 
-            ITripleDESCrypto TripleDESCrypto = this.TripleDesCryptoFactory.Create();
-            TripleDESCrypto.ImportKey(keyValue);
+            ITripleDESCrypto tripleDesCrypto = this.TripleDesCryptoFactory.Create();
+            tripleDesCrypto.ImportKey(keyValue);
 
             var res = new byte[dataToEncrypt.Length];
 
-            ICryptoTransformService TripleDESEncryptor = TripleDESCrypto.CreateDecryptor();
+            ICryptoTransformService tripleDesDecryptor = tripleDesCrypto.CreateDecryptor();
             byte[] iv = new byte[8];
             byte[] buffer = new byte[8];
 
@@ -252,7 +252,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
                     buffer[j] = (byte)(dataToEncrypt[8 * i + j] ^ iv[j]);
                 }
 
-                iv = TripleDESEncryptor.TransformFinalBlock(buffer, 0, 8);
+                iv = tripleDesDecryptor.TransformFinalBlock(buffer, 0, 8);
                 Array.Copy(iv, 0, res, 8 * i, 8);
             }
 
@@ -272,12 +272,12 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
             var dataToDecrypt = new byte[length];
             Array.Copy(data, offset, dataToDecrypt, 0, length);
 
-            ITripleDESCrypto TripleDESCrypto = this.TripleDesCryptoFactory.Create();
-            TripleDESCrypto.ImportKey(keyValue);
+            ITripleDESCrypto tripleDesCrypto = this.TripleDesCryptoFactory.Create();
+            tripleDesCrypto.ImportKey(keyValue);
 
             var decryptedData = new byte[dataToDecrypt.Length];
 
-            ICryptoTransformService TripleDESDecryptor = TripleDESCrypto.CreateDecryptor();
+            ICryptoTransformService tripleDesDecryptor = tripleDesCrypto.CreateDecryptor();
 
             var iv = new byte[8];
             var buffer = new byte[8];
@@ -288,7 +288,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
                 
                 Array.Copy(dataToDecrypt, j * 8, buffer, 0, 8);
 
-                byte[] tmp = TripleDESDecryptor.TransformFinalBlock(buffer, 0, 8);
+                byte[] tmp = tripleDesDecryptor.TransformFinalBlock(buffer, 0, 8);
                 for (int i = 0; i < tmp.Length; i++)
                 {
                     decryptedData[j * 8 + i] = (byte)(tmp[i] ^ iv[i]);
