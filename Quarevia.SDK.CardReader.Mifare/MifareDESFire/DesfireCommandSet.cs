@@ -795,7 +795,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             if (_cipher != null) _cipher.UpdateIv(command);
 
             byte[] dataReceived;
-            if (!CommunicateCommand(command, out dataReceived) || dataReceived.Length < 1 || dataReceived[0] != 0xaf)
+            if (!CommunicateCommand(command, out dataReceived) || dataReceived.Length < 1 || (DesfireStatus) dataReceived[0] != DesfireStatus.AdditionalFrame)
             {
                 uid = null;
                 return false;
@@ -804,14 +804,14 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             command = new byte[] {0xaf};
 
             byte[] dataReceived2;
-            if (!CommunicateCommand(command, out dataReceived2) || dataReceived2.Length < 1 || dataReceived2[0] != 0xaf)
+            if (!CommunicateCommand(command, out dataReceived2) || dataReceived2.Length < 1 || (DesfireStatus) dataReceived2[0] != DesfireStatus.AdditionalFrame)
             {
                 uid = null;
                 return false;
             }
 
             byte[] dataReceived3;
-            if (!CommunicateCommand(command, out dataReceived3) || dataReceived3.Length < 8 || dataReceived3[0] != 0x00)
+            if (!CommunicateCommand(command, out dataReceived3) || dataReceived3.Length < 8 || (DesfireStatus) dataReceived3[0] != DesfireStatus.OperationOk)
             {
                 uid = null;
                 return false;

@@ -82,7 +82,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
                 return false;
             }
 
-            if (response.Length != 0 && response[0] == 0x40)
+            if (response.Length != 0 && (DesfireStatus) response[0] == DesfireStatus.NoSuchKey)
             {
                 throw new Exception(StringUtility.Format("Key number doesn't exist", keyNumber));
             }
@@ -92,7 +92,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
                 return false;
             }
 
-            if (response[0] != 0xAF)
+            if ((DesfireStatus) response[0] != DesfireStatus.AdditionalFrame)
             {
                 return false;
             }
