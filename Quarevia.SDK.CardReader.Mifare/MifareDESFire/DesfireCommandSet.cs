@@ -87,8 +87,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             int offset = 1;
             while (true)
             {
-                var desfireStatus = (DesfireStatus) dataReceived[0];
-                switch (desfireStatus)
+                switch ((DesfireStatus) dataReceived[0])
                 {
                     #region error
 
@@ -551,10 +550,10 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             if (formatCard) command[2] += 0x01;
             if (randomId) command[2] += 0x02;
             if (_cipher == null) return false;
-            byte[] enc = _cipher.EncipherWriteCommand(command, 2);
+            byte[] encipheredCommand = _cipher.EncipherWriteCommand(command, 2);
 
             byte[] dataReceived;
-            if (!CommunicateCommand(enc, out dataReceived)) return false;
+            if (!CommunicateCommand(encipheredCommand, out dataReceived)) return false;
             if (dataReceived.Length < 1)
                 throw new CommunicationException("No data received from SetConfiguration command");
             switch ((DesfireStatus) dataReceived[0])
@@ -693,8 +692,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
 
             while (true)
             {
-                var dataStatus = (DesfireStatus) dataReceived[0];
-                switch (dataStatus)
+                switch ((DesfireStatus) dataReceived[0])
                 {
                     #region error
 
@@ -704,9 +702,9 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     #endregion
 
                     case DesfireStatus.OperationOk:
-                        bool addCipher = (dataReceived.Length > 8) && ((dataReceived.Length - 1)%3 != 0);
+                        bool withCmac = (dataReceived.Length > 8) && ((dataReceived.Length - 1)%3 != 0);
                         byte[] dataOk;
-                        if (addCipher)
+                        if (withCmac)
                         {
                             dataOk = new byte[dataReceived.Length - 8];
                             Array.Copy(dataReceived, 0, dataOk, 0, dataReceived.Length - 8);
@@ -714,7 +712,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                         else
                             dataOk = dataReceived;
                         AddApplicationIds(applicationIds, dataOk);
-                        return (_cipher == null || !addCipher || _cipher.VerifyCmac(dataReceived));
+                        return (_cipher == null || !withCmac || _cipher.VerifyCmac(dataReceived));
                     case DesfireStatus.AdditionalFrame:
                         AddApplicationIds(applicationIds, dataReceived);
                         command = new byte[] {0xaf};
@@ -753,22 +751,21 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             if (dataReceived.Length < 1)
                 throw new CommunicationException("No data received from GetFileIds command");
 
-            var dataStatus = (DesfireStatus) dataReceived[0];
-            switch (dataStatus)
+            switch ((DesfireStatus) dataReceived[0])
             {
                 case DesfireStatus.OperationOk:
-                    bool addCipher = false;
+                    bool withCmac = false;
                     foreach (byte b in dataReceived)
                     {
                         // file IDs (in any order) are below 20H: a byte above is part of the session's CMAC
                         if (b >= 0x20)
                         {
-                            addCipher = true;
+                            withCmac = true;
                             break;
                         }
                     }
                     byte[] dataOk;
-                    if (addCipher)
+                    if (withCmac)
                     {
                         dataOk = new byte[dataReceived.Length - 8];
                         Array.Copy(dataReceived, 0, dataOk, 0, dataReceived.Length - 8);
@@ -777,7 +774,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                         dataOk = dataReceived;
                     for (int i = 1; i < dataOk.Length; i++)
                         fileIds.Add(dataOk[i].FromByteToHex());
-                    return (_cipher == null || !addCipher || _cipher.VerifyCmac(dataReceived));
+                    return (_cipher == null || !withCmac || _cipher.VerifyCmac(dataReceived));
                 case DesfireStatus.PermissionDenied:
                 case DesfireStatus.AuthenticationError:
                     throw new SecurityReaderException(StringUtility.Format("No right to read file IDs"));

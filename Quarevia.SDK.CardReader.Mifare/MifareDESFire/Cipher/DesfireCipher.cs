@@ -165,7 +165,6 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
         /// <returns>Decrypted key if encrypted, send the key received otherwise.</returns>
         protected byte[] DecryptKeyValue(byte[] keyValue)
         {
-            var decryptValue = keyValue;
             // Check if the key is encrypted (0 4 data, 1 CRC)
             if (keyValue.Length == 26 && keyValue[0] == 0x00 && keyValue[1] == 0x01)
             {
@@ -207,7 +206,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire.Cipher
                 // Return the decrypted and check value
                 return tmpKeyValue;
             }
-            return decryptValue;
+            return keyValue;
         }
     }
 }
