@@ -250,7 +250,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                             case "DesfireSelectApp":
                                 try
                                 {
-                                    curLineResult = this.ChipmanChangeSelectApp(commandLineList[i]);
+                                    curLineResult = this.ChipmanSelectApp(commandLineList[i]);
                                     if (curLineResult)
                                         info += StringUtility.Format("Line {0}: Select application successful.\r\n", i + 1);
                                     else
@@ -283,7 +283,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                             case "DesfireDeleteApp":
                                 try
                                 {
-                                    curLineResult = this.ChipmanChangeDeleteApp(commandLineList[i]);
+                                    curLineResult = this.ChipmanDeleteApp(commandLineList[i]);
                                     if (curLineResult)
                                         info += StringUtility.Format("Line {0}: Delete application successful.\r\n", i + 1);
                                     else
@@ -501,21 +501,21 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
                     if (!_commandSet.GetFileSettings(fileId, out fileSettings))
                         throw new Exception(StringUtility.Format("Not found file {0} in application {1}", fileId.IntToHex(), appId.IntToHex()));
 
-                    var result2 = new ParameterList();
-                    result2.Add("FileType", fileSettings.FileType.ToString());
-                    result2.Add("CommunicationMode", fileSettings.CommMode.ToString());
+                    var fileInformation = new ParameterList();
+                    fileInformation.Add("FileType", fileSettings.FileType.ToString());
+                    fileInformation.Add("CommunicationMode", fileSettings.CommMode.ToString());
 
                     int ar = (fileSettings.AccessRights >> 12) & 0xF;
-                    result2.Add("ReadKeyNumber", ar.ToString());
+                    fileInformation.Add("ReadKeyNumber", ar.ToString());
                     ar = (fileSettings.AccessRights >> 8) & 0xF;
-                    result2.Add("WriteKeyNumber", ar.ToString());
+                    fileInformation.Add("WriteKeyNumber", ar.ToString());
                     ar = (fileSettings.AccessRights >> 4) & 0xF;
-                    result2.Add("ReadWriteKeyNumber", ar.ToString());
+                    fileInformation.Add("ReadWriteKeyNumber", ar.ToString());
                     ar = fileSettings.AccessRights & 0xF;
-                    result2.Add("ChangeAccessKeyNumber", ar.ToString());
+                    fileInformation.Add("ChangeAccessKeyNumber", ar.ToString());
 
-                    result2.Add("FileSize", fileSettings.FileSize.ToString());
-                    return result2;
+                    fileInformation.Add("FileSize", fileSettings.FileSize.ToString());
+                    return fileInformation;
             }
             return new ParameterList();
         }
@@ -527,10 +527,10 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
 
             if (uid == null || uid == String.Empty)
             {
-                byte[] additionalInformations;
-                if (!_commandSet.GetVersion(out additionalInformations))
+                byte[] uidData;
+                if (!_commandSet.GetVersion(out uidData))
                     return false;
-                uid = additionalInformations.ByteArrayToHex();
+                uid = uidData.ByteArrayToHex();
             }
             this.CheckRandomUid(ref uid);
             return false;
@@ -564,11 +564,11 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
 
                 if (applicationList == null || this.Authentification(parameters))
                 {
-                    byte[] additionalInformations;
-                    if (!_commandSet.GetCardUid(out additionalInformations))
+                    byte[] uidData;
+                    if (!_commandSet.GetCardUid(out uidData))
                         return this.CheckRandomUid(ref uid);
 
-                    uid = additionalInformations.ByteArrayToHex();
+                    uid = uidData.ByteArrayToHex();
 
                     return true;
                 }
@@ -743,7 +743,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             return _commandSet.CreateApplication(appId, keySettings1, numKeys);
         }
 
-        bool ChipmanChangeDeleteApp(ChipManCommandLine commandLine)
+        bool ChipmanDeleteApp(ChipManCommandLine commandLine)
         {
             if (commandLine.Params.Count != 1) return false;
 
@@ -804,7 +804,7 @@ namespace Quarevia.SDK.CardReader.Mifare.MifareDESFire
             return _commandSet.SetConfiguration(false, true);
         }
         
-        bool ChipmanChangeSelectApp(ChipManCommandLine commandLine)
+        bool ChipmanSelectApp(ChipManCommandLine commandLine)
         {
             if (commandLine.Params.Count != 1) return false;
 
