@@ -113,7 +113,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
         public IObjectList SearchTxp()
         {
-            Byte[] command = AddSizeAndLrc(new Byte[] { 0xB0 });
+            Byte[] command = AddSizeAndLrc(new Byte[] { (Byte)Command.SearchTxp });
             Byte[] result = SendCommand(command);
             if (result.Length < 5)
             {
@@ -132,7 +132,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SearchTxp));
-                case 0xB0:
+                case (Byte)Command.SearchTxp:
                     ObjectList txPis = new ObjectList();
 
                     Int32 position = 4;
@@ -168,7 +168,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SearchTxpExt));
-                case 0xCC:
+                case (Byte)Command.SearchTxpExt:
                     ObjectList txPis = new ObjectList();
  
                     Int32 position = 5;
@@ -256,7 +256,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SelectTxp));
-                    case 0xB1:
+                    case (Byte)Command.SelectTxp:
                         switch (result[2])
                         {
                             case 0x00:
@@ -281,7 +281,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
         public Int32 GetStatus()
         {
-            Byte[] command = AddSizeAndLrc(new Byte[] { 0x30, 0x00 });
+            Byte[] command = AddSizeAndLrc(new Byte[] { (Byte)Command.GetStatus, 0x00 });
             Byte[] result = SendCommand(command);
             if (result.Length < 9)
             {
@@ -293,10 +293,10 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
             {
                 switch (result[1])
                 {
-                    case 0x30:
+                    case (Byte)Command.GetStatus:
                         // we have the response
                         return result[2];
-                    case 0xB1:
+                    case (Byte)Command.SelectTxp:
                         // we received the select txp response, wait for getsatus response
                         result = ReceiveResponse(CommandTimeout);
                         break;
@@ -314,7 +314,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
             _numSegmentSelected = 0;
 
             Byte parameter = (Byte)(power ? 0x00 : 0x01);
-            Byte[] command = AddSizeAndLrc(new Byte[] { 0x14, parameter });
+            Byte[] command = AddSizeAndLrc(new Byte[] { (Byte)Command.Idle, parameter });
             Byte[] result = SendCommand(command);
             if (result.Length < 3)
             {
@@ -324,7 +324,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
             switch (result[1])
             {
-                case 0x14:
+                case (Byte)Command.Idle:
                     break;
                 case 0x30:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
@@ -382,7 +382,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SearchSegment));
-                case 0xB2:
+                case (Byte)Command.SearchSegment:
                     switch (result[2])
                     {
                         case 0x00:
@@ -433,7 +433,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.Read));
-                case 0xC0:
+                case (Byte)Command.Read:
                     switch (result[2])
                     {
                         case 0x00:
@@ -482,7 +482,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.Write));
-                case 0xC1:
+                case (Byte)Command.Write:
                     switch (result[2])
                     {
                         case 0x00:
@@ -519,7 +519,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.Envelope));
-                case 0xB4:
+                case (Byte)Command.Envelope:
                     switch (result[2])
                     {
                         case 0x00:
@@ -560,7 +560,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.GetParameter));
-                case 0xB6:
+                case (Byte)Command.GetParameter:
                     switch (result[2])
                     {
                         case 0x00:
@@ -598,7 +598,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.GetTxpInfo));
-                case 0x9A:
+                case (Byte)Command.GetTxpInfo:
                     switch (result[2])
                     {
                         case 0x00:
@@ -655,7 +655,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.Mifare));
-                    case 0xC8:
+                    case (Byte)Command.Mifare:
                         switch (result[2])
                         {
                             case 0x00:
@@ -713,7 +713,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SetParameter));
-                    case 0xB5:
+                    case (Byte)Command.SetParameter:
                         switch (result[2])
                         {
                             case 0x00:
@@ -773,7 +773,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SelectUserKey));
-                    case 0xCB:
+                    case (Byte)Command.SelectUserKey:
                         switch (result[2])
                         {
                             case 0x00:
@@ -839,7 +839,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.AddSegment));
-                    case 0xC5:
+                    case (Byte)Command.AddSegment:
                         switch (result[2])
                         {
                             case 0x00:
@@ -906,7 +906,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.DeleteSegment));
-                    case 0xC6:
+                    case (Byte)Command.DeleteSegment:
                         switch (result[2])
                         {
                             case 0x00:
@@ -949,7 +949,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.GetTxpInfo));
-                case 0x9A:
+                case (Byte)Command.GetTxpInfo:
                     switch (result[2])
                     {
                         case 0x00:
@@ -1014,7 +1014,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.AddMasterData));
-                    case 0xC3:
+                    case (Byte)Command.AddMasterData:
                         switch (result[2])
                         {
                             case 0x00:
