@@ -803,20 +803,20 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
             Int32 pos = 0x0D + dataSegment.OrganisationLevel;
             Byte[] command = new Byte[4 + lenAddSegment];
             command[0] = (Byte)Command.AddSegment;
-            command[1] = (Byte)dataSegment.SegmentNumber;
-            command[2] = (Byte)dataSegment.Type;
+            command[1] = dataSegment.SegmentNumber;
+            command[2] = dataSegment.Type;
             command[3] = lenAddSegment;
             command[4] = 0x00;
-            command[5] = (Byte)dataSegment.Crypt;
+            command[5] = dataSegment.Crypt;
             command[6] = 0x00;
-            command[7] = (Byte)dataSegment.DataWriteProtection;
-            command[8] = (Byte)dataSegment.ReadDisable;
-            command[9] = (Byte)dataSegment.WriteCondition;
+            command[7] = dataSegment.DataWriteProtection;
+            command[8] = dataSegment.ReadDisable;
+            command[9] = dataSegment.WriteCondition;
             command[10] = (Byte)((dataSegment.DataLength >> 0x08) & 0xFF);
             command[11] = (Byte)(dataSegment.DataLength & 0xFF);
-            command[12] = (Byte)dataSegment.OrganisationLevel;
+            command[12] = dataSegment.OrganisationLevel;
             dataSegment.Stamp.CopyTo(command, 13);
-            command[pos] = (Byte)newBlockRemaining;
+            command[pos] = newBlockRemaining;
             for (Int32 i = 0; i < newBlockRemaining; i++)
             {
                 command[pos + 1 + i] = dataSegment.Data[i];
