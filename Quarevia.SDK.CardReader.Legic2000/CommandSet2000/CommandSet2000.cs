@@ -133,17 +133,17 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SearchTxp));
                 case (Byte)Command.SearchTxp:
-                    ObjectList txPis = new ObjectList();
+                    ObjectList txps = new ObjectList();
 
                     Int32 position = 4;
                     for (Int32 i = 0; i < result[3]; i++)
                     {
                         Int32 size = result[position + 1];
-                        txPis.Add(new TxpData { Type = (TxpRfidStd)result[position], Uid = new Byte[size] });
-                        Array.Copy(result, position + 2, ((TxpData)txPis[i]).Uid, 0, size);
+                        txps.Add(new TxpData { Type = (TxpRfidStd)result[position], Uid = new Byte[size] });
+                        Array.Copy(result, position + 2, ((TxpData)txps[i]).Uid, 0, size);
                         position = position + size + 2;
                     }
-                    return txPis;
+                    return txps;
             }
         }
 
@@ -169,31 +169,31 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SearchTxpExt));
                 case (Byte)Command.SearchTxpExt:
-                    ObjectList txPis = new ObjectList();
+                    ObjectList txps = new ObjectList();
  
                     Int32 position = 5;
                     for (Int32 i = 0; i < result[4]; i++)
                     {
                         Int32 size = result[position + 1];
-                        txPis.Add(new TxpExtData { Type = (TxpRfidStd)result[position], Uid = new Byte[size] });
-                        Array.Copy(result,position + 2,((TxpExtData)txPis[i]).Uid,0,size);
+                        txps.Add(new TxpExtData { Type = (TxpRfidStd)result[position], Uid = new Byte[size] });
+                        Array.Copy(result,position + 2,((TxpExtData)txps[i]).Uid,0,size);
                         position = position + 2 + size;
-                        ((TxpExtData)txPis[i]).TagId = (TxpStructure)result[position++];
+                        ((TxpExtData)txps[i]).TagId = (TxpStructure)result[position++];
                         int lenInfoField = result[position++]; 
                         switch (lenInfoField)
                         {
                             case 0:
                                 break;
                             default:
-                                ((TxpExtData)txPis[i]).Sak = result[position];
-                                UInt32 NumberHistoricBytes = result[position + 3];
-                                for (int j = 0; j < NumberHistoricBytes; j++)
-                                    ((TxpExtData)txPis[i]).Ats = (((TxpExtData)txPis[i]).Ats << 8) + result[position + 4 + j];
+                                ((TxpExtData)txps[i]).Sak = result[position];
+                                UInt32 numberHistoricBytes = result[position + 3];
+                                for (int j = 0; j < numberHistoricBytes; j++)
+                                    ((TxpExtData)txps[i]).Ats = (((TxpExtData)txps[i]).Ats << 8) + result[position + 4 + j];
                                 break;
                         }
                         position += lenInfoField;
                     }
-                    return txPis;
+                    return txps;
             }
         }
 
