@@ -335,16 +335,16 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
         public Boolean SearchSegment(Byte[] searchStamp)
         {
-            Boolean segmentDeleted;
-            Boolean value = SearchSegment(searchStamp, 1, out segmentDeleted);
-            if (segmentDeleted)
+            Boolean readDisabled;
+            Boolean value = SearchSegment(searchStamp, 1, out readDisabled);
+            if (readDisabled)
             {
                 throw new SecurityReaderException(StringUtility.Format("No right to read segment {0}", searchStamp.ByteArrayToHex()));
             }
             return value;
         }
 
-        public Boolean SearchSegment(Byte[] searchStamp, Byte startSegment, out Boolean segmentDeleted)
+        public Boolean SearchSegment(Byte[] searchStamp, Byte startSegment, out Boolean readDisabled)
         {
             Byte[] command;
             if (searchStamp.Length != 0)
@@ -388,13 +388,13 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         case 0x00:
                             _numSegmentSelected = result[3];
                             _segmentSelected = (Byte[])searchStamp.Clone();
-                            segmentDeleted = false;
+                            readDisabled = false;
                             return true;
                         case 0x70:
-                            segmentDeleted = false;
+                            readDisabled = false;
                             return false;
                         case 0x01:
-                            segmentDeleted = true;
+                            readDisabled = true;
                             return true;
                         default:
                             throw new ReadCardException(StringUtility.Format("Search segment error: {0}", result[2]));

@@ -35,7 +35,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
         
         bool SearchSegment( byte[] searchStamp);
         
-        bool SearchSegment( byte[] searchStamp, byte startSegment, out bool segmentDeleted );
+        bool SearchSegment( byte[] searchStamp, byte startSegment, out bool readDisabled );
 
         
         bool Read( int address, int length, out byte[] data );

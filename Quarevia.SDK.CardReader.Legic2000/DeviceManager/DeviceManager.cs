@@ -1252,8 +1252,8 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                             {
                                 var list = new ParameterList();
                                 byte count;
-                                bool foundFlag = false;
-                                for (count = 0; this._commandReader.SearchSegment(new byte[0], (byte)(count + 1), out foundFlag); count++)
+                                bool readDisabled = false;
+                                for (count = 0; this._commandReader.SearchSegment(new byte[0], (byte)(count + 1), out readDisabled); count++)
                                 {
                                     list.Add("Segment" + count, count.ToString());
                                 }
@@ -1266,8 +1266,8 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                 var segment = (byte)ConvertString.ToInt32(request.Parameters["Segment"]);
                                 var list = new ParameterList();
 
-                                bool foundFlag = false;
-                                if (!this._commandReader.SearchSegment(new byte[0], (byte)(segment + 1), out foundFlag))
+                                bool readDisabled = false;
+                                if (!this._commandReader.SearchSegment(new byte[0], (byte)(segment + 1), out readDisabled))
                                 {
                                     return list;
                                 }
@@ -1288,7 +1288,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                         list.Add("OrganizationLevel", segmentInfoExtended.Ol.ToString());
                                         list.Add("Stamp", ConvertString.ByteArrayToHex(segmentInfoExtended.Stamp));
                                     }
-                                    else if (foundFlag)
+                                    else if (readDisabled)
                                     {
                                         list.Add("ReadDisable", true.ToString());
                                     }
