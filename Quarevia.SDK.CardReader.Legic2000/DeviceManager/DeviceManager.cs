@@ -267,18 +267,18 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                     // Verify if uid to detect is valid with uid of media detected
                     if (uid != null && uid.Length > 0)
                     {
-                        byte[] realuid;
+                        byte[] realUid;
 
                         if (txp.Type == TxpRfidStd.LegicPrime & txp.Uid.Length == 4)
                         {
-                            realuid = new[] { txp.Uid[1], txp.Uid[2], txp.Uid[3], txp.Uid[0] };
+                            realUid = new[] { txp.Uid[1], txp.Uid[2], txp.Uid[3], txp.Uid[0] };
                         }
                         else
                         {
-                            realuid = txp.Uid;
+                            realUid = txp.Uid;
                         }
 
-                        if (uid != ConvertString.ByteArrayToHex(realuid))
+                        if (uid != ConvertString.ByteArrayToHex(realUid))
                         {
                             continue;
                         }
@@ -742,10 +742,10 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                                 case MediaDataKind.UidWithChecksum:
                                     {
                                         byte[] uid;
-                                        TxpRfidStd tyoe;
-                                        if (this._commandReader.GetUid(mediaDataLegic.DataKind == MediaDataKind.UidWithChecksum, out uid, out tyoe))
+                                        TxpRfidStd rfidStd;
+                                        if (this._commandReader.GetUid(mediaDataLegic.DataKind == MediaDataKind.UidWithChecksum, out uid, out rfidStd))
                                         {
-                                            if (tyoe == TxpRfidStd.LegicPrime)
+                                            if (rfidStd == TxpRfidStd.LegicPrime)
                                             {
                                                 switch (uid.Length)
                                                 {
@@ -1152,8 +1152,8 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
                             {
                                 case MediaStructureAction.Add:
                                     {
-                                        int pos;
-                                        if (!this._commandReader.SearchSegment(txpDataSegmentList[i].Stamp) && !this._commandReader.AddSegment(txpDataSegmentList[i], out pos))
+                                        int numSegment;
+                                        if (!this._commandReader.SearchSegment(txpDataSegmentList[i].Stamp) && !this._commandReader.AddSegment(txpDataSegmentList[i], out numSegment))
                                         {
                                             return new MediaStructure(
                                                 mediaStructure.Name,
@@ -1325,8 +1325,8 @@ namespace Quarevia.SDK.CardReader.Legic2000.DeviceManager
             {
                 throw new Exception("No valid segment");
             }
-            byte pos;
-            if (!this._commandReader.AddMasterData(out pos))
+            byte recordId;
+            if (!this._commandReader.AddMasterData(out recordId))
             {
                 throw new Exception("Error when adding security media");
             }
