@@ -28,11 +28,11 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 		public IMediaData ReadData(IMediaData mediaData)
 		{
 			MediaDataMifareClassic mediaConfig;
-			IMediaData errormediaData;
+			IMediaData errorMediaData;
 
-			if (!GetMediaDataConfiguration(mediaData, out mediaConfig, out errormediaData))
+			if (!GetMediaDataConfiguration(mediaData, out mediaConfig, out errorMediaData))
 			{
-				return errormediaData;
+				return errorMediaData;
 			}
 
 			byte mode = mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.A ? (byte) 0x02 : (byte) 0x82;
@@ -68,11 +68,11 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 		public IMediaData WriteData(IMediaData mediaData)
 		{
 			MediaDataMifareClassic mediaConfig;
-			IMediaData errormediaData;
+			IMediaData errorMediaData;
 
-			if (!GetMediaDataConfiguration(mediaData, out mediaConfig, out errormediaData)) 
+			if (!GetMediaDataConfiguration(mediaData, out mediaConfig, out errorMediaData)) 
 			{
-				return errormediaData;
+				return errorMediaData;
 			}
 
 			byte mode = mediaConfig.KeyType == MediaDataMifareClassic.MifareKeyType.A ? (byte) 0x03 : (byte) 0x83;
@@ -191,7 +191,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 			}
 		}
 
-		private bool GetMediaDataConfiguration(IMediaData mediaData, out MediaDataMifareClassic mediaConfig, out IMediaData errormediaData)
+		private bool GetMediaDataConfiguration(IMediaData mediaData, out MediaDataMifareClassic mediaConfig, out IMediaData errorMediaData)
 		{
 			mediaConfig = new MediaDataMifareClassic();
 
@@ -202,17 +202,17 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 					{
 						if (mediaData.MediaTypeDatas[i].Name == "MifareClassic")
 						{
-							var iparameters = mediaData.MediaTypeDatas[i].Parameters;
+							var parameters = mediaData.MediaTypeDatas[i].Parameters;
 							mediaConfig.Length = mediaData.MediaTypeDatas[i].Length;
-							mediaConfig.Address = Convert.ToInt32(iparameters["Address"]);
-							mediaConfig.BlockId = Convert.ToInt32(iparameters["BlockId"]);
+							mediaConfig.Address = Convert.ToInt32(parameters["Address"]);
+							mediaConfig.BlockId = Convert.ToInt32(parameters["BlockId"]);
 							if (mediaConfig.Address + mediaConfig.Length > 16)
 								throw new ConfigurationException("Address and length exceed the block");
 							mediaConfig.Key = new byte[32];
 
-							byte[] byteKey = DecryptKeyValue(iparameters["Key"].HexToByteArray());
+							byte[] byteKey = DecryptKeyValue(parameters["Key"].HexToByteArray());
 
-							switch (iparameters["KeyType"])
+							switch (parameters["KeyType"])
 							{
 								case "A":
 								case "a":
@@ -229,16 +229,16 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 									break;
 
 								default:
-									throw new ConfigurationException(iparameters["KeyType"] + " is not a valid parameter for " + iparameters["KeyType"]);
+									throw new ConfigurationException(parameters["KeyType"] + " is not a valid parameter for " + parameters["KeyType"]);
 							}
 
-							errormediaData = null;
+							errorMediaData = null;
 							return true;
 						}
 					}
 
 				mediaConfig = null;
-				errormediaData = new MediaData
+				errorMediaData = new MediaData
 				{
 					Action = mediaData.Action,
 					Name = mediaData.Name,
@@ -253,7 +253,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.MifareClassic
 			{
 				mediaConfig = null;
 
-				errormediaData = new MediaData
+				errorMediaData = new MediaData
 				{
 					Action = mediaData.Action,
 					Name = mediaData.Name,
