@@ -113,7 +113,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
         public IObjectList SearchTxp()
         {
-            Byte[] command = AddSizeAndLrc(new Byte[] { 0xB0 });
+            Byte[] command = AddSizeAndLrc(new Byte[] { (Byte)Command.SearchTxp });
             Byte[] result = SendCommand(command);
             if (result.Length < 5)
             {
@@ -132,18 +132,18 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SearchTxp));
-                case 0xB0:
-                    ObjectList txPis = new ObjectList();
+                case (Byte)Command.SearchTxp:
+                    ObjectList txps = new ObjectList();
 
                     Int32 position = 4;
                     for (Int32 i = 0; i < result[3]; i++)
                     {
                         Int32 size = result[position + 1];
-                        txPis.Add(new TxpData { Type = (TxpRfidStd)result[position], Uid = new Byte[size] });
-                        Array.Copy(result, position + 2, ((TxpData)txPis[i]).Uid, 0, size);
+                        txps.Add(new TxpData { Type = (TxpRfidStd)result[position], Uid = new Byte[size] });
+                        Array.Copy(result, position + 2, ((TxpData)txps[i]).Uid, 0, size);
                         position = position + size + 2;
                     }
-                    return txPis;
+                    return txps;
             }
         }
 
@@ -168,32 +168,32 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SearchTxpExt));
-                case 0xCC:
-                    ObjectList txPis = new ObjectList();
+                case (Byte)Command.SearchTxpExt:
+                    ObjectList txps = new ObjectList();
  
                     Int32 position = 5;
                     for (Int32 i = 0; i < result[4]; i++)
                     {
                         Int32 size = result[position + 1];
-                        txPis.Add(new TxpExtData { Type = (TxpRfidStd)result[position], Uid = new Byte[size] });
-                        Array.Copy(result,position + 2,((TxpExtData)txPis[i]).Uid,0,size);
+                        txps.Add(new TxpExtData { Type = (TxpRfidStd)result[position], Uid = new Byte[size] });
+                        Array.Copy(result,position + 2,((TxpExtData)txps[i]).Uid,0,size);
                         position = position + 2 + size;
-                        ((TxpExtData)txPis[i]).TagId = (TxpStructure)result[position++];
+                        ((TxpExtData)txps[i]).TagId = (TxpStructure)result[position++];
                         int lenInfoField = result[position++]; 
                         switch (lenInfoField)
                         {
                             case 0:
                                 break;
                             default:
-                                ((TxpExtData)txPis[i]).Sak = result[position];
-                                UInt32 NumberHistoricBytes = result[position + 3];
-                                for (int j = 0; j < NumberHistoricBytes; j++)
-                                    ((TxpExtData)txPis[i]).Ats = (((TxpExtData)txPis[i]).Ats << 8) + result[position + 4 + j];
+                                ((TxpExtData)txps[i]).Sak = result[position];
+                                UInt32 numberHistoricBytes = result[position + 3];
+                                for (int j = 0; j < numberHistoricBytes; j++)
+                                    ((TxpExtData)txps[i]).Ats = (((TxpExtData)txps[i]).Ats << 8) + result[position + 4 + j];
                                 break;
                         }
                         position += lenInfoField;
                     }
-                    return txPis;
+                    return txps;
             }
         }
 
@@ -256,7 +256,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SelectTxp));
-                    case 0xB1:
+                    case (Byte)Command.SelectTxp:
                         switch (result[2])
                         {
                             case 0x00:
@@ -281,7 +281,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
         public Int32 GetStatus()
         {
-            Byte[] command = AddSizeAndLrc(new Byte[] { 0x30, 0x00 });
+            Byte[] command = AddSizeAndLrc(new Byte[] { (Byte)Command.GetStatus, 0x00 });
             Byte[] result = SendCommand(command);
             if (result.Length < 9)
             {
@@ -293,10 +293,10 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
             {
                 switch (result[1])
                 {
-                    case 0x30:
+                    case (Byte)Command.GetStatus:
                         // we have the response
                         return result[2];
-                    case 0xB1:
+                    case (Byte)Command.SelectTxp:
                         // we received the select txp response, wait for getsatus response
                         result = ReceiveResponse(CommandTimeout);
                         break;
@@ -314,7 +314,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
             _numSegmentSelected = 0;
 
             Byte parameter = (Byte)(power ? 0x00 : 0x01);
-            Byte[] command = AddSizeAndLrc(new Byte[] { 0x14, parameter });
+            Byte[] command = AddSizeAndLrc(new Byte[] { (Byte)Command.Idle, parameter });
             Byte[] result = SendCommand(command);
             if (result.Length < 3)
             {
@@ -324,7 +324,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
             switch (result[1])
             {
-                case 0x14:
+                case (Byte)Command.Idle:
                     break;
                 case 0x30:
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
@@ -335,16 +335,16 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
 
         public Boolean SearchSegment(Byte[] searchStamp)
         {
-            Boolean segmentDeleted;
-            Boolean value = SearchSegment(searchStamp, 1, out segmentDeleted);
-            if (segmentDeleted)
+            Boolean readDisabled;
+            Boolean value = SearchSegment(searchStamp, 1, out readDisabled);
+            if (readDisabled)
             {
                 throw new SecurityReaderException(StringUtility.Format("No right to read segment {0}", searchStamp.ByteArrayToHex()));
             }
             return value;
         }
 
-        public Boolean SearchSegment(Byte[] searchStamp, Byte startSegment, out Boolean segmentDeleted)
+        public Boolean SearchSegment(Byte[] searchStamp, Byte startSegment, out Boolean readDisabled)
         {
             Byte[] command;
             if (searchStamp.Length != 0)
@@ -382,19 +382,19 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SearchSegment));
-                case 0xB2:
+                case (Byte)Command.SearchSegment:
                     switch (result[2])
                     {
                         case 0x00:
                             _numSegmentSelected = result[3];
                             _segmentSelected = (Byte[])searchStamp.Clone();
-                            segmentDeleted = false;
+                            readDisabled = false;
                             return true;
                         case 0x70:
-                            segmentDeleted = false;
+                            readDisabled = false;
                             return false;
                         case 0x01:
-                            segmentDeleted = true;
+                            readDisabled = true;
                             return true;
                         default:
                             throw new ReadCardException(StringUtility.Format("Search segment error: {0}", result[2]));
@@ -433,7 +433,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.Read));
-                case 0xC0:
+                case (Byte)Command.Read:
                     switch (result[2])
                     {
                         case 0x00:
@@ -482,7 +482,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.Write));
-                case 0xC1:
+                case (Byte)Command.Write:
                     switch (result[2])
                     {
                         case 0x00:
@@ -519,7 +519,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.Envelope));
-                case 0xB4:
+                case (Byte)Command.Envelope:
                     switch (result[2])
                     {
                         case 0x00:
@@ -560,7 +560,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.GetParameter));
-                case 0xB6:
+                case (Byte)Command.GetParameter:
                     switch (result[2])
                     {
                         case 0x00:
@@ -598,7 +598,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.GetTxpInfo));
-                case 0x9A:
+                case (Byte)Command.GetTxpInfo:
                     switch (result[2])
                     {
                         case 0x00:
@@ -655,7 +655,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.Mifare));
-                    case 0xC8:
+                    case (Byte)Command.Mifare:
                         switch (result[2])
                         {
                             case 0x00:
@@ -713,7 +713,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SetParameter));
-                    case 0xB5:
+                    case (Byte)Command.SetParameter:
                         switch (result[2])
                         {
                             case 0x00:
@@ -773,7 +773,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.SelectUserKey));
-                    case 0xCB:
+                    case (Byte)Command.SelectUserKey:
                         switch (result[2])
                         {
                             case 0x00:
@@ -803,20 +803,20 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
             Int32 pos = 0x0D + dataSegment.OrganisationLevel;
             Byte[] command = new Byte[4 + lenAddSegment];
             command[0] = (Byte)Command.AddSegment;
-            command[1] = (Byte)dataSegment.SegmentNumber;
-            command[2] = (Byte)dataSegment.Type;
+            command[1] = dataSegment.SegmentNumber;
+            command[2] = dataSegment.Type;
             command[3] = lenAddSegment;
             command[4] = 0x00;
-            command[5] = (Byte)dataSegment.Crypt;
+            command[5] = dataSegment.Crypt;
             command[6] = 0x00;
-            command[7] = (Byte)dataSegment.DataWriteProtection;
-            command[8] = (Byte)dataSegment.ReadDisable;
-            command[9] = (Byte)dataSegment.WriteCondition;
+            command[7] = dataSegment.DataWriteProtection;
+            command[8] = dataSegment.ReadDisable;
+            command[9] = dataSegment.WriteCondition;
             command[10] = (Byte)((dataSegment.DataLength >> 0x08) & 0xFF);
             command[11] = (Byte)(dataSegment.DataLength & 0xFF);
-            command[12] = (Byte)dataSegment.OrganisationLevel;
+            command[12] = dataSegment.OrganisationLevel;
             dataSegment.Stamp.CopyTo(command, 13);
-            command[pos] = (Byte)newBlockRemaining;
+            command[pos] = newBlockRemaining;
             for (Int32 i = 0; i < newBlockRemaining; i++)
             {
                 command[pos + 1 + i] = dataSegment.Data[i];
@@ -839,7 +839,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.AddSegment));
-                    case 0xC5:
+                    case (Byte)Command.AddSegment:
                         switch (result[2])
                         {
                             case 0x00:
@@ -906,7 +906,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.DeleteSegment));
-                    case 0xC6:
+                    case (Byte)Command.DeleteSegment:
                         switch (result[2])
                         {
                             case 0x00:
@@ -949,7 +949,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                     throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                 default:
                     throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.GetTxpInfo));
-                case 0x9A:
+                case (Byte)Command.GetTxpInfo:
                     switch (result[2])
                     {
                         case 0x00:
@@ -1014,7 +1014,7 @@ namespace Quarevia.SDK.CardReader.Legic2000.CommandSet2000
                         throw new CommunicationException(StringUtility.Format("Error N°{0}", result[2]));
                     default:
                         throw new CommunicationException(StringUtility.Format("Command {0}, {1} expected ", result[1], (Byte)Command.AddMasterData));
-                    case 0xC3:
+                    case (Byte)Command.AddMasterData:
                         switch (result[2])
                         {
                             case 0x00:
