@@ -23,9 +23,9 @@ namespace Quarevia.SDK.Twint.Beacon
         private byte[] _message;
 
         private Task PollingTask { get; set; }
-        private CancellationTokenSource PollingTaskCancellationToken { get; set; }
+        private CancellationTokenSource PollingTaskCancellationTokenSource { get; set; }
         private Task ReadingTask { get; set; }
-        private CancellationTokenSource ReadingTaskCancellationToken { get; set; }
+        private CancellationTokenSource ReadingTaskCancellationTokenSource { get; set; }
         private BeaconConfiguration Configuration { get; set; }
         private int PollingResponseTimeout => Status != BeaconStatus.Open ? DeviceReadTimeout : 5000;
         private SemaphoreSlim DeviceAccessSemaphore { get; } = new SemaphoreSlim(1, 1);
@@ -111,12 +111,12 @@ namespace Quarevia.SDK.Twint.Beacon
                     Status = BeaconStatus.CannotOpenPort;
                     return;
                 }
-                ReadingTaskCancellationToken = new CancellationTokenSource();
-                PollingTaskCancellationToken = new CancellationTokenSource();
+                ReadingTaskCancellationTokenSource = new CancellationTokenSource();
+                PollingTaskCancellationTokenSource = new CancellationTokenSource();
                 await SendCommandAsync(PollingCommand);
-                ReadingTask = Run(ReadingCommandAsync, TimeSpan.FromMilliseconds(0), ReadingTaskCancellationToken.Token);
+                ReadingTask = Run(ReadingCommandAsync, TimeSpan.Zero, ReadingTaskCancellationTokenSource.Token);
                 await InitBeaconAsync().ConfigureAwait(false);
-                PollingTask = Run(PollingCommandAsync, TimeSpan.FromSeconds(5), PollingTaskCancellationToken.Token);
+                PollingTask = Run(PollingCommandAsync, TimeSpan.FromSeconds(5), PollingTaskCancellationTokenSource.Token);
 
                 
             }
@@ -184,8 +184,8 @@ namespace Quarevia.SDK.Twint.Beacon
             }
             try
             {
-                ReadingTaskCancellationToken?.Cancel();
-                PollingTaskCancellationToken?.Cancel();
+                ReadingTaskCancellationTokenSource?.Cancel();
+                PollingTaskCancellationTokenSource?.Cancel();
                 await Task.Run(() => { _deviceAccess.Close(); });
             }
             finally
