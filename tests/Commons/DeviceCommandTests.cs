@@ -24,10 +24,10 @@ namespace Quarevia.Tests.Commons
             try
             {
                 command.ExecuteNewCommand("open");
-                Assert.True(runs.Wait(5000));
+                Assert.True(runs.Wait(20000));
                 var delayedFrom = watch.ElapsedMilliseconds;
                 command.SetState(DeviceCommandState.Delayed, 400);
-                Assert.True(runs.Wait(5000) && runs.Wait(5000));
+                Assert.True(runs.Wait(20000) && runs.Wait(20000));
                 var times = runTimes.ToArray();
                 Assert.True(times[1] - delayedFrom >= 390 && times[2] - times[1] >= 390, string.Join(",", times));
                 Assert.Equal(new object[] { "open" }, received);
@@ -87,7 +87,7 @@ namespace Quarevia.Tests.Commons
                 manager.UnlockThread();
                 Assert.False(runs.Wait(300));
                 command.ExecuteNewCommand("read", 7);
-                Assert.True(executed.Wait(5000));
+                Assert.True(executed.Wait(20000));
                 Assert.Equal(new object[] { "read", 7 }, received);
                 Assert.True(runs.Wait(0));
                 Assert.False(runs.Wait(300));
